@@ -1,0 +1,186 @@
+using DG.Tweening;
+using com.lanbenex;
+using UnityEngine;
+
+/// <summary>
+/// Tank attack: turns the turret level and then pitched before each weapon's burst. After the burst
+/// it turns the weapon back and moves to the next weapon.
+/// </summary>
+public class EnemyTankAttackState : EnemyAttackState
+{
+    #region Utility
+    Vector3 targetPosition;
+    Vector3 direction;
+    Quaternion rotation;
+    bool isRotatedToTarget;
+    #endregion
+
+    EnemyWarGearWeaponController _etwc;
+
+    #region TimeScale
+    Tween lookTween1;
+    Tween lookTween2;
+    Tween resetTween;
+    #endregion
+
+    #region Para
+    /// <summary>
+    /// Turn speed in degrees per second, indexed by CurrentWeaponIndex. There must be one entry per
+    /// weapon, so only indices 0 and 1 are valid.
+    /// </summary>
+    float[] weaponRotateSpeed = new float[] { 40f, 80f };
+    #endregion
+
+    #region  Variable
+    Transform rotateTransform;
+    #endregion
+
+    #region Override
+    public override void onInitialized()
+    {
+        base.onInitialized();
+
+        if (_ewc != null)
+            _etwc = _ewc as EnemyWarGearWeaponController;
+    }
+
+    public override void begin()
+    {
+        base.begin();
+        isRotatedToTarget = false;
+
+        OnTimeScaleChange();
+        TimeManager.Callback += OnTimeScaleChange;
+    }
+
+    public override void end()
+    {
+        base.end();
+
+        lookTween1 = null;
+
+        TimeManager.Callback -= OnTimeScaleChange;
+    }
+    #endregion
+
+    #region OnTimeScaleChange
+    void OnTimeScaleChange()
+    {
+        if (lookTween1 != null && lookTween1.IsActive())
+            lookTween1.timeScale = TimeManager.TimeScale;
+    }
+    #endregion
+
+    public override void update(float deltaTime)
+    {
+        if (CanExit)
+        {
+            PrepareToExitThisStatus(deltaTime);
+        }
+        else
+        {
+            // The target must exist, because this state skips the null check the base state makes.
+            targetPosition = CurrentAttackTarget.BodyPoint.position;
+
+            if (NextAllowedFireTime < TimeManager.GameTime)
+            {
+                if (!isRotatedToTarget)
+                {
+                    if ((lookTween1 == null || !lookTween1.IsPlaying()) && (lookTween2 == null || !lookTween2.IsPlaying()))
+                    {
+                        HorizontalRotate();
+                    }
+                }
+                else if (AttackCount < _ewc.CurrentAttackCount())
+                {
+                    _context.AiComponet.StartForceFire(targetPosition);
+                    NextAllowedFireTime += _context.AiComponet.AISetting.CurrentAttackFrequency;
+                    ++AttackCount;
+                }
+                else
+                {
+                    _context.AiComponet.StopForceFire();
+                    // direction holds the weapon's forward vector, saved when aiming began, so the
+                    // weapon turns back to its pose from before aiming.
+                    rotation = Quaternion.LookRotation(direction);
+                    // The reset tween uses the current weapon's speed, before ChangeWeapon
+                    // switches the index.
+                    if (_etwc.IsLastWeapon())
+                    {
+                        resetTween = _etwc.CurrentWeaponTransform()
+                                        .DORotate(rotation.eulerAngles, weaponRotateSpeed[_etwc.CurrentWeaponIndex])
+                                        .SetSpeedBased()
+                                        .OnKill(() => { resetTween = null; });
+                        resetTween.timeScale = TimeManager.TimeScale;
+                        _etwc.ChangeWeapon();
+                        CanExit = true;
+                    }
+                    else
+                    {
+                        resetTween = _etwc.CurrentWeaponTransform()
+                                       .DORotate(rotation.eulerAngles, weaponRotateSpeed[_etwc.CurrentWeaponIndex])
+                                       .SetSpeedBased()
+                                       .OnKill(() => { resetTween = null; }); 
+                        resetTween.timeScale = TimeManager.TimeScale;
+                        _etwc.ChangeWeapon();
+                        AttackCount = 0;
+                        // The next weapon has to aim again before it fires.
+                        isRotatedToTarget = false;
+                        NextAllowedFireTime = TimeManager.GameTime;
+                    }
+                }
+            }
+        }
+    }
+
+    void HorizontalRotate()
+    {
+        if (_etwc != null)
+        {
+            // A weapon whose name starts with "Primary" turns the whole pedestal horizontally. One
+            // starting with "Secondary" turns itself. Any other name reuses the last transform
+            // chosen, which is null on the first call.
+            if (_etwc.CurrentWeaponTransform().name.StartsWith("Primary"))
+            {
+                rotateTransform = _etwc.PedestalTransform();
+            }
+            else if(_etwc.CurrentWeaponTransform().name.StartsWith("Secondary"))
+            {
+                rotateTransform = _etwc.CurrentWeaponTransform();
+            }
+
+            direction = targetPosition - rotateTransform.position;
+            rotation = Quaternion.LookRotation(new Vector3(direction.x, 0f, direction.z));
+
+            lookTween1 = rotateTransform
+                                    .DORotate(rotation.eulerAngles, weaponRotateSpeed[_etwc.CurrentWeaponIndex])
+                                    .SetSpeedBased()
+                                    .OnComplete(VerticalRotate)
+                                    .OnKill(()=> { lookTween1 = null; });
+            lookTween1.timeScale = TimeManager.TimeScale;
+        }
+    }
+
+    void VerticalRotate()
+    {
+        direction = targetPosition - _etwc.CurrentWeaponTransform().position;
+        rotation = Quaternion.LookRotation(direction);
+
+        // Stores the weapon's forward before the pitched turn, for the reset after the burst.
+        direction = _etwc.CurrentWeaponTransform().forward;
+
+        lookTween2 = _etwc.CurrentWeaponTransform()
+                                    .DORotate(rotation.eulerAngles, weaponRotateSpeed[_etwc.CurrentWeaponIndex])
+                                    .SetSpeedBased()
+                                    .OnComplete(EndRotate)
+                                    .OnKill(() => { lookTween2 = null; });
+        lookTween2.timeScale = TimeManager.TimeScale;
+    }
+
+
+    void EndRotate()
+    {
+        isRotatedToTarget = true;
+        NextAllowedFireTime = TimeManager.GameTime;
+    }
+}

@@ -1,0 +1,31 @@
+using System.Collections.Generic;
+
+/**
+ *@desc 任务数据源
+ */
+public class MissionSource
+{
+    public int original;
+    public Data data;
+
+    public MissionSource(Data data)
+    {
+        this.data = data;
+        // Records the counter value at the moment of binding.
+        original = data.Value;
+    }
+
+    public void Bind(string key, DataDelegate del)
+    {
+        // Only one handler per key. Later binds with the same key are ignored.
+        if (!data.OnCollect.ContainsKey(key))
+        {
+            data.OnCollect.Add(key, del);
+        }
+    }
+
+    public void Unbind(string key)
+    {
+        data.OnCollect.Remove(key);
+    }
+}
