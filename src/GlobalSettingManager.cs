@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Modules.Store;
 
 /// <summary>
 /// Cross-scene settings store; it survives scene loads so values set before a load can be read

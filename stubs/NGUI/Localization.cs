@@ -1,0 +1,16 @@
+// Stand-in for NGUI: Localization, without a localization file: Get returns the key, as NGUI does for a missing entry.
+using UnityEngine;
+
+public static class Localization
+{
+    /// <summary>The chosen language, kept in the "Language" preference as NGUI keeps it.</summary>
+    public static string language
+    {
+        get { return PlayerPrefs.GetString("Language", "English"); }
+        set { PlayerPrefs.SetString("Language", value); }
+    }
+
+    public static string Get(string key) { return key; }
+
+    public static string Format(string key, params object[] parameters) { return string.Format(Get(key), parameters); }
+}

@@ -1,0 +1,38 @@
+// Stand-in for the Unity engine: Random (a seeded System.Random).
+namespace UnityEngine
+{
+    public static class Random
+    {
+        static System.Random s_random = new System.Random();
+
+        public static int seed { set { s_random = new System.Random(value); } }
+
+        public static float value { get { return (float)s_random.NextDouble(); } }
+
+        /// <summary>Inclusive of max, as in Unity.</summary>
+        public static float Range(float min, float max) { return min + (float)s_random.NextDouble() * (max - min); }
+
+        /// <summary>Exclusive of max; max when min >= max.</summary>
+        public static int Range(int min, int max) { return min >= max ? min : s_random.Next(min, max); }
+
+        public static Vector3 insideUnitSphere
+        {
+            get
+            {
+                Vector3 v;
+                do v = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f)); while (v.sqrMagnitude > 1f);
+                return v;
+            }
+        }
+
+        public static Vector2 insideUnitCircle
+        {
+            get
+            {
+                Vector2 v;
+                do v = new Vector2(Range(-1f, 1f), Range(-1f, 1f)); while (v.sqrMagnitude > 1f);
+                return v;
+            }
+        }
+    }
+}

@@ -1,0 +1,47 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test starts an empty game with its own preferences folder.
+/// </summary>
+public abstract class EngineTest : IDisposable
+{
+    protected readonly string DataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "shooter-test-" + Guid.NewGuid().ToString("N"));
+
+    protected EngineTest()
+    {
+        FrameDriver.Reset(DataPath);
+    }
+
+    /// <summary>Quits the game and starts it again on the same preferences.</summary>
+    protected void Relaunch()
+    {
+        FrameDriver.Reset(DataPath);
+    }
+
+    /// <summary>An object as a scene holds it: its fields are set before it wakes.</summary>
+    protected static T SceneObject<T>(string name, Action<T> setup = null) where T : Component
+    {
+        var go = new GameObject(name);
+        go.SetActive(false);
+        var component = go.AddComponent<T>();
+        if (setup != null) setup(component);
+        go.SetActive(true);
+        return component;
+    }
+
+    protected static T Child<T>(Component parent, string name) where T : Component
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent.transform, false);
+        return go.AddComponent<T>();
+    }
+
+    public void Dispose()
+    {
+        FrameDriver.Reset();
+    }
+}
