@@ -17,6 +17,18 @@ namespace belranex.UI
     /// </summary>
     public class UIPopup : MonoBehaviour
     {
+        /// <summary>The customized popups, each with its own layout.</summary>
+        public enum Type
+        {
+            Undefined,
+            EquipNow,
+            NotEnoughPower,
+            SpecialSale,
+            SalePackage,
+            SaleItems,
+            FreeReward
+        }
+
         public GameObject Dialog;
         public UILabel TitleLabel;
         public UILabel MessageLabel;
