@@ -5,7 +5,6 @@ using DG.Tweening;
 using Prime31.StateKit;
 using UnityEngine;
 using LitJson;
-using belranex.EC;
 /// <summary>
 /// Base state for one item category on the model screen: keeps the selected index into that
 /// category, swaps the 3D model and refreshes the shared UIModelState when the selection changes.

@@ -42,7 +42,7 @@ public class BossPartStateControlHPState : Prime31.StateKit.SKState<AgentEnemy>
     {
         // HP and the threshold are compared in the same units, so the phase advances once HP drops
         // to or below the threshold.
-        if (_context.CurrentHpPercent <= _context.PartsStates.NextStateConditionHP)
+        if (_context.CurrentHPPercent <= _context.PartsStates.NextStateConditionHP)
         {
             _machine.changeState<BossPartStateControlThinking>();
         }

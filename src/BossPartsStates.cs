@@ -105,7 +105,7 @@ public class BossPartsStates : MonoBehaviour
             // The index is kept between -1 (no phase) and the last phase; larger values stop at
             // the last one.
             currentStateSequenceIndex = Mathf.Clamp(value, -1, partStateSequence.Length - 1);
-            float currentHpPercent = GetComponent<AgentEnemy>().CurrentHpPercent;
+            float currentHpPercent = GetComponent<AgentEnemy>().CurrentHPPercent;
 
             // disable highlight previous part
             if (prevStateIndex >= 0)

@@ -332,25 +332,25 @@ public class DailyRewardsViewPage : BaseViewPage
                 // Types 0 and 1 both add to a weapon's fragments, 2 to armor and 3 to an ally.
                 if (gunItem.ItemType == 0)
                 {
-                    GameDataEditor.GDEWeaponData dbItem =
+                    GunModel dbItem =
                         ItemsDataBase.Instance.GetGunByID(gunItem.ItemKey);
                     dbItem.CurrentFragments += todayData.RewardAmount * doubleAmount;
                 }
                 else if (gunItem.ItemType == 1)
                 {
-                    GameDataEditor.GDEWeaponData dbItem =
+                    GunModel dbItem =
                         ItemsDataBase.Instance.GetGunByID(gunItem.ItemKey);
                     dbItem.CurrentFragments += todayData.RewardAmount * doubleAmount;
                 }
                 else if (gunItem.ItemType == 3)
                 {
-                    GameDataEditor.GDEAllyData dbItem =
+                    AllyModel dbItem =
                         ItemsDataBase.Instance.GetAllyByID(gunItem.ItemKey);
                     dbItem.CurrentFragments += todayData.RewardAmount * doubleAmount;
                 }
                 else if (gunItem.ItemType == 2)
                 {
-                    GameDataEditor.GDEArmorData dbItem =
+                    ArmorModel dbItem =
                         ItemsDataBase.Instance.GetArmorByID(gunItem.ItemKey);
                     dbItem.CurrentFragments += todayData.RewardAmount * doubleAmount;
                 }

@@ -1,6 +1,5 @@
 using Prime31.StateKit;
 using UnityEngine;
-using UnityEngine.Networking;
 using com.lanbenex;
 using System.Collections.Generic;
 

@@ -1,6 +1,5 @@
 using Prime31.StateKit;
 using UnityEngine;
-using UnityEngine.Networking;
 
 /// <summary>
 /// Versus-mode hiding: waits HideDuration, then decides what to do next.

@@ -1,6 +1,5 @@
 using Prime31.StateKit;
 using UnityEngine;
-using UnityEngine.Networking;
 
 /// <summary>
 /// Versus-mode decision after a fixed 0.8 s pause: attack, hide or move, with each chance scaled by

@@ -1,6 +1,5 @@
 using Prime31.StateKit;
 using UnityEngine;
-using UnityEngine.Networking;
 
 /// <summary>
 /// Campaign enemy decision after a fixed 0.8 s pause: attack with Aggressivity probability,

@@ -3,13 +3,9 @@ using UnityEngine.UI;
 using System;
 using System.Collections.Generic;
 using belranex.UI;
-using Assets._Assets_.Scripts.MapMission;
-using Assets._Assets_.Scripts.JosnDataAccess.Script;
-using Cache = Assets._Assets_.Scripts.General.Cache;
 using GameDataEditor;
 using LitJson;
 using Assets._Assets_.Scripts.Server;
-using Assets._Assets_.Scripts.Data;
 
 public enum GameResultDefine
 {

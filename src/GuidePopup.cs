@@ -1,5 +1,4 @@
 using System;
-using GameStructs;
 using UnityEngine;
 using System.Collections.Generic;
 using JetBrains.Annotations;

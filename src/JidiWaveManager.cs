@@ -97,7 +97,7 @@ public class JidiWaveManager : MonoBehaviour
         List<Equipment> equipments = PvpPlayer.equipments;
         for (int i = 0, count = equipments.Count; i < count; i++)
         {
-            switch (equipments[i].itemType)
+            switch ((ItemTypes)equipments[i].itemType)
             {
                 case ItemTypes.PrimaryWeapon:
                     weaponEquip1 = equipments[i].items[0];

@@ -465,7 +465,7 @@ public class MissionController : MonoBehaviour
     /// value -1 finishes the mission at completeStage. Any other value is added as progress, and
     /// completeStage is then ignored. extraParam filters only the cases that compare it.
     /// </summary>
-    public void Collect(MissionGroup groupType, MissionName missionName, int value, string extraParam, int completeStage)
+    public void Collect(MissionGroup groupType, MissionName missionName, int value, string extraParam = "", int completeStage = 0)
     {
         if (groupType == MissionGroup.Daily)
         {

@@ -1,6 +1,5 @@
 using System;
 
-using belranex.SystemCommon;
 using belranex.UI;
 
 public class SaleManager

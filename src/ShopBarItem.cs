@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using belranex.UI;
-using Tapjoy;
 
 /// <summary>
 /// Top-bar HUD. Each frame it pulls player totals into change-detecting properties, so sounds and

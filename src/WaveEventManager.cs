@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using PathologicalGames;
-using UnityEngine.SceneManagement;
 
 public class WaveEventManager : MonoBehaviour
 {
