@@ -3,11 +3,16 @@ using UnityEngine;
 
 public static class Localization
 {
-    /// <summary>The chosen language, kept in the "Language" preference as NGUI keeps it.</summary>
+    /// <summary>The chosen language, kept in the "Language" preference as NGUI keeps it; a change is sent to the UI as OnLocalize.</summary>
     public static string language
     {
         get { return PlayerPrefs.GetString("Language", "English"); }
-        set { PlayerPrefs.SetString("Language", value); }
+        set
+        {
+            if (language == value) return;
+            PlayerPrefs.SetString("Language", value);
+            UIRoot.Broadcast("OnLocalize");
+        }
     }
 
     public static string Get(string key) { return key; }
