@@ -2,4 +2,6 @@
 namespace UnityEngine
 {
     public class Sprite : Object { }
+
+    public class AudioClip : Object { }
 }

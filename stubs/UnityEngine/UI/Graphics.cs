@@ -8,6 +8,7 @@ namespace UnityEngine
         [SerializeField] float m_Alpha = 1f;
 
         public float alpha { get { return m_Alpha; } set { m_Alpha = Mathf.Clamp01(value); } }
+        public bool blocksRaycasts = true;
     }
 
     public class CanvasRenderer : Component
