@@ -50,7 +50,7 @@ public class EnemyWarGearThinkingState : SKState<AgentAI>
             {
                 // Navigation is turned off while attacking, so the vehicle stays put while its
                 // weapons turn.
-                _enemyWG.NavAgent.enabled = false;
+                _enemyWG.NavMeshAgent.enabled = false;
 
                 // Only tanks and helicopters have attack states. Any other type stays in thinking
                 // and rolls again on the next reason call.
@@ -66,7 +66,7 @@ public class EnemyWarGearThinkingState : SKState<AgentAI>
             else
             {
                 // Navigation is turned back on before moving.
-                _enemyWG.NavAgent.enabled = true;
+                _enemyWG.NavMeshAgent.enabled = true;
 
                 _machine.changeState<AIMoveState>();
             }

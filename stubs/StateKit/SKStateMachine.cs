@@ -36,7 +36,8 @@ namespace Prime31.StateKit
             currentState.update(deltaTime);
         }
 
-        /// <summary>Ends the current state and begins the state of type R; nothing happens when R is current.</summary>
+        /// <summary>Ends the current state and begins the state of type R, which it returns; nothing happens when R is
+        /// current. A state may change state again in its begin.</summary>
         public R changeState<R>() where R : SKState<T>
         {
             var newType = typeof(R);
@@ -50,7 +51,7 @@ namespace Prime31.StateKit
             currentState.begin();
             elapsedTimeInState = 0f;
             if (onStateChanged != null) onStateChanged();
-            return (R)currentState;
+            return (R)next;
         }
     }
 }

@@ -1,0 +1,218 @@
+// Stand-in for the game's login, game and data servers: answers the REST paths the game calls, keeping everything in memory.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Text;
+using System.Text.Json;
+using System.Text.Json.Nodes;
+using System.Threading;
+
+/// <summary>
+/// One HTTP listener on 127.0.0.1 serves the three servers under their own path:
+/// LoginServer/rest/100/, FPSGameServer/rest/100/ and FPSServer/rest/100/. Every reply is the
+/// game's envelope {"status","errorMessage","content","errorCode"}, whose content is JSON written
+/// into a string.
+/// </summary>
+public class GameServer : IDisposable
+{
+    readonly HttpListener _listener = new HttpListener();
+    readonly Thread _thread;
+    readonly object _lock = new object();
+
+    // Accounts and their login codes and tokens.
+    readonly Dictionary<uint, JsonObject> _accounts = new Dictionary<uint, JsonObject>();
+    readonly Dictionary<string, uint> _codes = new Dictionary<string, uint>();
+    uint _nextAccountId = 1;
+
+    // Server groups and the servers they run on.
+    readonly JsonArray _servers = new JsonArray(
+        new JsonObject { ["id"] = 1, ["serverName"] = "S1", ["ipAddress"] = "127.0.0.1", ["status"] = true, ["notes"] = "", ["groupCount"] = 2 });
+    readonly JsonArray _groups = new JsonArray(
+        new JsonObject { ["id"] = 1, ["serverId"] = 1, ["groupName"] = "G1", ["status"] = true, ["notes"] = "", ["userCount"] = 0 },
+        new JsonObject { ["id"] = 2, ["serverId"] = 1, ["groupName"] = "G2", ["status"] = true, ["notes"] = "", ["userCount"] = 0 });
+
+    // Each player's backed-up data (a UserData object).
+    readonly Dictionary<uint, JsonObject> _savedData = new Dictionary<uint, JsonObject>();
+
+    /// <summary>What the game sent last, by path without its ids (e.g. "POST map/result").</summary>
+    public readonly Dictionary<string, JsonNode> Received = new Dictionary<string, JsonNode>();
+
+    public int Port { get; private set; }
+    public string BaseUrl { get { return "http://127.0.0.1:" + Port + "/"; } }
+    public string LoginServerBaseUrl { get { return BaseUrl + "LoginServer/rest/100/"; } }
+    public string GameServerBaseUrl { get { return BaseUrl + "FPSGameServer/rest/100/"; } }
+    public string FPSServerBaseUrl { get { return BaseUrl + "FPSServer/rest/100/"; } }
+
+    /// <summary>Starts listening at the port; port 0 picks a free one.</summary>
+    public GameServer(int port = 0)
+    {
+        Port = port == 0 ? FreePort() : port;
+        _listener.Prefixes.Add(BaseUrl);
+        _listener.Start();
+        _thread = new Thread(Serve) { IsBackground = true, Name = "GameServer" };
+        _thread.Start();
+    }
+
+    static int FreePort()
+    {
+        var probe = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        return port;
+    }
+
+    public void Dispose()
+    {
+        try { _listener.Stop(); _listener.Close(); } catch (ObjectDisposedException) { }
+    }
+
+    void Serve()
+    {
+        while (_listener.IsListening)
+        {
+            HttpListenerContext context;
+            try { context = _listener.GetContext(); }
+            catch (Exception) { return; }
+            ThreadPool.QueueUserWorkItem(_ => Handle(context));
+        }
+    }
+
+    void Handle(HttpListenerContext context)
+    {
+        string body;
+        using (var reader = new StreamReader(context.Request.InputStream, Encoding.UTF8)) body = reader.ReadToEnd();
+        string reply;
+        try
+        {
+            lock (_lock) reply = Route(context.Request.HttpMethod, context.Request.Url.AbsolutePath, context.Request.QueryString, body);
+        }
+        catch (Exception e)
+        {
+            reply = Error("server-error", e.Message);
+        }
+        byte[] bytes = Encoding.UTF8.GetBytes(reply);
+        context.Response.StatusCode = reply == null ? 404 : 200;
+        context.Response.ContentType = "application/json";
+        context.Response.OutputStream.Write(bytes ?? new byte[0], 0, bytes == null ? 0 : bytes.Length);
+        context.Response.Close();
+    }
+
+    // --- The envelope
+    static string Ok(JsonNode content)
+    {
+        return new JsonObject { ["status"] = 1, ["errorMessage"] = null, ["content"] = content == null ? "null" : content.ToJsonString(), ["errorCode"] = null }.ToJsonString();
+    }
+
+    static string Error(string errorCode, string errorMessage)
+    {
+        return new JsonObject { ["status"] = 0, ["errorMessage"] = errorMessage, ["content"] = null, ["errorCode"] = errorCode }.ToJsonString();
+    }
+
+    static JsonObject Parse(string body)
+    {
+        return string.IsNullOrEmpty(body) ? new JsonObject() : JsonNode.Parse(body) as JsonObject ?? new JsonObject();
+    }
+
+    static uint Uint(JsonNode node)
+    {
+        return node == null ? 0 : node.GetValue<uint>();
+    }
+
+    string Route(string method, string path, System.Collections.Specialized.NameValueCollection query, string body)
+    {
+        string[] parts = path.Trim('/').Split('/');
+        // parts: <server>, "rest", "100", ...
+        if (parts.Length < 4 || parts[1] != "rest") return null;
+        string[] rest = parts.Skip(3).ToArray();
+        string key = method + " " + string.Join("/", rest.Where(p => !p.All(char.IsDigit)));
+        if (body.Length > 0 && (body[0] == '{' || body[0] == '[')) Received[key] = JsonNode.Parse(body);
+        switch (key)
+        {
+            case "POST auth/regist": return Register(Parse(body));
+            case "POST auth/code": return Code(Parse(body));
+            case "POST auth/login": return Login(query["code"]);
+            case "GET auth/area": return Authorized(query["token"]) ? Ok(_groups) : Error("invalid-token", "Invalid token");
+            case "GET auth/server": return Authorized(query["token"]) ? Ok(_servers) : Error("invalid-token", "Invalid token");
+            case "POST data/savedata": return SaveData(uint.Parse(rest[1]), Parse(body));
+            case "GET data/getdata": return GetData(uint.Parse(rest[1]));
+        }
+        return null;
+    }
+
+    bool Authorized(string token)
+    {
+        return token != null && _accounts.Values.Any(a => (string)a["token"] == token);
+    }
+
+    // --- Accounts
+    /// <summary>Stores a new account (a guest when it has no name) and answers a login code.</summary>
+    string Register(JsonObject sent)
+    {
+        string name = (string)sent["userName"];
+        if (name != null && _accounts.Values.Any(a => (string)a["userName"] == name)) return Error("user-exists", "The user name is taken");
+        uint id = _nextAccountId++;
+        var account = new JsonObject
+        {
+            ["id"] = id,
+            ["userName"] = name ?? "guest" + id,
+            ["password"] = (string)sent["password"],
+            ["appName"] = (string)sent["appName"],
+            ["token"] = null
+        };
+        _accounts[id] = account;
+        return Ok(JsonValue.Create(NewCode(id)));
+    }
+
+    /// <summary>A login code for an account known by its name and password hash, or by its id and token.</summary>
+    string Code(JsonObject sent)
+    {
+        JsonObject account = null;
+        uint id = Uint(sent["id"]);
+        string token = (string)sent["token"];
+        if (id != 0 && token != null && _accounts.TryGetValue(id, out account) && (string)account["token"] == token)
+            return Ok(JsonValue.Create(NewCode(id)));
+        string name = (string)sent["userName"];
+        account = _accounts.Values.FirstOrDefault(a => (string)a["userName"] == name);
+        if (account == null || (string)account["password"] != (string)sent["password"]) return Error("wrong-password", "Wrong user name or password");
+        return Ok(JsonValue.Create(NewCode(Uint(account["id"]))));
+    }
+
+    string NewCode(uint id)
+    {
+        string code = Guid.NewGuid().ToString("N").Substring(0, 12);
+        _codes[code] = id;
+        return code;
+    }
+
+    /// <summary>Trades a code for the account, with a new token.</summary>
+    string Login(string code)
+    {
+        uint id;
+        if (code == null || !_codes.TryGetValue(code, out id)) return Error("invalid-code", "Invalid login code");
+        _codes.Remove(code);
+        var account = _accounts[id];
+        account["token"] = Guid.NewGuid().ToString("N");
+        var reply = (JsonObject)account.DeepClone();
+        reply.Remove("password");
+        return Ok(reply);
+    }
+
+    // --- Backup
+    string SaveData(uint userId, JsonObject userData)
+    {
+        if (!_accounts.ContainsKey(userId)) return Error("no-user", "Unknown user");
+        userData["id"] = userId;
+        userData["userId"] = userId;
+        _savedData[userId] = userData;
+        return Ok(userData);
+    }
+
+    string GetData(uint userId)
+    {
+        JsonObject userData;
+        return Ok(_savedData.TryGetValue(userId, out userData) ? userData : null);
+    }
+}
