@@ -1,0 +1,31 @@
+/// <summary>
+/// An enemy that closes in for a close-combat sequence with the player.
+/// </summary>
+public class AgentEnemyMelee : AgentEnemy
+{
+    public bool startCloseCombat;
+
+    public bool doCloseCombat;
+
+    protected override void OnSpawned()
+    {
+        base.OnSpawned();
+        startCloseCombat = false;
+        doCloseCombat = false;
+    }
+
+    protected override void AddAttackState()
+    {
+        StateMachine.addState(new EnemyMeleeAttackState());
+    }
+
+    public override void ChangeToAiAttackState()
+    {
+        StateMachine.changeState<EnemyMeleeAttackState>();
+    }
+
+    public bool CanAttack()
+    {
+        throw new System.NotImplementedException();
+    }
+}

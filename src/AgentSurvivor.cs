@@ -1,0 +1,6 @@
+/// <summary>
+/// A survivor that zombies chase.
+/// </summary>
+public class AgentSurvivor : AgentAI
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Speech texts over characters.
+/// </summary>
+public class DialogText : HUDText
+{
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// What a weapon controller fires through.
+/// </summary>
+public interface IWeaponHandler
+{
+    void StartForceFire(Vector3 dest);
+
+    void StopForceFire();
+}

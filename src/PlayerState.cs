@@ -1,0 +1,8 @@
+/// <summary>
+/// The player's stance.
+/// </summary>
+public enum PlayerState
+{
+    StandUp,
+    Crouch,
+}
