@@ -1,0 +1,6 @@
+/// <summary>
+/// The daily and main missions.
+/// </summary>
+public class MissionViewPage : BasePrimaryViewPage
+{
+}

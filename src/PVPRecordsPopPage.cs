@@ -1,0 +1,6 @@
+/// <summary>
+/// The player's past PVP battles.
+/// </summary>
+public class PVPRecordsPopPage : BaseViewPage
+{
+}

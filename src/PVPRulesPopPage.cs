@@ -1,0 +1,6 @@
+/// <summary>
+/// The PVP rules.
+/// </summary>
+public class PVPRulesPopPage : BaseViewPage
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// The player-against-player menu.
+/// </summary>
+public class PVPViewPage : BasePrimaryViewPage
+{
+}
