@@ -11,15 +11,13 @@ public static class NGUIExtension
     static readonly Dictionary<UIRect, Tween> _fades = new Dictionary<UIRect, Tween>();
 
     /// <summary>
-    /// Fades the object's panel or widget in or out; an object without one is shown or hidden at
-    /// once.
+    /// Fades the object's panel or widget in or out; an object without one has nothing to fade.
     /// </summary>
     public static void _TweenAlpha(this GameObject go, bool show, float duration = 0.25f, Action onComplete = null)
     {
         var rect = go.GetComponent<UIRect>();
         if (rect == null)
         {
-            go.SetActive(show);
             if (onComplete != null) onComplete();
             return;
         }
