@@ -1,5 +1,6 @@
 /// <summary>
-/// The kinds of play statistics DataCollector counts.
+/// The kinds of play statistics DataCollector counts. A mission whose MissionType has the same name
+/// reads its counter.
 /// </summary>
 public enum DataType
 {
@@ -10,5 +11,7 @@ public enum DataType
     ShotsFired,
     LevelBestCombo,
     TotalStar,
-    Exp
+    Exp,
+    KillEnemy,
+    HeadshotKillEnemy
 }
