@@ -1,4 +1,5 @@
 using System;
+using belranex.UI;
 using UnityEngine;
 using Xunit;
 
@@ -14,6 +15,8 @@ public abstract class EngineTest : IDisposable
     protected EngineTest()
     {
         FrameDriver.Reset(DataPath);
+        UIPopup.KillAll();
+        UIPopup.StopActivityIndicator();
     }
 
     /// <summary>Quits the game and starts it again on the same preferences.</summary>
@@ -33,11 +36,25 @@ public abstract class EngineTest : IDisposable
         return component;
     }
 
+    /// <summary>The popup view of the "Popup" scene.</summary>
+    protected static UIPopup PopupScene()
+    {
+        return SceneObject<UIPopup>("Popup", p =>
+        {
+            p.Dialog = Child<Transform>(p, "Dialog").gameObject;
+            p.MessageLabel = Child<UILabel>(p, "Message");
+            p.TitleLabel = Child<UILabel>(p, "Title");
+            p.CancelButton = Child<Transform>(p, "Cancel").gameObject;
+            p.ActivityIndicator = Child<Transform>(p, "Activity").gameObject;
+            p.ActivityLabel = Child<UILabel>(p, "ActivityLabel");
+        });
+    }
+
     protected static T Child<T>(Component parent, string name) where T : Component
     {
         var go = new GameObject(name);
         go.transform.SetParent(parent.transform, false);
-        return go.AddComponent<T>();
+        return go.GetComponent<T>() ?? go.AddComponent<T>();
     }
 
     public void Dispose()

@@ -7,18 +7,6 @@ using Xunit;
 
 public class StartTests : EngineTest
 {
-    static UIPopup PopupScene()
-    {
-        return SceneObject<UIPopup>("Popup", p =>
-        {
-            p.Dialog = new GameObject("Dialog");
-            p.Dialog.transform.SetParent(p.transform);
-            p.MessageLabel = Child<UILabel>(p, "Message");
-            p.TitleLabel = Child<UILabel>(p, "Title");
-            p.CancelButton = new GameObject("Cancel");
-        });
-    }
-
     [Fact]
     public void FirstLaunchPicksTheLanguageOnceAndStoresTheFirstStartSettings()
     {

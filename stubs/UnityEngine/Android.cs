@@ -9,9 +9,11 @@ namespace UnityEngine
         public AndroidJavaProxy(string javaInterface) { }
     }
 
-    public class AndroidJavaObject
+    public class AndroidJavaObject : System.IDisposable
     {
         public AndroidJavaObject(string className, params object[] args) { }
+
+        public void Dispose() { }
 
         public void Call(string methodName, params object[] args) { }
         public T Call<T>(string methodName, params object[] args) { return Answer<T>(); }
