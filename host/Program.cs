@@ -9,6 +9,7 @@ public static class Program
     public static int Main(string[] args)
     {
         int frames = 600;
+        string server = "http://127.0.0.1:8080/";
         string data = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "shooter");
         for (int i = 0; i + 1 < args.Length; i += 2)
         {
@@ -16,11 +17,17 @@ public static class Program
             {
                 case "--frames": frames = int.Parse(args[i + 1]); break;
                 case "--data": data = args[i + 1]; break;
+                case "--server": server = args[i + 1].TrimEnd('/') + "/"; break;
                 default:
-                    Console.Error.WriteLine("usage: host [--frames N] [--data FOLDER]");
+                    Console.Error.WriteLine("usage: host [--frames N] [--data FOLDER] [--server URL]");
                     return 2;
             }
         }
+
+        // The game's servers, on this machine unless another address is given.
+        ServerConstants.LoginServerBaseUrl = server + "LoginServer/rest/100/";
+        ServerConstants.GameServerBaseUrl = server + "FPSGameServer/rest/100/";
+        ServerConstants.FPSServerBaseUrl = server + "FPSServer/rest/100/";
 
         FrameDriver.Reset(data);
         FrameDriver.SceneLoaded += (scene, additive) =>

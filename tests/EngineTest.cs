@@ -10,6 +10,18 @@ using Xunit;
 /// </summary>
 public abstract class EngineTest : IDisposable
 {
+    /// <summary>The stand-in of the game's servers, started once for all tests; the game's server addresses point at it.</summary>
+    protected static readonly GameServer Server = StartServer();
+
+    static GameServer StartServer()
+    {
+        var server = new GameServer();
+        ServerConstants.LoginServerBaseUrl = server.LoginServerBaseUrl;
+        ServerConstants.GameServerBaseUrl = server.GameServerBaseUrl;
+        ServerConstants.FPSServerBaseUrl = server.FPSServerBaseUrl;
+        return server;
+    }
+
     protected readonly string DataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "shooter-test-" + Guid.NewGuid().ToString("N"));
 
     protected EngineTest()
