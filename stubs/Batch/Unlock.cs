@@ -43,10 +43,10 @@ namespace Batch
 
     public class UnlockModule
     {
-        // The service's side, shared by every plugin: the codes it knows, the codes used, and what this user has redeemed.
+        // The service's side, shared by every plugin: the codes it knows, the codes used, and what each install (its data folder) has redeemed.
         static readonly Dictionary<string, Offer> s_codes = new Dictionary<string, Offer>();
         static readonly HashSet<string> s_consumed = new HashSet<string>();
-        static readonly List<Offer> s_redeemed = new List<Offer>();
+        static readonly Dictionary<string, List<Offer>> s_redeemed = new Dictionary<string, List<Offer>>();
         static readonly List<Offer> s_automatic = new List<Offer>();
 
         internal bool m_started;
@@ -69,7 +69,6 @@ namespace Batch
             {
                 s_codes.Clear();
                 s_consumed.Clear();
-                s_redeemed.Clear();
                 s_automatic.Clear();
             });
         }
@@ -90,7 +89,7 @@ namespace Batch
                 else if (!s_consumed.Add(code)) Failed(code, FailReason.InvalidCode, new CodeErrorInfo(CodeErrorType.AlreadyConsumed));
                 else
                 {
-                    s_redeemed.Add(offer);
+                    Redeemed().Add(offer);
                     if (RedeemCodeSuccess != null) RedeemCodeSuccess(code, offer);
                 }
             });
@@ -105,8 +104,15 @@ namespace Batch
                 {
                     if (RestoreFailed != null) RestoreFailed(FailReason.NotStarted);
                 }
-                else if (RestoreSuccess != null) RestoreSuccess(s_redeemed.SelectMany(o => o.Features).ToList());
+                else if (RestoreSuccess != null) RestoreSuccess(Redeemed().SelectMany(o => o.Features).ToList());
             });
+        }
+
+        static List<Offer> Redeemed()
+        {
+            List<Offer> redeemed;
+            if (!s_redeemed.TryGetValue(Application.persistentDataPath, out redeemed)) s_redeemed[Application.persistentDataPath] = redeemed = new List<Offer>();
+            return redeemed;
         }
 
         void Failed(string code, FailReason reason, CodeErrorInfo infos)
@@ -120,7 +126,7 @@ namespace Batch
                 foreach (var offer in s_automatic.ToList())
                 {
                     s_automatic.Remove(offer);
-                    s_redeemed.Add(offer);
+                    Redeemed().Add(offer);
                     if (RedeemAutomaticOffer != null) RedeemAutomaticOffer(offer);
                 }
             var due = m_pending;
