@@ -185,14 +185,21 @@ public class ShopTests : EngineTest
     }
 
     [Fact]
-    public void ShopOrderPutsFreeOffersFirstThenPacksByListAndOnlineBeforeSMS()
+    public void ShopTilesSortFreeOffersFirstThenPacksByTheListAndOnlineBeforeSMS()
     {
         Shop();
-        var free = Child<FreeItem>(items["CoinsPack2"].transform.parent, "Free");
-        free.SetValue(FreeItemType.Video);
-        var batch = Child<FreeItem>(free.transform.parent, "Batch");
-        Assert.True(IAPHandler.Sort(free.transform, items["CoinsPack2"].transform) < 0);
-        Assert.True(IAPHandler.Sort(batch.transform, free.transform) < 0);
+        var grid = items["CoinsPack2"].transform.parent;
+        var free = SceneObject<FreeItems>("FreeItems", f =>
+        {
+            f.freeItemTemplate = Child<FreeItem>(grid, "Template");
+            f.freeItems = new List<FreeItem>();
+        });
+        Assert.Equal(new[] { "Batch", "Tapjoy", "Video" }, free.freeItems.ConvertAll(item => item.name));
+        Assert.False(free.freeItemTemplate.gameObject.activeSelf);
+        var video = free.freeItems[2];
+        Assert.Equal(FreeItemType.Video, video.FreeType);
+        Assert.True(IAPHandler.Sort(video.transform, items["CoinsPack2"].transform) < 0);
+        Assert.True(IAPHandler.Sort(free.freeItems[0].transform, video.transform) < 0);
         Assert.True(IAPHandler.Sort(items["RemoveAds"].transform, items["CoinsPack2"].transform) < 0);
         var sms = items["SMS CoinsPack3"];
         sms.SKU = IAPSKU.CoinsPack2;
