@@ -14,6 +14,7 @@ namespace UnityEngine
         /// <summary>Raised when a scene has been loaded: its name, and whether it was added.</summary>
         public static event Action<string, bool> SceneLoaded;
 
+        /// <summary>Set by Application.Quit; the host stops running frames then.</summary>
         public static bool QuitRequested { get; internal set; }
 
         /// <summary>Exceptions that scripts threw inside engine callbacks.</summary>
@@ -43,7 +44,7 @@ namespace UnityEngine
 
         public static void Step(int frames = 1)
         {
-            for (int i = 0; i < frames && !QuitRequested; i++) Engine.RunFrame(DeltaTime);
+            for (int i = 0; i < frames; i++) Engine.RunFrame(DeltaTime);
         }
 
         /// <summary>Steps frames until the condition holds, waiting for pending HTTP requests; false when maxFrames pass first.</summary>
