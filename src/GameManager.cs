@@ -150,10 +150,10 @@ public static class GameManager
         return GiftType >= 1 && GiftType <= 3 && DateTime.UtcNow.Ticks - GiftTime <= GiftBagTicks;
     }
 
-    /// <summary>The experience level begins at: 0 for level 1, 100 for 2, 300 for 3, 600 for 4, ...</summary>
+    /// <summary>The experience level begins at: 0 for level 1, 100 for 2, 250 for 3, 450 for 4, ...</summary>
     public static uint CalculateExp(uint level)
     {
-        return level <= 1 ? 0 : 50 * level * (level - 1);
+        return level <= 1 ? 0 : 25 * (level - 1) * (level + 2);
     }
 
     /// <summary>
@@ -335,9 +335,20 @@ public static class GameManager
         spread2 = guns.Min(g => g.CurrentSpread);
     }
 
+    /// <summary>
+    /// The highest (first two) and lowest (last two) current damage and HP of the allies.
+    /// </summary>
     public static void MaxMinValueOfAlly(ref float rocketMedicAdd, ref float rifleAdd, ref float assaultAdd, ref float rocketMedic)
     {
-        throw new NotImplementedException();
+        AllyModel[] allies = ItemsDataBase.Instance.GetAllAllies();
+        if (allies.Length == 0)
+        {
+            return;
+        }
+        rocketMedicAdd = allies.Max(a => a.CurrentParam(AllyModel.Attributes.Damage));
+        rifleAdd = allies.Max(a => a.CurrentParam(AllyModel.Attributes.HP));
+        assaultAdd = allies.Min(a => a.CurrentParam(AllyModel.Attributes.Damage));
+        rocketMedic = allies.Min(a => a.CurrentParam(AllyModel.Attributes.HP));
     }
 
     /// <summary>
@@ -442,24 +453,13 @@ public static class GameManager
     }
 
     /// <summary>
-    /// The saved unlock index of each chapter, made on first use.
+    /// The saved unlock index of each chapter.
     /// </summary>
     public class ChapterUnlockIndexes
     {
-        private readonly Dictionary<string, ChapterUnlockIndexModel> models = new Dictionary<string, ChapterUnlockIndexModel>();
-
         public ChapterUnlockIndexModel this[string chapter]
         {
-            get
-            {
-                ChapterUnlockIndexModel model;
-                if (!models.TryGetValue(chapter, out model))
-                {
-                    model = new ChapterUnlockIndexModel(chapter);
-                    models.Add(chapter, model);
-                }
-                return model;
-            }
+            get { return new ChapterUnlockIndexModel(chapter); }
         }
     }
 }

@@ -1065,7 +1065,7 @@ public class ItemsDataBase : MonoBehaviour
 	public BaseItemModel[] GetAllItemsByShowcase(ItemTypes type)
 	{
 		BaseItemModel[] originArray = (from item in this.allItems[type]
-		                               where item.Showcase || (item as GunModel).IsPurchased
+		                               where item.Showcase || item.IsPurchased
 		                               select item).ToArray<BaseItemModel>();
 		return this.CustomSortAllies<BaseItemModel>(originArray);
 	}

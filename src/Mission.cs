@@ -229,7 +229,7 @@ public class Mission
             if (data != null)
             {
                 var source = new MissionSource(data);
-                // Binds under Key. A second Init with the same key keeps the first handler.
+                // Binds under Key. A second Init with the same key replaces the first handler.
                 source.Bind(Key, Refresh);
                 dataSources.Add(type, source);
             }

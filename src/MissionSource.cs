@@ -17,11 +17,9 @@ public class MissionSource
 
     public void Bind(string key, DataDelegate del)
     {
-        // Only one handler per key. Later binds with the same key are ignored.
-        if (!data.OnCollect.ContainsKey(key))
-        {
-            data.OnCollect.Add(key, del);
-        }
+        // Only one handler per key: the mission bound last under a key (the map page makes new
+        // ones each time it shows) replaces the one before.
+        data.OnCollect[key] = del;
     }
 
     public void Unbind(string key)
