@@ -364,13 +364,10 @@ public static class GameManager
         AddCup(ItemTypes.Ally, ItemsDataBase.Instance.GetAllAllies());
     }
 
-    /// <summary>Title and level of each cup.</summary>
+    /// <summary>Title and level of each cup, counted again.</summary>
     public static List<KeyValuePair<string, int>> GetAllCups()
     {
-        if (cups.Count == 0)
-        {
-            RefreshCups();
-        }
+        RefreshCups();
         return cups;
     }
 
