@@ -14,7 +14,8 @@ namespace UnityEngine
         /// <summary>Raised when a scene has been loaded: its name, and whether it was added.</summary>
         public static event Action<string, bool> SceneLoaded;
 
-        public static bool QuitRequested { get; internal set; }
+        /// <summary>Set by Application.Quit; frames stop until it is cleared (a test that begins behind a quit clears it).</summary>
+        public static bool QuitRequested { get; set; }
 
         /// <summary>Exceptions that scripts threw inside engine callbacks.</summary>
         public static readonly List<Exception> Exceptions = new List<Exception>();
