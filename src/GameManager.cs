@@ -335,9 +335,19 @@ public static class GameManager
         spread2 = guns.Min(g => g.CurrentSpread);
     }
 
+    /// <summary>
+    /// The highest current damage of the allies of each kind (rockets and medics, rifles, assault
+    /// troops), and the lowest of the rockets and medics.
+    /// </summary>
     public static void MaxMinValueOfAlly(ref float rocketMedicAdd, ref float rifleAdd, ref float assaultAdd, ref float rocketMedic)
     {
-        throw new NotImplementedException();
+        AllyModel[] allies = ItemsDataBase.Instance.GetAllAllies();
+        Func<string[], IEnumerable<float>> damages = kinds => allies.Where(ally => kinds.Contains(ally.EName))
+            .Select(ally => ally.CurrentParam(AllyModel.Attributes.Damage)).DefaultIfEmpty(0f);
+        rocketMedicAdd = damages(new[] { "Rocket", "Medic" }).Max();
+        rifleAdd = damages(new[] { "Rifle" }).Max();
+        assaultAdd = damages(new[] { "Assault" }).Max();
+        rocketMedic = damages(new[] { "Rocket", "Medic" }).Min();
     }
 
     /// <summary>
