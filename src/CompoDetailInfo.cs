@@ -92,8 +92,8 @@ public class CompoDetailInfo : MonoBehaviour
 		}
 
 	/// <summary>
-	/// Like SetDetail but shows value and upgradeValue as given, without reformatting; upgradeValue
-	/// must still parse as a float for the sign check.
+	/// Like SetDetail but shows value and upgradeValue as given, without reformatting; a non-empty
+	/// upgradeValue must still parse as a float for the sign check.
 	/// </summary>
 	public void SetItemDetail( string level, string value, string upgradeValue, string upgradePrice, string desc = "" )
 	{
@@ -104,7 +104,7 @@ public class CompoDetailInfo : MonoBehaviour
 			ValueLbl.text = value;
 		}
 		if (UpgradeValueLbl != null) {
-			if (float.Parse (upgradeValue) < 0) {
+			if (upgradeValue.Length == 0 || float.Parse (upgradeValue) < 0) {
 				UpgradeValueLbl.text = upgradeValue;
 			} else {
 				UpgradeValueLbl.text = "+" + upgradeValue;
