@@ -39,8 +39,9 @@ public class PrepareViewPage : BasePrimaryViewPage
         var warehouse = UIManager.Instance.WarehouseViewPage;
         warehouse.FromIndex = 2;
         UIManager.Instance.TranslatePage(this, warehouse);
-        warehouse.SetToggle(type);
+        // Before the tab changes: the tab's model state opens on the selection as it begins.
         warehouse.selIndex = index;
+        warehouse.SetToggle(type);
     }
 
     /// <summary>
