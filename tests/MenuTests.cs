@@ -452,11 +452,37 @@ public class MenuTests : MenuTest
         Settle();
         Assert.Same(main, Ui.CurrentViewPage);
 
+        DailyRewardsScene();
+        main.OnDailyRewardClick();
+        Settle();
+        Assert.True(Ui.dailyPopPage.gameObject.activeSelf);
+        Assert.Equal(ItemsDataBase.Instance.DailyRewardInfo.Count, Ui.dailyPopPage.dailyRewardGrid.transform.childCount);
+        Ui.dailyPopPage.OnCloseBtnClick();
+
         main.OnFirstIapClick();
         Settle();
         Assert.True(Ui.FirstIAPViewPage.gameObject.activeSelf);
         Assert.Equal("lb-daily-receive", Ui.FirstIAPViewPage.buttonLabel.text);
         Assert.Same(main, Ui.CurrentViewPage);
+    }
+
+    // The daily rewards' list and the pool of its days.
+    void DailyRewardsScene()
+    {
+        var prefab = FrameDriver.CreatePrefab("DayRewardItem");
+        var day = prefab.AddComponent<DailyRewardItem>();
+        day.Icon = Child<UISprite>(day, "Icon");
+        day.amountLabel = Label(day, "Amount");
+        day.bg = Child<UISprite>(day, "Bg");
+        day.clickButton = Child<UIButton>(day, "Button");
+        day.doubleGroup = Go(day, "Double");
+        day.DailyReddot = Go(day, "Reddot");
+        day.receiveTag = Go(day, "Received");
+        day.selectTag = Go(day, "Selected");
+        SceneObject<UIPrefabPoolManager>("Pools", pools => pools.PrefabPoolCollection =
+            new System.Collections.Generic.List<UIPrefabPool> { new UIPrefabPool { Prefab = prefab.AddComponent<UIPoolObject>() } });
+        Ui.dailyPopPage.dailyRewardGrid = Child<UIGrid>(Ui.dailyPopPage, "Grid");
+        Ui.dailyPopPage.scrollView = Child<UIScrollView>(Ui.dailyPopPage, "Scroll");
     }
 
     [Fact]
@@ -485,7 +511,7 @@ public class MenuTests : MenuTest
     }
 
     [Fact]
-    public void SalePackOfferOpensAtLevelsThreeEightAndFifteenForFortyEightHours()
+    public void SalePackOfferFollowsThePlayerLevelForFortyEightHoursUntilBought()
     {
         MenuScene();
         var bar = Ui.TopBarItem;
