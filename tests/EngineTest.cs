@@ -13,6 +13,9 @@ public abstract class EngineTest : IDisposable
     /// <summary>The stand-in of the game's servers, started once for all tests; the game's server addresses point at it.</summary>
     protected static readonly GameServer Server = StartServer();
 
+    // Starts the server before the first test builds anything, not when a test first reads Server.
+    static EngineTest() { }
+
     static GameServer StartServer()
     {
         var server = new GameServer();
