@@ -23,16 +23,21 @@ public class NetManager: MonoBehaviour
 
     public void getJidiAgainstPlayers (uint rankId, int score, string preids, int pvpGroup, ServerCallback callback)
     {
-
+        string url = ServerConstants.GameServerBaseUrl + "jidi/" + Account.Instance.id + "/against?rankid=" + rankId + "&score=" + score + "&preids=" + preids + "&pvpgroup=" + pvpGroup + "&token=" + Account.Instance.token;
+        StartCoroutine (restJson (url, null, callback));
     }
     public void upgradeJidiLevel (JidiServerData jidiModel, string type, ServerCallback callback)
     {
         string msg = JsonMapper.ToJson (jidiModel);
+        string url = ServerConstants.GameServerBaseUrl + "jidi/" + Account.Instance.id + "/upgrade/" + jidiModel.model.id + "?type=" + type + "&token=" + Account.Instance.token;
+        StartCoroutine (restJson (url, msg, callback));
     }
 
     public void uploadJidiResult (JidiUploadModel uploadModel, ServerCallback callback)
     {
         string msg = JsonMapper.ToJson (uploadModel);
+        string url = ServerConstants.GameServerBaseUrl + "jidi/" + Account.Instance.id + "/result?token=" + Account.Instance.token;
+        StartCoroutine (restJson (url, msg, callback));
     }
 
     public void getJidiDataCrystal (JidiServerData jidiModel, ServerCallback callback)
@@ -65,62 +70,83 @@ public class NetManager: MonoBehaviour
 
     public void getUserJidiData (ServerCallback callback)
     {
-
+        string url = ServerConstants.GameServerBaseUrl + "jidi/" + Account.Instance.id + "?token=" + Account.Instance.token;
+        StartCoroutine (restJson (url, null, callback));
     }
 
     public void getPvpRecordList (ServerCallback callback)
     {
+        string url = ServerConstants.GameServerBaseUrl + "pvp/" + Account.Instance.id + "/records?token=" + Account.Instance.token;
+        StartCoroutine (restJson (url, null, callback));
     }
 
     public void getPvpAgainstPlayers (uint rankId, int score, string preids, int pvpGroup, ServerCallback callback)
     {
-        
+        string url = ServerConstants.GameServerBaseUrl + "pvp/" + Account.Instance.id + "/against?rankid=" + rankId + "&score=" + score + "&preids=" + preids + "&pvpgroup=" + pvpGroup + "&token=" + Account.Instance.token;
+        StartCoroutine (restJson (url, null, callback));
     }
 
     public void getPvpRankListByType (int pvpGroup, ServerCallback callback)
     {
+        string url = ServerConstants.GameServerBaseUrl + "pvp/" + Account.Instance.id + "/ranklist?pvpgroup=" + pvpGroup + "&token=" + Account.Instance.token;
+        StartCoroutine (restJson (url, null, callback));
     }
 
     public void getUserPvpRank (ServerCallback callback)
     {
+        string url = ServerConstants.GameServerBaseUrl + "pvp/" + Account.Instance.id + "/rank?token=" + Account.Instance.token;
+        StartCoroutine (restJson (url, null, callback));
     }
 
     public void updateAccountGeneralChanges (AccountGeneral generalChanges, ServerCallback callback)
     {
-
+        string msg = JsonMapper.ToJson (generalChanges);
+        string url = ServerConstants.GameServerBaseUrl + "users/" + Account.Instance.id + "/general?token=" + Account.Instance.token;
+        StartCoroutine (restJson (url, msg, callback));
     }
 
     public void getRankingList (uint maxRank, ServerCallback callback)
     {
-
+        string url = ServerConstants.GameServerBaseUrl + "ranking/" + Account.Instance.id + "?maxrank=" + maxRank + "&token=" + Account.Instance.token;
+        StartCoroutine (restJson (url, null, callback));
     }
 
     public void getMapInfo (ServerCallback callback)
     {
-
+        string url = ServerConstants.GameServerBaseUrl + "map/" + Account.Instance.id + "?token=" + Account.Instance.token;
+        StartCoroutine (restJson (url, null, callback));
     }
 
     public void getItemInfo (ServerCallback callback)
     {
-
+        string url = ServerConstants.GameServerBaseUrl + "item/" + Account.Instance.id + "?token=" + Account.Instance.token;
+        StartCoroutine (restJson (url, null, callback));
     }
 
     public void updateEquipment (Equipment data, ServerCallback callback)
     {
-        
+        string msg = JsonMapper.ToJson (data);
+        string url = ServerConstants.GameServerBaseUrl + "equipment/" + Account.Instance.id + "?token=" + Account.Instance.token;
+        StartCoroutine (restJson (url, msg, callback));
     }
 
     public void uploadMapResult (MapUpload upload, ServerCallback callback)
     {
-        
+        string msg = JsonMapper.ToJson (upload);
+        string url = ServerConstants.GameServerBaseUrl + "map/" + Account.Instance.id + "/result?token=" + Account.Instance.token;
+        StartCoroutine (restJson (url, msg, callback));
     }
 
     public void getServerData (uint groupId, uint playerId, string token, ServerCallback callback)
     {
+        string url = ServerConstants.GameServerBaseUrl + "users/" + playerId + "/all?token=" + token + "&groupid=" + groupId;
+        StartCoroutine (restJson (url, null, callback));
     }
 
     public void getAccountGeneral (uint groupId, uint playerId, string token, ServerCallback callback)
     {
+        string url = ServerConstants.GameServerBaseUrl + "users/" + playerId + "?token=" + token + "&groupid=" + groupId;
+        StartCoroutine (restJson (url, null, callback));
     }
 
     public void login (Account account, ServerCallback callback)
@@ -140,7 +166,9 @@ public class NetManager: MonoBehaviour
 
     public void updateAccount (Account account, ServerCallback callback)
     {
-        
+        string url = accountUrl + "/update";
+        string jsonStr = JsonMapper.ToJson (account);
+        StartCoroutine (restJson (url, jsonStr, callback));
     }
     
     public void getServerList (string token, ServerCallback callback)
@@ -189,7 +217,9 @@ public class NetManager: MonoBehaviour
 
     public void uploadPvpResult (PVPResult pvpResult, int srcId, int srcRank, int targetRank, int pvpGroup, ServerCallback callback)
     {
-
+        string msg = JsonMapper.ToJson (pvpResult);
+        string url = ServerConstants.GameServerBaseUrl + "pvp/" + Account.Instance.id + "/result?srcid=" + srcId + "&srcrank=" + srcRank + "&targetrank=" + targetRank + "&pvpgroup=" + pvpGroup + "&token=" + Account.Instance.token;
+        StartCoroutine (restJson (url, msg, callback));
     }
 
     public void getAccountData (string userId, ServerCallback callback)

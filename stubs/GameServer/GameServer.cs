@@ -36,6 +36,10 @@ public class GameServer : IDisposable
     // Each player's backed-up data (a UserData object).
     readonly Dictionary<uint, JsonObject> _savedData = new Dictionary<uint, JsonObject>();
 
+    // Each player's equipment groups (one per item type) and level progress (one map per chapter).
+    readonly Dictionary<uint, JsonArray> _equipment = new Dictionary<uint, JsonArray>();
+    readonly Dictionary<uint, JsonArray> _maps = new Dictionary<uint, JsonArray>();
+
     /// <summary>What the game sent last, by path without its ids (e.g. "POST map/result").</summary>
     public readonly Dictionary<string, JsonNode> Received = new Dictionary<string, JsonNode>();
 
@@ -134,10 +138,20 @@ public class GameServer : IDisposable
             case "POST auth/regist": return Register(Parse(body));
             case "POST auth/code": return Code(Parse(body));
             case "POST auth/login": return Login(query["code"]);
+            case "POST auth/update": return UpdateAccount(Parse(body));
             case "GET auth/area": return Authorized(query["token"]) ? Ok(_groups) : Error("invalid-token", "Invalid token");
             case "GET auth/server": return Authorized(query["token"]) ? Ok(_servers) : Error("invalid-token", "Invalid token");
             case "POST data/savedata": return SaveData(uint.Parse(rest[1]), Parse(body));
             case "GET data/getdata": return GetData(uint.Parse(rest[1]));
+        }
+        // The game server's paths start with the account id and carry its token.
+        uint player = rest.Length > 1 && rest[1].All(char.IsDigit) ? uint.Parse(rest[1]) : 0;
+        JsonObject owner;
+        if (!_accounts.TryGetValue(player, out owner) || query["token"] == null || (string)owner["token"] != query["token"]) return Error("invalid-token", "Invalid token");
+        switch (key)
+        {
+            case "POST equipment": return UpdateEquipment(player, Parse(body));
+            case "POST map/result": return MapResult(player, Parse(body));
         }
         return null;
     }
@@ -200,6 +214,20 @@ public class GameServer : IDisposable
         return Ok(reply);
     }
 
+    /// <summary>Gives the account known by its id and token the name and password hash it was sent.</summary>
+    string UpdateAccount(JsonObject sent)
+    {
+        JsonObject account;
+        if (!_accounts.TryGetValue(Uint(sent["id"]), out account) || (string)account["token"] != (string)sent["token"]) return Error("invalid-token", "Invalid token");
+        string name = (string)sent["userName"];
+        if (name != null && _accounts.Values.Any(a => a != account && (string)a["userName"] == name)) return Error("user-exists", "The user name is taken");
+        if (name != null) account["userName"] = name;
+        if (sent["password"] != null) account["password"] = (string)sent["password"];
+        var reply = (JsonObject)account.DeepClone();
+        reply.Remove("password");
+        return Ok(reply);
+    }
+
     // --- Backup
     string SaveData(uint userId, JsonObject userData)
     {
@@ -214,5 +242,59 @@ public class GameServer : IDisposable
     {
         JsonObject userData;
         return Ok(_savedData.TryGetValue(userId, out userData) ? userData : null);
+    }
+
+    // --- Equipment and levels
+    JsonArray Of(Dictionary<uint, JsonArray> store, uint player)
+    {
+        JsonArray list;
+        if (!store.TryGetValue(player, out list)) store[player] = list = new JsonArray();
+        return list;
+    }
+
+    static JsonObject Find(JsonArray list, Func<JsonObject, bool> match)
+    {
+        return list.OfType<JsonObject>().FirstOrDefault(match);
+    }
+
+    /// <summary>Keeps the items sent in the player's group of their type, and answers the whole group.</summary>
+    string UpdateEquipment(uint player, JsonObject sent)
+    {
+        int type = (int)sent["itemType"];
+        JsonArray groups = Of(_equipment, player);
+        JsonObject group = Find(groups, g => (int)g["itemType"] == type);
+        if (group == null) groups.Add(group = new JsonObject { ["itemType"] = type, ["playerId"] = player, ["items"] = new JsonArray() });
+        var items = (JsonArray)group["items"];
+        foreach (JsonObject item in (JsonArray)sent["items"] ?? new JsonArray())
+        {
+            items.Remove(Find(items, i => (string)i["key"] == (string)item["key"]));
+            items.Add(item.DeepClone());
+        }
+        return Ok(group);
+    }
+
+    /// <summary>Keeps a won level's best stars and done missions in its chapter, and answers the player's
+    /// levels and equipment.</summary>
+    string MapResult(uint player, JsonObject sent)
+    {
+        JsonArray maps = Of(_maps, player);
+        if ((int)sent["result"] == 1)
+        {
+            int chapter = (int)sent["chapter"], level = (int)sent["mapLevel"], type = (int)sent["mapType"];
+            JsonObject map = Find(maps, m => (int)m["chapter"] == chapter);
+            if (map == null) maps.Add(map = new JsonObject { ["id"] = maps.Count + 1, ["playerId"] = player, ["groupId"] = (uint)sent["groupId"], ["chapter"] = chapter, ["sections"] = new JsonArray() });
+            var sections = (JsonArray)map["sections"];
+            JsonObject section = Find(sections, s => (int)s["level"] == level && (int)s["type"] == type);
+            if (section == null) sections.Add(section = new JsonObject { ["level"] = level, ["star"] = 0, ["isLock"] = false, ["type"] = type, ["mission"] = new JsonArray() });
+            section["star"] = Math.Max((int)section["star"], (int)sent["star"]);
+            var missions = (JsonArray)section["mission"];
+            var sentMissions = (JsonArray)sent["mission"] ?? new JsonArray();
+            for (int i = 0; i < sentMissions.Count; i++)
+            {
+                if (i == missions.Count) missions.Add(0);
+                if ((int)sentMissions[i] == 1) missions[i] = 1;
+            }
+        }
+        return Ok(new JsonObject { ["mapList"] = maps.DeepClone(), ["equipmentList"] = Of(_equipment, player).DeepClone() });
     }
 }
