@@ -87,6 +87,7 @@ public class AccountUIManager : MonoBehaviour
             for (int i = 0; i < count; i++)
             {
                 Account account = historyAccounts[i];
+                userList.AddItem(account.userName, account);
             }
         }
 
@@ -131,6 +132,7 @@ public class AccountUIManager : MonoBehaviour
 
     public void showServerView(Servergroup newGroup)
     {
+        currentSelectGroup = newGroup;
         NGUITools.SetActive(loginPanel, false);
         NGUITools.SetActive(registPanel, false);
         NGUITools.SetActive(serverPanel, true);
@@ -197,6 +199,8 @@ public class AccountUIManager : MonoBehaviour
             startGame();
             return;
         }
+        WaitingBegin();
+        NetManager.Instance.login(currentAccount, codeCallback);
     }
 
     //跳转绑定页面
@@ -395,6 +399,7 @@ public class AccountUIManager : MonoBehaviour
             Account account = new Account();
             account.id = currentAccount.id;
             account.token = currentAccount.token;
+            account.userName = userName;
             account.password = StringEncryption.GetMd5_16(password);
             WaitingBegin();
             NetManager.Instance.updateAccount(account, bindingCallback);

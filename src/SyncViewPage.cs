@@ -106,7 +106,7 @@ public class SyncViewPage : BaseViewPage
         account.appName = ServerConstants.appname;
         account.password = StringEncryption.GetMd5_16(password);
         UIManager.Instance.WaitingBegin();
-        NetManager.Instance.login(account, loginCallback);
+        NetManager.Instance.login(account, codeCallback);
     }
 
     public void onClickUpload()
@@ -152,7 +152,7 @@ public class SyncViewPage : BaseViewPage
             a.isPurchased = alls [i].IsPurchased;
             a.idxEquiped = alls [i].IdxEquiped;
             a.skillLevel = alls [i].CurrentSkillLevel;
-            a.hpLevel = alls [i].CurrentSkillLevel;
+            a.hpLevel = alls [i].CurrentHPLevel;
             a.damageLevel = alls [i].CurrentDamageLevel;
             a.advancedLevel = alls [i].CurrentAdvancedLevel;
             a.fragments = alls [i].CurrentFragments;
@@ -197,7 +197,7 @@ public class SyncViewPage : BaseViewPage
         account.appName = ServerConstants.appname;
         account.password = StringEncryption.GetMd5_16(password);
         UIManager.Instance.WaitingBegin();
-        NetManager.Instance.userRegist(account, loginCallback);
+        NetManager.Instance.userRegist(account, codeCallback);
     }
 
     public void codeCallback(WWW www)
@@ -340,7 +340,7 @@ public class SyncViewPage : BaseViewPage
                 g.IsPurchased = allys[i].isPurchased;
                 g.IdxEquiped = allys[i].idxEquiped;
                 g.CurrentSkillLevel = allys[i].skillLevel;
-                g.CurrentSkillLevel = allys[i].hpLevel;
+                g.CurrentHPLevel = allys[i].hpLevel;
                 g.CurrentDamageLevel = allys[i].damageLevel;
                 g.CurrentAdvancedLevel = allys[i].advancedLevel;
                 g.CurrentFragments = allys[i].fragments;
@@ -365,7 +365,7 @@ public class SyncViewPage : BaseViewPage
 
     public void SaveAccountPref(Account newAccount)
     {
-        string accountStr = JsonMapper.ToJson(newAccount);
+        string accountStr = JsonMapper.ToJson(new List<Account> { newAccount });
         PlayerPrefs.SetString("Account", accountStr);
         PlayerPrefs.Save();
     }
