@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using belranex.UI;
 using UnityEngine;
 using Assets._Assets_.Scripts.Server;
@@ -28,7 +29,7 @@ public class IAPViewPage : BasePrimaryViewPage
 		string accountData = PlayerPrefs.GetString("Account");
 		if (accountData != null)
 		{
-			currentAccount = (Account)JsonMapper.ToObject<Account>(accountData);
+			currentAccount = JsonMapper.ToObject<List<Account>>(accountData)?.FirstOrDefault();
 		}
 	}
 
@@ -40,7 +41,7 @@ public class IAPViewPage : BasePrimaryViewPage
 		string accountData = PlayerPrefs.GetString("Account");
 		if (accountData != null)
 		{
-			currentAccount = (Account)JsonMapper.ToObject<Account>(accountData);
+			currentAccount = JsonMapper.ToObject<List<Account>>(accountData)?.FirstOrDefault();
 			if (currentAccount != null && currentAccount.id > 0)
 			{
 				SyncLabel.text = Localization.Get("btn-sync-backup");
@@ -238,8 +239,7 @@ public class IAPViewPage : BasePrimaryViewPage
 			item.isPurchased = allAllies[i].IsPurchased;
 			item.idxEquiped = allAllies[i].IdxEquiped;
 			item.skillLevel = allAllies[i].CurrentSkillLevel;
-			// hpLevel is filled from CurrentSkillLevel, the same value as skillLevel.
-			item.hpLevel = allAllies[i].CurrentSkillLevel;
+			item.hpLevel = allAllies[i].CurrentHPLevel;
 			item.damageLevel = allAllies[i].CurrentDamageLevel;
 			item.advancedLevel = allAllies[i].CurrentAdvancedLevel;
 			item.fragments = allAllies[i].CurrentFragments;
