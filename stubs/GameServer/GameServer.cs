@@ -97,10 +97,10 @@ public class GameServer : IDisposable
         {
             reply = Error("server-error", e.Message);
         }
-        byte[] bytes = Encoding.UTF8.GetBytes(reply);
+        byte[] bytes = Encoding.UTF8.GetBytes(reply ?? string.Empty);
         context.Response.StatusCode = reply == null ? 404 : 200;
         context.Response.ContentType = "application/json";
-        context.Response.OutputStream.Write(bytes ?? new byte[0], 0, bytes == null ? 0 : bytes.Length);
+        context.Response.OutputStream.Write(bytes, 0, bytes.Length);
         context.Response.Close();
     }
 
