@@ -178,7 +178,7 @@ public class DailyRewardsViewPage : BaseViewPage
                 item.receiveTag.SetActive(false);
 
                 bool isNewDay = IsNewDay;
-                item.selectTag.SetActive(!isNewDay);
+                item.selectTag.SetActive(isNewDay);
                 // Only a claimable cell gets the red dot and the click handler.
                 if (isNewDay)
                 {

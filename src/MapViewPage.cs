@@ -497,7 +497,7 @@ public class MapViewPage : BasePrimaryViewPage
         {
             if (i == 0)
             {
-                _maps[i].CenterOn.Init(_maps[i + 1].CenterOn);
+                _maps[i].CenterOn.Init(_maps.Count > 1 ? _maps[i + 1].CenterOn : null);
             }
             else if (i == _maps.Count - 1)
             {
