@@ -1,4 +1,6 @@
 using System;
+using System.Linq;
+using System.Reflection;
 using belranex.UI;
 using UnityEngine;
 using Xunit;
@@ -63,6 +65,37 @@ public abstract class EngineTest : IDisposable
             p.ActivityIndicator = Child<Transform>(p, "Activity").gameObject;
             p.ActivityLabel = Child<UILabel>(p, "ActivityLabel");
         });
+    }
+
+    /// <summary>
+    /// Gives each unset widget field (objects, transforms, NGUI widgets, tweens) a child of its own,
+    /// named after the field.
+    /// </summary>
+    protected static T Widgets<T>(T component) where T : Component
+    {
+        foreach (var field in component.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+        {
+            var type = field.FieldType;
+            bool widget = type == typeof(UIDOTweenPosition) || type.Assembly == typeof(UILabel).Assembly && typeof(Component).IsAssignableFrom(type);
+            if (field.GetValue(component) != null || !widget && type != typeof(GameObject)) continue;
+            var child = Child<Transform>(component, field.Name);
+            field.SetValue(component, type == typeof(GameObject) ? child.gameObject : type == typeof(Transform) ? child : (object)child.gameObject.AddComponent(type));
+        }
+        return component;
+    }
+
+    protected static GameObject Prefab<T>(string name, Action<T> setup = null) where T : Component
+    {
+        var prefab = FrameDriver.CreatePrefab(name);
+        var component = prefab.AddComponent<T>();
+        if (setup != null) setup(component);
+        Widgets(component);
+        return prefab;
+    }
+
+    protected static T[] Parts<T>(Component parent, string name, int count) where T : Component
+    {
+        return Enumerable.Range(0, count).Select(i => Widgets(Child<T>(parent, name + i))).ToArray();
     }
 
     protected static T Child<T>(Component parent, string name) where T : Component

@@ -12,7 +12,7 @@ using Xunit;
 /// What the menu scene holds for the map and reward pages: the UIManager, the pages, their widgets
 /// and the pooled items they spawn.
 /// </summary>
-public abstract class MenuTest : EngineTest
+public abstract class RewardMenuTest : EngineTest
 {
     protected UIPopup Popup;
     protected UIManager UI;
@@ -60,42 +60,11 @@ public abstract class MenuTest : EngineTest
         Assert.True(FrameDriver.StepUntil(() => page.CanTransPage, 100));
     }
 
-    protected static GameObject Prefab<T>(string name, Action<T> setup = null) where T : Component
-    {
-        var prefab = FrameDriver.CreatePrefab(name);
-        var component = prefab.AddComponent<T>();
-        if (setup != null) setup(component);
-        Widgets(component);
-        return prefab;
-    }
-
     /// <summary>The scene's pools of the items the pages spawn.</summary>
     protected static void Pools(params GameObject[] prefabs)
     {
         SceneObject<UIPrefabPoolManager>("UIPrefabPoolManager", pool =>
             pool.PrefabPoolCollection = prefabs.Select(p => new UIPrefabPool { Prefab = p.AddComponent<UIPoolObject>() }).ToList());
-    }
-
-    /// <summary>
-    /// Gives each unset widget field (objects, transforms, NGUI widgets, tweens) a child of its own,
-    /// named after the field.
-    /// </summary>
-    protected static T Widgets<T>(T component) where T : Component
-    {
-        foreach (var field in component.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
-        {
-            var type = field.FieldType;
-            bool widget = type == typeof(UIDOTweenPosition) || type.Assembly == typeof(UILabel).Assembly && typeof(Component).IsAssignableFrom(type);
-            if (field.GetValue(component) != null || !widget && type != typeof(GameObject)) continue;
-            var child = Child<Transform>(component, field.Name);
-            field.SetValue(component, type == typeof(GameObject) ? child.gameObject : type == typeof(Transform) ? child : (object)child.gameObject.AddComponent(type));
-        }
-        return component;
-    }
-
-    protected static T[] Parts<T>(Component parent, string name, int count) where T : Component
-    {
-        return Enumerable.Range(0, count).Select(i => Widgets(Child<T>(parent, name + i))).ToArray();
     }
 
     protected static GDEMapLevelData Level(string key)
@@ -111,7 +80,7 @@ public abstract class MenuTest : EngineTest
     }
 }
 
-public class MapTests : MenuTest
+public class MapTests : RewardMenuTest
 {
     MapViewPage Map;
 

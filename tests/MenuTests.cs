@@ -61,6 +61,7 @@ public abstract class MenuTest : EngineTest
             // The other pages: their objects alone, whose widgets their own areas build.
             foreach (var field in typeof(UIManager).GetFields().Where(f => typeof(BaseViewPage).IsAssignableFrom(f.FieldType) && f.Name != "CurrentViewPage"))
                 if (field.GetValue(m) == null) field.SetValue(m, Page(field.FieldType, field.Name));
+            ((MissionViewPage)m.MissionViewPage).MissionItemPrefab = Prefab<MissionItem>("MissionItem", i => i.RewardItems = Parts<MissionRewardItem>(i, "Reward", 4));
         });
         FrameDriver.Step();
         // The signature check asked to quit in UIManager.Start; the tests begin behind it.
@@ -99,7 +100,7 @@ public abstract class MenuTest : EngineTest
         var go = new GameObject(name);
         go.SetActive(false);
         go.AddComponent<UIPanel>();
-        return go.AddComponent(type);
+        return Widgets(go.AddComponent(type));
     }
 
     protected static GameObject Go(Component parent, string name)

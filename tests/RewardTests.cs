@@ -5,7 +5,7 @@ using Lottery;
 using UnityEngine;
 using Xunit;
 
-public class RewardTests : MenuTest, IDisposable
+public class RewardTests : RewardMenuTest, IDisposable
 {
     /// <summary>Moves the server's date to the day of the month after the current one.</summary>
     static void ServerDay(int day)
@@ -122,7 +122,7 @@ public class RewardTests : MenuTest, IDisposable
         Open(page);
 
         var rows = Items<MissionItem>(page.MissionList).ToList();
-        Assert.Equal(4, rows.Count);
+        Assert.Equal(ItemsDataBase.Instance.DailyMissionInfo.Count, rows.Count);
         Assert.Equal("mission-daily-LuckyDraw-title", rows[0].TitleLabel.text);
         Assert.Equal("1/1", rows[0].ProgressLabel.text);
         Assert.True(rows[0].ReceiveButton.activeSelf);
@@ -133,8 +133,8 @@ public class RewardTests : MenuTest, IDisposable
         uint diamonds = GameManager.PlayerDiamond, exp = GameManager.PlayerExp;
         rows[0].OnReceiveClick();
         rows = Items<MissionItem>(page.MissionList).ToList();
-        Assert.True(rows[3].ReceivedTag.activeSelf);
-        rows[3].OnReceiveClick();
+        Assert.True(rows.Last().ReceivedTag.activeSelf);
+        rows.Last().OnReceiveClick();
         Assert.Equal(diamonds + 5, GameManager.PlayerDiamond);
         Assert.Equal(exp + 10, GameManager.PlayerExp);
 
