@@ -2,8 +2,8 @@ using com.lanbenex;
 using UnityEngine;
 
 /// <summary>
-/// The player's character. Armor takes damage before health; while invincible, nothing hurts. Its
-/// death is broadcast as "PlayerDying".
+/// The player's character, as strong as the equipped armour. Armor takes damage before health;
+/// while invincible, nothing hurts. Its death is broadcast as "PlayerDying".
 /// </summary>
 public class AgentPlayer : Agent
 {
@@ -27,6 +27,17 @@ public class AgentPlayer : Agent
         base.Awake();
         Player = this;
         PlayerWc = GetComponent<PlayerWeaponsController>();
+    }
+
+    /// <summary>
+    /// Health and armour come from the equipped armour.
+    /// </summary>
+    protected override void Start()
+    {
+        base.Start();
+        var armor = ItemsDataBase.Instance.GetEquipedArmor();
+        MaxHP = armor.CurrentPlayerHP;
+        MaxArmor = CurrentArmor = armor.CurrentArmorHP;
     }
 
     protected override void TakeDamage(Agent inAttacker, float inDamage, Transform inHitTransform, Vector3 inImpulse, string inWeaponId, E_DamageType damageType, E_BodyPart bodyPart = E_BodyPart.Body, bool bodyPartDestroyed = false)

@@ -51,11 +51,13 @@ public class GameResultController : MonoBehaviour {
     private Action _onComplete;
 
     /// <summary>
-    /// Needs SetResultType to have run first, because _currentMissions is only assigned there.
-    /// Stars and Missions need at least as many entries as there are missions.
+    /// The page is in the level scene from the start: the level's missions' stars and lines are
+    /// hidden until a result shows them. Stars and Missions need at least as many entries as there
+    /// are missions.
     /// </summary>
     private void Start()
     {
+        _currentMissions = MissionManager.Instance.CurrentLevelMission;
         VideoButton.SetActive(false);
         Buttons.SetActive(false);
         for (int i = 0; i < _currentMissions.Count; i++)

@@ -5,7 +5,8 @@ using UnityEngine;
 /// <summary>
 /// Runs a level: its state machine starts in play and goes to victory on "GameWin" and to defeat
 /// when the player dies, or the last ally of a sniper level; it remembers the experience at the
-/// start for the result page.
+/// start for the result page. The level's missions run from the start to the end of the game.
+/// Pausing stops game time until Resume.
 /// </summary>
 public class GamingManager : MonoBehaviour
 {
@@ -26,17 +27,19 @@ public class GamingManager : MonoBehaviour
         Instance = this;
         GameManager.IsGameOver = false;
         OriginalExperience = DataCollector.Query(DataType.Exp).Value;
+    }
+
+    // Listeners added in Awake would be dropped when the level scene finishes loading.
+    void Start()
+    {
         Messenger.AddListener(GlobalKeys.GAME_WIN, Victory);
         Messenger.AddListener(GlobalKeys.GAME_PLAYER_DYING, Loose);
         Messenger.AddListener(GlobalKeys.GAME_ALLY_DYING, Loose);
-    }
-
-    void Start()
-    {
         StateMachine = new SKStateMachine<GamingManager>(this, new GamingStateGaming());
         StateMachine.addState(new GamingStateMission());
         StateMachine.addState(new GamingStateVictory());
         StateMachine.addState(new GamingStateLoose());
+        MissionManager.Instance.StartOneGame();
     }
 
     void Update()
@@ -54,23 +57,42 @@ public class GamingManager : MonoBehaviour
     void OnApplicationPause(bool pause)
     {
         IsApplicationPause = pause;
+        if (pause && StateMachine.currentState is GamingStateGaming)
+        {
+            Pause();
+        }
     }
 
     public void Victory()
     {
+        MissionManager.Instance.FinishOneGame();
         StateMachine.changeState<GamingStateVictory>();
     }
 
     public void Loose()
     {
+        MissionManager.Instance.FinishOneGame();
         StateMachine.changeState<GamingStateLoose>();
     }
 
+    public void Pause()
+    {
+        TimeManager.StartSlowTimeWithTag(this, 0f, float.MaxValue);
+        UIManager.UiStateMachine.changeState<GamingUIStatePause>();
+    }
+
+    public void Resume()
+    {
+        TimeManager.StopSlowTimeWithTag(this);
+        UIManager.UiStateMachine.changeState<GamingUIStateGaming>();
+    }
+
     /// <summary>
-    /// Back to the menu scene.
+    /// Back to the menu scene, with game time running again.
     /// </summary>
     public void Menu()
     {
+        TimeManager.StopSlowTimeWithTag(this);
         LoadManager.loadUI();
     }
 }

@@ -2,8 +2,9 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// A level scene's layout: its wave settings id and its control points, enemy points by name and
-/// ally points by index. It must wake before the wave manager.
+/// A level scene's layout: its wave settings id, its enemy control points by name, and the
+/// positions that the player moves through in order. The ally points of a position are named after
+/// it and the ally's index ("A.0", "A.1"). It must wake before the wave manager.
 /// </summary>
 public class LevelManager : MonoBehaviour
 {
@@ -14,6 +15,13 @@ public class LevelManager : MonoBehaviour
     public GameObject[] EnemyControlPoints = new GameObject[0];
 
     public GameObject[] AlliesControlPoints = new GameObject[0];
+
+    public GameObject[] PlayerControlPoints = new GameObject[0];
+
+    /// <summary>
+    /// The player's current position in PlayerControlPoints.
+    /// </summary>
+    public int PlayerPointIndex { get; private set; }
 
     protected virtual void Awake()
     {
@@ -26,15 +34,30 @@ public class LevelManager : MonoBehaviour
     }
 
     /// <summary>
-    /// The ally control point of the index; null when there is none.
+    /// The point of the ally of the index at the player's position; null when there is none.
     /// </summary>
     public GameObject GetAlliesControlPoint(int index)
     {
-        return index >= 0 && index < AlliesControlPoints.Length ? AlliesControlPoints[index] : null;
+        string name = PlayerControlPoints[PlayerPointIndex].name + "." + index;
+        return Array.Find(AlliesControlPoints, point => point.name == name);
     }
 
+    /// <summary>
+    /// The player's next position; at the last one he stays there.
+    /// </summary>
+    public Transform MovePlayerForward()
+    {
+        PlayerPointIndex = Mathf.Min(PlayerPointIndex + 1, PlayerControlPoints.Length - 1);
+        return PlayerControlPoints[PlayerPointIndex].transform;
+    }
+
+    /// <summary>
+    /// Endless mode replays the last waves: the player goes back as many positions as they move
+    /// him forward.
+    /// </summary>
     public void PlayerEndlessMove(int waves)
     {
-        throw new NotImplementedException();
+        PlayerPointIndex = Mathf.Max(0, PlayerPointIndex - waves);
+        AgentPlayer.Player.transform.position = PlayerControlPoints[PlayerPointIndex].transform.position;
     }
 }

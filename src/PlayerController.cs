@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// The player's controls: the fire button, the sniper scope and the stance, over the player's
-/// character and its weapons.
+/// character and its weapons. A shot fired while auto tracking runs costs no round.
 /// </summary>
 public class PlayerController : MonoBehaviour
 {
@@ -26,21 +26,55 @@ public class PlayerController : MonoBehaviour
         PlayerState = PlayerState.StandUp;
     }
 
+    /// <summary>
+    /// The field of view through the sniper scope.
+    /// </summary>
+    public float SightFieldOfView = 20f;
+
+    public bool IsSighting { get; private set; }
+
+    bool _isFiring;
+
+    float _fieldOfView;
+
+    void Update()
+    {
+        if (_isFiring && !GameManager.IsGameOver)
+        {
+            int ammo = WeaponsCtrl.ActiveWeapon.Ammo;
+            WeaponsCtrl.ActiveWeapon.Fire();
+            if (WeaponsCtrl.ActiveWeapon.Ammo < ammo && AutoTrackingEnemy.Instance)
+            {
+                AutoTrackingEnemy.Instance.OnFire();
+            }
+        }
+    }
+
+    /// <summary>
+    /// The fire button is held: the active weapon fires as fast as it can.
+    /// </summary>
     public void OnFireButtonClickBegin()
     {
-        throw new System.NotImplementedException();
+        _isFiring = true;
     }
 
     public void OnFireButtonClickEnd()
     {
-        throw new System.NotImplementedException();
+        _isFiring = false;
+        WeaponsCtrl.StopForceFire();
     }
 
     /// <summary>
-    /// Toggles the sniper scope.
+    /// Toggles the sniper scope, which narrows the camera's view.
     /// </summary>
     public void Sight()
     {
-        throw new System.NotImplementedException();
+        var view = Camera.main;
+        if (!IsSighting)
+        {
+            _fieldOfView = view.fieldOfView;
+        }
+        IsSighting = !IsSighting;
+        view.fieldOfView = IsSighting ? SightFieldOfView : _fieldOfView;
     }
 }

@@ -467,16 +467,17 @@ public class WaveManager : MonoBehaviour
 
         // The pool key is the part after the first '/'. Example: "Enemies/Soldier" spawns
         // "Soldier". On a pool miss the coroutine keeps loading the prefab asynchronously until it
-        // gets one.
+        // gets one, and the pool spawns it.
         var prefab = PoolManager.Pools["POOL_WILL_DESTROY"].Spawn( settings.PrefabPath.Split('/')[1], point.position, point.rotation);
         while (prefab == null)
         {
             DEBUG.Log("aaa" + settings.PrefabPath);
 
             ResourceRequest loadRequest;
-            prefab = ResourceManager.LoadAsync<Transform>(settings.PrefabPath, out loadRequest);
-            if (prefab != null)
+            var loaded = ResourceManager.LoadAsync<Transform>(settings.PrefabPath, out loadRequest);
+            if (loaded != null)
             {
+                prefab = PoolManager.Pools["POOL_WILL_DESTROY"].Spawn(loaded, point.position, point.rotation);
                 break;
             }
             yield return loadRequest;

@@ -1,0 +1,157 @@
+using System.Collections.Generic;
+using System.Linq;
+using GameDataEditor;
+using PathologicalGames;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// Playing a level: what the menu leaves for it, the objects its scene and prefabs hold, and the
+/// player's hands on the fire button.
+/// </summary>
+public class LevelTests : EngineTest
+{
+    GamingUIManager UI;
+    GameResultController Result;
+    AgentPlayer Player;
+    LevelManager Layout;
+
+    /// <summary>
+    /// The level of the map key with its missions, as the map page prepares it, then the scene:
+    /// the pools with the soldier, bullet, icon and blast prefabs, the control points E1-E3, the
+    /// player's positions P1 and P2, the managers, the HUD and the result page, and the player
+    /// with his two guns and his camera.
+    /// </summary>
+    void PlayLevel(string levelKey, string waveId, params Mission[] missions)
+    {
+        GDEMapLevelData level;
+        ItemsDataBase.Instance.GetEquipedGuns();
+        GDEDataManager.DataDictionary.TryGetCustom(levelKey, out level);
+        GameManager.CurrentPlayingLevel = level;
+        var missionManager = SceneObject<MissionManager>("MissionManager", m => m.Stats = new List<Mission>());
+        SceneObject<MissionController>("MissionController");
+        missionManager.AllLevelMissions[GameManager.CurrentPlayingLevelId] = missions.ToList();
+        missionManager.AddCurrentLevelMissions(GameManager.CurrentPlayingLevelId);
+
+        var icon = FrameDriver.CreatePrefab("EnemyIcon");
+        icon.AddComponent<UIFollowEnemy>();
+        icon.AddComponent<AutoTrackingHint>().arrow = icon.AddComponent<Image>();
+        var soldier = FrameDriver.CreatePrefab("Soldier");
+        soldier.AddComponent<AgentEnemy>();
+        soldier.AddComponent<EnemyComponet>();
+        soldier.AddComponent<NavMeshAgent>();
+        soldier.AddComponent<Animator>();
+        soldier.AddComponent<AutoTrackingComponent>().iconPrefab = icon.transform;
+        new GameObject("Body").AddComponent<HitZone>().transform.SetParent(soldier.transform);
+        var blast = FrameDriver.CreatePrefab("Blast").AddComponent<Explosion>();
+        Pool(GlobalKeys.POOL_WILL_DESTROY, soldier.transform);
+        Pool(GlobalKeys.POOL_SIMPLE_BULLETS, FrameDriver.CreatePrefab("Bullet").AddComponent<Projectile>().transform);
+        Pool(GlobalKeys.POOL_UI_HUD, icon.transform);
+        Pool(GlobalKeys.POOL_WEAPON_EFFECTS, blast.transform);
+
+        Layout = SceneObject<LevelManager>("LevelManager", l =>
+        {
+            l.WaveID = waveId;
+            l.EnemyControlPoints = new[] { Point("E1", -5, 20), Point("E2", 5, 20), Point("E3", 0, 30) };
+            l.PlayerControlPoints = new[] { Point("P1", 0, 0), Point("P2", 0, 8) };
+        });
+        SceneObject<AllyManager>("AllyManager");
+        SceneObject<PlayerPositionController>("PlayerPosition");
+        SceneObject<ProjectileEffectManager>("ProjectileEffects");
+        SceneObject<WaveManager>("WaveManager");
+        SceneObject<WaveEventManager>("WaveEventManager");
+
+        UI = SceneObject<GamingUIManager>("GamingUI", ui =>
+        {
+            ui.Gaming = Child<CanvasGroup>(ui, "Gaming");
+            ui.Pause = Child<CanvasGroup>(ui, "Pause");
+            ui.Result = Child<CanvasGroup>(ui, "Result");
+            Result = ui.Result.gameObject.AddComponent<GameResultController>();
+            foreach (var field in typeof(GameResultController).GetFields().Where(f => f.FieldType == typeof(GameObject)))
+                field.SetValue(Result, Child<Transform>(Result, field.Name).gameObject);
+            foreach (var field in typeof(GameResultController).GetFields().Where(f => f.FieldType == typeof(Text)))
+                field.SetValue(Result, Child<Text>(Result, field.Name));
+            Result.Stars = Enumerable.Range(0, 3).Select(i => Child<StarResultController>(Result, "Star" + i)).ToArray();
+            Result.Missions = Enumerable.Range(0, 3).Select(i =>
+            {
+                var line = Child<MissionResultController>(Result, "Mission" + i);
+                line.Description = Child<Text>(line, "Description");
+                line.Done = Child<Transform>(line, "Done").gameObject;
+                return line;
+            }).ToArray();
+            Result.DropResultController = Child<DropResultController>(Result, "Drops");
+        });
+        SceneObject<GamingManager>("GamingManager", g => g.UIManager = UI);
+
+        Player = SceneObject<AgentPlayer>("Player", p =>
+        {
+            var bullet = PoolManager.Pools[GlobalKeys.POOL_SIMPLE_BULLETS].prefabs["Bullet"].GetComponent<Projectile>();
+            p.gameObject.AddComponent<PlayerWeaponsController>().Weapons = new[] { "Primary", "Secondary" }.Select(name =>
+            {
+                var gun = Child<WeaponFirearm>(p, name);
+                gun.Projectile = bullet;
+                return new WeaponController.WeaponItem { Weapon = gun };
+            }).ToArray();
+            p.gameObject.AddComponent<PlayerController>();
+            Child<HitZone>(p, "Body");
+            Child<Camera>(p, "Camera").gameObject.tag = "MainCamera";
+        });
+    }
+
+    static void Pool(string name, Transform prefab)
+    {
+        SceneObject<SpawnPool>(name).prefabs[prefab.name] = prefab;
+    }
+
+    static GameObject Point(string name, float x, float z)
+    {
+        var point = new GameObject(name);
+        point.transform.position = new Vector3(x, 0f, z);
+        return point;
+    }
+
+    static List<AgentEnemy> Enemies
+    {
+        get { return AgentEnemy.AgentEnemies.Values.ToList(); }
+    }
+
+    /// <summary>
+    /// The player turns to the enemy and holds the fire button until it falls.
+    /// </summary>
+    static void Shoot(AgentEnemy enemy)
+    {
+        Camera.main.transform.LookAt(enemy.BodyPosition);
+        PlayerController.Instance.OnFireButtonClickBegin();
+        Assert.True(FrameDriver.StepUntil(() => !enemy.IsAlive, 300));
+        PlayerController.Instance.OnFireButtonClickEnd();
+    }
+
+    [Fact]
+    public void WavesSpawnAtTheirPointsAndAdvanceWhenClearedWhenTheEventFinishesAndWhenTheirTimeEnds()
+    {
+        PlayLevel("MapLevel_1_1_0", "1-1-0");
+
+        Assert.True(FrameDriver.StepUntil(() => Enemies.Count == 2 && Enemies.All(e => e.IsAlive), 60));
+        Assert.Equal(0, WaveManager.Instance.CurrentWaveIndex);
+        Assert.Equal(new[] { -5f, 5f }, Enemies.Select(e => e.transform.position.x).OrderBy(x => x));
+        Assert.Equal(100f, Enemies[0].MaxHP);
+
+        Shoot(Enemies[0]);
+        FrameDriver.Step(5);
+        Assert.Equal(0, WaveManager.Instance.CurrentWaveIndex);
+        Shoot(Enemies[0]);
+
+        // The next wave moves the player forward; the wave after starts once he is there.
+        Assert.True(FrameDriver.StepUntil(() => WaveManager.Instance.CurrentWaveIndex == 2, 200));
+        Assert.Equal(8f, Player.transform.position.z, 3);
+        Assert.True(FrameDriver.StepUntil(() => Enemies.Count == 1 && Enemies[0].IsAlive, 30));
+
+        // Its ten seconds pass with the soldier alive: the last wave comes.
+        FrameDriver.Step(290);
+        Assert.Equal(2, WaveManager.Instance.CurrentWaveIndex);
+        Assert.True(FrameDriver.StepUntil(() => WaveManager.Instance.CurrentWaveIndex == 3, 30));
+        Assert.True(FrameDriver.StepUntil(() => Enemies.Count == 2, 30));
+        Assert.Empty(FrameDriver.Exceptions);
+    }
+}
