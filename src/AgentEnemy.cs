@@ -74,6 +74,14 @@ public class AgentEnemy : AgentAI
         AgentEnemies[gameObject] = this;
     }
 
+    /// <summary>
+    /// An enemy that goes with its level leaves the list too.
+    /// </summary>
+    void OnDestroy()
+    {
+        AgentEnemies.Remove(gameObject);
+    }
+
     protected override void InitAiStateMachine()
     {
         StateMachine = new SKStateMachine<AgentAI>(this, new EnemyThinkingState());
