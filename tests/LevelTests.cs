@@ -154,4 +154,125 @@ public class LevelTests : EngineTest
         Assert.True(FrameDriver.StepUntil(() => Enemies.Count == 2, 30));
         Assert.Empty(FrameDriver.Exceptions);
     }
+
+    static Mission Mission(MissionType type, float target, MissionReward.Type reward, string id, int value)
+    {
+        return new Mission(MissionCategory.OneGame, target, new List<MissionReward> { new MissionReward(reward, id, value) }) { Type = type, ID = string.Empty };
+    }
+
+    static GDEMapLevelData MapLevel(string key)
+    {
+        GDEMapLevelData level;
+        GDEDataManager.DataDictionary.TryGetCustom(key, out level);
+        return level;
+    }
+
+    [Fact]
+    public void ClearingTheLastWaveWinsScoresTheMissionsAndCreditsTheResult()
+    {
+        var missions = new[]
+        {
+            Mission(MissionType.LimitTime, 120, MissionReward.Type.Coin, null, 50),
+            Mission(MissionType.PlayerHPRemain, 50, MissionReward.Type.Diamond, null, 2),
+            Mission(MissionType.AllyAlive, 1, MissionReward.Type.Item, "Health", 1),
+        };
+        PlayLevel("MapLevel_1_1_0", "1-2-0", missions);
+        uint cash = GameManager.PlayerCash, exp = GameManager.PlayerExp;
+        Assert.True(FrameDriver.StepUntil(() => Enemies.Count == 1 && Enemies[0].IsAlive, 30));
+
+        Shoot(Enemies[0]);
+        Assert.True(FrameDriver.StepUntil(() => UI.UiStateMachine.currentState is GamingUIStateVictory, 5));
+        FrameDriver.Step(15);
+
+        Assert.Equal(1f, UI.Result.alpha);
+        Assert.True(Result.TopV.activeSelf);
+        Assert.False(Result.TopL.activeSelf);
+        Assert.Equal(new[] { true, true, false }, Result.Stars.Select(star => star.gameObject.activeSelf));
+        Assert.True(Result.Missions[0].Done.activeSelf);
+        Assert.False(Result.Missions[2].Done.activeSelf);
+        Assert.Equal("100", Result.LevelReward.text);
+        Assert.Equal("52", Result.StarReward.text);
+        Assert.Equal("6", Result.Exp.text);
+        Assert.True(GameManager.PlayerCash >= cash + 150);
+        var drops = Result.DropResultController.Rewards;
+        Assert.Contains(drops, drop => drop.ItemType == 5);
+        Assert.Equal(exp + 6 + drops.Where(drop => drop.ItemType == 5).Sum(drop => drop.Max), GameManager.PlayerExp);
+        Assert.False(Result.Buttons.activeSelf);
+        FrameDriver.Step(130);
+        Assert.True(Result.Buttons.activeSelf);
+
+        Relaunch();
+        ItemsDataBase.Instance.GetEquipedGuns();
+        Assert.Equal(2, MapLevel("MapLevel_1_1_0").Stars);
+        Assert.False(MapLevel("MapLevel_1_2_0").Locked);
+        Assert.True(missions[0].IsDoneSelf("1-1-0"));
+        Assert.False(missions[2].IsDoneSelf("1-1-0"));
+        Assert.Empty(FrameDriver.Exceptions);
+    }
+
+    [Fact]
+    public void ThePlayersDeathLosesAndTheResultGivesExperienceOnly()
+    {
+        PlayLevel("MapLevel_1_1_0", "1-2-0", Mission(MissionType.LimitTime, 120, MissionReward.Type.Coin, null, 50));
+        uint cash = GameManager.PlayerCash, exp = GameManager.PlayerExp;
+        Assert.True(FrameDriver.StepUntil(() => Enemies.Count == 1 && Enemies[0].IsAlive, 30));
+        Assert.Equal(200f, Player.MaxHP);
+        Assert.Equal(100f, Player.MaxArmor);
+
+        // The soldier's grenade goes off at the player's feet.
+        var blast = ProjectileEffectManager.Instance.GetExplosion(PoolManager.Pools[GlobalKeys.POOL_WEAPON_EFFECTS].prefabs["Blast"].GetComponent<Explosion>(), Player.transform.position, Quaternion.identity);
+        blast.causer = Enemies[0];
+        blast.damage = 1000f;
+        Assert.True(FrameDriver.StepUntil(() => UI.UiStateMachine.currentState is GamingUIStateLoose, 5));
+        FrameDriver.Step(15);
+
+        Assert.False(Player.IsAlive);
+        Assert.True(GameManager.IsGameOver);
+        Assert.Equal(1f, UI.Result.alpha);
+        Assert.True(Result.TopL.activeSelf);
+        Assert.True(Result.ButtonUpgrade.activeSelf);
+        Assert.Equal("0", Result.LevelReward.text);
+        Assert.Equal("6", Result.Exp.text);
+        Assert.Equal(exp + 6, GameManager.PlayerExp);
+        Assert.Equal(cash, GameManager.PlayerCash);
+        Assert.Equal(0, GameManager.CurrentPlayingLevel.Stars);
+        Assert.True(MapLevel("MapLevel_1_2_0").Locked);
+        Assert.False(Result.Missions[0].gameObject.activeSelf);
+        Assert.False(Result.Stars[0].gameObject.activeSelf);
+        Assert.Empty(FrameDriver.Exceptions);
+    }
+
+    [Fact]
+    public void PausingStopsGameTimeUntilResumeAndTheMenuButtonLoadsTheMenu()
+    {
+        PlayLevel("MapLevel_1_1_0", "1-2-0");
+        var gaming = GamingManager.Instance;
+        FrameDriver.Step();
+
+        gaming.Pause();
+        float time = Time.time;
+        FrameDriver.Step(30);
+        Assert.Equal(time, Time.time);
+        Assert.IsType<GamingUIStatePause>(UI.UiStateMachine.currentState);
+        Assert.Equal(1f, UI.Pause.alpha);
+        Assert.Equal(0f, UI.Gaming.alpha);
+
+        gaming.Resume();
+        FrameDriver.Step(15);
+        Assert.True(Time.time > time);
+        Assert.Equal(0f, UI.Pause.alpha);
+        Assert.Equal(1f, UI.Gaming.alpha);
+
+        var scenes = new List<string>();
+        FrameDriver.SceneLoaded += (scene, additive) => scenes.Add(scene);
+        gaming.Pause();
+        var start = new GameObject("Initialize");
+        start.AddComponent<GlobalSettingManager>();
+        start.AddComponent<belranex.Actions.LoadManager>();
+        gaming.Menu();
+        FrameDriver.Step(3);
+        Assert.Contains("Loading", scenes);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Empty(FrameDriver.Exceptions);
+    }
 }
