@@ -34,16 +34,17 @@ public class LevelTests : EngineTest
         missionManager.AllLevelMissions[GameManager.CurrentPlayingLevelId] = missions.ToList();
         missionManager.AddCurrentLevelMissions(GameManager.CurrentPlayingLevelId);
 
-        var icon = FrameDriver.CreatePrefab("EnemyIcon");
-        icon.AddComponent<UIFollowEnemy>();
-        icon.AddComponent<AutoTrackingHint>().arrow = icon.AddComponent<Image>();
+        var icon = FrameDriver.CreatePrefab("EnemyIcon").AddComponent<UIFollowEnemy>();
+        icon.screenMode = UIFollowEnemy.Mode.Out;
+        icon.image = Child<Image>(icon, "Icon");
+        icon.gameObject.AddComponent<AutoTrackingHint>().arrow = Child<Image>(icon, "Arrow");
         var soldier = FrameDriver.CreatePrefab("Soldier");
         soldier.AddComponent<AgentEnemy>();
         soldier.AddComponent<EnemyComponet>();
         soldier.AddComponent<NavMeshAgent>();
         soldier.AddComponent<Animator>();
         soldier.AddComponent<AutoTrackingComponent>().iconPrefab = icon.transform;
-        new GameObject("Body").AddComponent<HitZone>().transform.SetParent(soldier.transform);
+        Child<HitZone>(soldier.transform, "Body");
         var blast = FrameDriver.CreatePrefab("Blast").AddComponent<Explosion>();
         Pool(GlobalKeys.POOL_WILL_DESTROY, soldier.transform);
         Pool(GlobalKeys.POOL_SIMPLE_BULLETS, FrameDriver.CreatePrefab("Bullet").AddComponent<Projectile>().transform);
@@ -211,6 +212,34 @@ public class LevelTests : EngineTest
     }
 
     [Fact]
+    public void WinningTheLastLevelOfAChapterUnlocksTheNextChapterAndTheEliteSeries()
+    {
+        PlayLevel("MapLevel_1_3_0", "1-2-0");
+        Assert.True(FrameDriver.StepUntil(() => Enemies.Count == 1 && Enemies[0].IsAlive, 30));
+        Shoot(Enemies[0]);
+        Assert.True(FrameDriver.StepUntil(() => UI.UiStateMachine.currentState is GamingUIStateVictory, 5));
+
+        Assert.False(MapLevel("MapLevel_2_1_0").Locked);
+        Assert.False(MapLevel("MapLevel_1_1_1").Locked);
+        Assert.True(MapLevel("MapLevel_1_2_1").Locked);
+    }
+
+    [Fact]
+    public void AnEnemyThatThePoolLacksIsLoadedAndSpawnedAtItsPoint()
+    {
+        PlayLevel("MapLevel_1_1_0", "1-2-0");
+        var pool = PoolManager.Pools[GlobalKeys.POOL_WILL_DESTROY];
+        var soldier = pool.prefabs["Soldier"];
+        pool.prefabs.Clear();
+        FrameDriver.AddResource("Enemies/Soldier", soldier.gameObject);
+
+        Assert.True(FrameDriver.StepUntil(() => Enemies.Count == 1 && Enemies[0].IsAlive, 30));
+        Assert.Equal(new Vector3(-5f, 0f, 20f), Enemies[0].transform.position);
+        Assert.Equal(new[] { "E1" }, ((EnemyComponet)Enemies[0].AiComponet).AttackPoints);
+        Assert.Null(soldier.GetComponent<EnemyComponet>().AttackPoints);
+    }
+
+    [Fact]
     public void ThePlayersDeathLosesAndTheResultGivesExperienceOnly()
     {
         PlayLevel("MapLevel_1_1_0", "1-2-0", Mission(MissionType.LimitTime, 120, MissionReward.Type.Coin, null, 50));
@@ -273,6 +302,154 @@ public class LevelTests : EngineTest
         FrameDriver.Step(3);
         Assert.Contains("Loading", scenes);
         Assert.Equal(1f, Time.timeScale);
+        Assert.Empty(FrameDriver.Exceptions);
+    }
+
+    /// <summary>
+    /// The aiming and HUD objects of the level scene: the lock, the manual and the auto tracking
+    /// with its crosshair effect, the floating texts and the player's HP and armour bars.
+    /// </summary>
+    HUDText Hud(out UIMsgUGUISlider hp, out UIMsgUGUISlider armour)
+    {
+        SceneObject<FPSCameraLockTarget>("LockTarget");
+        SceneObject<ManualTrackingEnemy>("ManualTracking");
+        SceneObject<AutoTrackingEnemy>("AutoTracking", tracking =>
+        {
+            tracking.AutoTrackingCrosshair = Child<Transform>(tracking, "Crosshair").gameObject;
+            Child<ParticleSystem>(tracking.AutoTrackingCrosshair.transform, "Effect");
+        });
+        UIMsgUGUISlider bar = null;
+        var texts = SceneObject<HUDManager>("HUD", hud =>
+        {
+            hud.DamageTextPrefab = Child<HUDText>(hud, "DamageText").transform;
+            foreach (var msg in new[] { UIMsg.GamingPlayerHP, UIMsg.GamingPlayerArmor })
+            {
+                bar = Child<UIMsgUGUISlider>(hud, msg.ToString());
+                bar.msg = msg;
+                bar.slider = Child<Slider>(bar, "Slider");
+                bar.text = Child<Text>(bar, "Text");
+            }
+        }).DamageTextPrefab.GetComponent<HUDText>();
+        armour = bar;
+        hp = bar.transform.parent.Find(UIMsg.GamingPlayerHP.ToString()).GetComponent<UIMsgUGUISlider>();
+        return texts;
+    }
+
+    [Fact]
+    public void LockingAimsTheShotsAndAutoTrackingHoldsAHeadLockInSlowMotionWithItsArrowForItsDuration()
+    {
+        PlayLevel("MapLevel_1_1_0", "1-1-0");
+        UIMsgUGUISlider hp, armour;
+        Hud(out hp, out armour);
+        Assert.True(FrameDriver.StepUntil(() => Enemies.Count == 2 && Enemies.All(e => e.IsAlive), 60));
+        var right = Enemies.Single(e => e.transform.position.x > 0);
+
+        Camera.main.transform.LookAt(right.BodyPosition + Vector3.right);
+        Object.FindObjectOfType<ManualTrackingEnemy>().Track();
+        Assert.Equal(FPSCameraLockTarget.Type.Body, FPSCameraLockTarget.LockType);
+        Assert.Equal(right.BodyPosition, FPSCameraLockTarget.LockPosition);
+
+        // Looking away, the shots still go to the locked soldier.
+        Camera.main.transform.LookAt(Vector3.back);
+        PlayerController.Instance.OnFireButtonClickBegin();
+        Assert.True(FrameDriver.StepUntil(() => right.CurrentHP < right.MaxHP, 30));
+        PlayerController.Instance.OnFireButtonClickEnd();
+        Object.FindObjectOfType<ManualTrackingEnemy>().Track();
+        Assert.False(FPSCameraLockTarget.IsLocking);
+
+        var tracking = AutoTrackingEnemy.Instance;
+        Assert.True(tracking.Track());
+        FrameDriver.Step();
+        Assert.Equal(0.5f, TimeManager.TimeScale);
+        Assert.True(tracking.AutoTrackingCrosshair.activeSelf);
+        Assert.Equal(FPSCameraLockTarget.Type.Head, FPSCameraLockTarget.LockType);
+        var target = Enemies.Single(e => FPSCameraLockTarget.LockPosition == e.HeadPosition);
+
+        // The target's arrow points to it while it is off screen.
+        var hint = PoolManager.Pools[GlobalKeys.POOL_UI_HUD].GetComponentsInChildren<UIFollowEnemy>().Single(icon => icon.Enemy == target).GetComponent<AutoTrackingHint>();
+        Camera.main.transform.LookAt(Vector3.back);
+        FrameDriver.Step(5);
+        Assert.True(hint.arrow.enabled);
+        Assert.Equal(Color.red, hint.arrow.color);
+        Camera.main.transform.LookAt(target.HeadPosition);
+        FrameDriver.Step(5);
+        Assert.False(hint.arrow.enabled);
+
+        // Shots while it runs cost no rounds.
+        int ammo = PlayerController.WeaponsCtrl.ActiveWeapon.Ammo;
+        PlayerController.Instance.OnFireButtonClickBegin();
+        FrameDriver.Step(10);
+        PlayerController.Instance.OnFireButtonClickEnd();
+        Assert.Equal(ammo, PlayerController.WeaponsCtrl.ActiveWeapon.Ammo);
+        Assert.True(target.CurrentHP < target.MaxHP);
+
+        Assert.True(FrameDriver.StepUntil(() => !AutoTrackingEnemy.IsRunning, 400));
+        Assert.InRange(Time.unscaledTime, AutoTrackingEnemy.duration * 2 - 1, AutoTrackingEnemy.duration * 2 + 2);
+        Assert.Equal(1f, TimeManager.TimeScale);
+        Assert.False(tracking.AutoTrackingCrosshair.activeSelf);
+        Camera.main.transform.LookAt(Vector3.back);
+        FrameDriver.Step(5);
+        Assert.False(hint.arrow.enabled);
+        Assert.Empty(FrameDriver.Exceptions);
+    }
+
+    [Fact]
+    public void TheHudShowsTheDamageOfTheShotsAndBarsOfHealthAndArmour()
+    {
+        PlayLevel("MapLevel_1_1_0", "1-2-0");
+        UIMsgUGUISlider hp, armour;
+        var texts = Hud(out hp, out armour);
+        Assert.True(FrameDriver.StepUntil(() => Enemies.Count == 1 && Enemies[0].IsAlive, 30));
+        var soldier = Enemies[0];
+
+        Camera.main.transform.LookAt(soldier.BodyPosition);
+        PlayerController.Instance.OnFireButtonClickBegin();
+        Assert.True(FrameDriver.StepUntil(() => soldier.CurrentHP < soldier.MaxHP, 30));
+        PlayerController.Instance.OnFireButtonClickEnd();
+        Assert.Equal((soldier.MaxHP - soldier.CurrentHP).ToString(), texts.Entries.Single().Text);
+        FrameDriver.Step(40);
+        Assert.Empty(texts.Entries);
+
+        Assert.Equal(1f, hp.slider.value);
+        var blast = ProjectileEffectManager.Instance.GetExplosion(PoolManager.Pools[GlobalKeys.POOL_WEAPON_EFFECTS].prefabs["Blast"].GetComponent<Explosion>(), Player.transform.position, Quaternion.identity);
+        blast.causer = soldier;
+        blast.damage = 150f;
+        FrameDriver.Step(2);
+        Assert.Equal(0.75f, hp.slider.value);
+        Assert.Equal("150/200", hp.text.text);
+        Assert.Equal(0f, armour.slider.value);
+        Assert.Equal("0/100", armour.text.text);
+        Assert.Empty(FrameDriver.Exceptions);
+    }
+
+    [Fact]
+    public void AShotBarrelRollingPastAnEnemyExplodesAndKillsIt()
+    {
+        PlayLevel("MapLevel_1_1_0", "1-3-0");
+        var barrel = FrameDriver.CreatePrefab("Barrel01").AddComponent<BarrelController>();
+        barrel.m_Explosion = PoolManager.Pools[GlobalKeys.POOL_WEAPON_EFFECTS].prefabs["Blast"].GetComponent<Explosion>();
+        Child<HitZone>(barrel, "Body");
+        PoolManager.Pools[GlobalKeys.POOL_WILL_DESTROY].prefabs["Barrel01"] = barrel.transform;
+        Assert.True(FrameDriver.StepUntil(() => Object.FindObjectOfType<BarrelController>() != null && Enemies.Count == 1 && Enemies[0].IsAlive, 30));
+        var rolling = Object.FindObjectOfType<BarrelController>();
+        var soldier = Enemies[0];
+        FrameDriver.Step();
+        Assert.InRange(rolling.transform.position.x, -5f, -4.5f);
+        var spin = rolling.transform.eulerAngles.z;
+
+        Assert.True(FrameDriver.StepUntil(() => rolling.transform.position.x > 0f, 300));
+        Assert.NotEqual(spin, rolling.transform.eulerAngles.z);
+        Assert.True(soldier.IsAlive);
+        Camera.main.transform.LookAt(rolling.transform.position + Vector3.right * 0.3f);
+        PlayerController.Instance.OnFireButtonClickBegin();
+        Assert.True(FrameDriver.StepUntil(() => rolling == null, 10));
+        PlayerController.Instance.OnFireButtonClickEnd();
+        Assert.Equal(0.05f, TimeManager.TimeScale);
+        Assert.True(FrameDriver.StepUntil(() => !soldier.IsAlive, 3));
+        Assert.True(Player.IsAlive);
+
+        Assert.True(FrameDriver.StepUntil(() => TimeManager.TimeScale == 1f, 200));
+        Assert.InRange(Time.unscaledTime, 5f, 20f);
         Assert.Empty(FrameDriver.Exceptions);
     }
 }
