@@ -43,14 +43,15 @@ namespace UnityEngine
             set { SetDestination(value); }
         }
 
-        /// <summary>The straight distance left to the destination, across the link the agent is on.</summary>
+        /// <summary>The straight distance left to the destination, across the link the agent is on; 0 once it is there.</summary>
         public float remainingDistance
         {
             get
             {
                 if (!m_HasPath) return 0f;
                 Vector3 from = m_Link.valid ? m_LinkExit : transform.position;
-                return (m_Destination - from).magnitude + (m_Link.valid ? (m_LinkExit - transform.position).magnitude : 0f);
+                float left = (m_Destination - from).magnitude + (m_Link.valid ? (m_LinkExit - transform.position).magnitude : 0f);
+                return left <= 1E-4f ? 0f : left;
             }
         }
 
