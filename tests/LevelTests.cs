@@ -212,6 +212,33 @@ public class LevelTests : EngineTest
     }
 
     [Fact]
+    public void EquippedAlliesTakeTheirPointsAndTheMoveForwardFinishesWhenAllHaveArrived()
+    {
+        ItemsDataBase.Instance.Equip(ItemsDataBase.Instance.GetAllyByID("Ally_01"), true, AllySlot.Right);
+        var prefab = FrameDriver.CreatePrefab("Ally12");
+        prefab.AddComponent<AgentAlly>();
+        prefab.AddComponent<AllyComponent>();
+        prefab.AddComponent<NavMeshAgent>().speed = 4f;
+        prefab.AddComponent<Animator>();
+        FrameDriver.AddResource("Allies/Ally12", prefab);
+        PlayLevel("MapLevel_1_1_0", "1-2-0");
+        Layout.AlliesControlPoints = new[] { Point("P1.1", 2, 0), Point("P2.1", 2, 8) };
+        FrameDriver.Step(2);
+        var ally = AllyManager.Instance.Allies.Single();
+        Assert.True(AllyManager.Instance.IsInited);
+        Assert.Equal(1, ally.AllyIndex);
+        Assert.Equal(new Vector3(2f, 0f, 0f), ally.transform.position);
+
+        bool moved = false;
+        Messenger.AddListener("Moved", () => moved = true);
+        Messenger.Broadcast(WaveManager.WaveEvent.PlayerMoveForward.ToString(), "Moved", string.Empty);
+        Assert.True(FrameDriver.StepUntil(() => moved, 200));
+        Assert.Equal(8f, Player.transform.position.z, 3);
+        Assert.Equal(8f, ally.transform.position.z, 1);
+        Assert.Equal(1, PlayerPositionController.OurAgentCount);
+    }
+
+    [Fact]
     public void WinningTheLastLevelOfAChapterUnlocksTheNextChapterAndTheEliteSeries()
     {
         PlayLevel("MapLevel_1_3_0", "1-2-0");
