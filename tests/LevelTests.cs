@@ -239,6 +239,31 @@ public class LevelTests : EngineTest
     }
 
     [Fact]
+    public void ReachingTheKillTargetWinsWithEnemiesLeft()
+    {
+        PlayLevel("MapLevel_1_1_0", "1-4-0");
+        Assert.True(FrameDriver.StepUntil(() => Enemies.Count == 3 && Enemies.All(e => e.IsAlive), 30));
+        Shoot(Enemies[0]);
+        FrameDriver.Step(5);
+        Assert.IsType<GamingUIStateGaming>(UI.UiStateMachine.currentState);
+        Shoot(Enemies[0]);
+        Assert.True(FrameDriver.StepUntil(() => UI.UiStateMachine.currentState is GamingUIStateVictory, 5));
+        Assert.Single(Enemies);
+        Assert.True(Player.IsInvincible);
+    }
+
+    [Fact]
+    public void SurvivingTheTimeLimitWinsThreeSecondsLater()
+    {
+        PlayLevel("MapLevel_1_1_0", "1-5-0");
+        Assert.True(FrameDriver.StepUntil(() => GameManager.IsGameOver, 200));
+        Assert.InRange(Time.time, 5f, 5.5f);
+        Assert.Single(Enemies);
+        Assert.True(FrameDriver.StepUntil(() => UI.UiStateMachine.currentState is GamingUIStateVictory, 100));
+        Assert.InRange(Time.time, 8f, 8.5f);
+    }
+
+    [Fact]
     public void WinningTheLastLevelOfAChapterUnlocksTheNextChapterAndTheEliteSeries()
     {
         PlayLevel("MapLevel_1_3_0", "1-2-0");
