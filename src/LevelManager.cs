@@ -21,7 +21,7 @@ public class LevelManager : MonoBehaviour
     /// <summary>
     /// The player's current position in PlayerControlPoints.
     /// </summary>
-    public int PlayerPointIndex { get; private set; }
+    int _playerPointIndex;
 
     protected virtual void Awake()
     {
@@ -38,7 +38,7 @@ public class LevelManager : MonoBehaviour
     /// </summary>
     public GameObject GetAlliesControlPoint(int index)
     {
-        string name = PlayerControlPoints[PlayerPointIndex].name + "." + index;
+        string name = PlayerControlPoints[_playerPointIndex].name + "." + index;
         return Array.Find(AlliesControlPoints, point => point.name == name);
     }
 
@@ -47,8 +47,8 @@ public class LevelManager : MonoBehaviour
     /// </summary>
     public Transform MovePlayerForward()
     {
-        PlayerPointIndex = Mathf.Min(PlayerPointIndex + 1, PlayerControlPoints.Length - 1);
-        return PlayerControlPoints[PlayerPointIndex].transform;
+        _playerPointIndex = Mathf.Min(_playerPointIndex + 1, PlayerControlPoints.Length - 1);
+        return PlayerControlPoints[_playerPointIndex].transform;
     }
 
     /// <summary>
@@ -57,7 +57,7 @@ public class LevelManager : MonoBehaviour
     /// </summary>
     public void PlayerEndlessMove(int waves)
     {
-        PlayerPointIndex = Mathf.Max(0, PlayerPointIndex - waves);
-        AgentPlayer.Player.transform.position = PlayerControlPoints[PlayerPointIndex].transform.position;
+        _playerPointIndex = Mathf.Max(0, _playerPointIndex - waves);
+        AgentPlayer.Player.transform.position = PlayerControlPoints[_playerPointIndex].transform.position;
     }
 }

@@ -20,22 +20,22 @@ public class PlayerController : MonoBehaviour
         get { return AgentPlayer.Player.PlayerWc; }
     }
 
-    void Awake()
-    {
-        Instance = this;
-        PlayerState = PlayerState.StandUp;
-    }
-
     /// <summary>
     /// The field of view through the sniper scope.
     /// </summary>
     public float SightFieldOfView = 20f;
 
-    public bool IsSighting { get; private set; }
-
     bool _isFiring;
 
+    bool _isSighting;
+
     float _fieldOfView;
+
+    void Awake()
+    {
+        Instance = this;
+        PlayerState = PlayerState.StandUp;
+    }
 
     void Update()
     {
@@ -70,11 +70,11 @@ public class PlayerController : MonoBehaviour
     public void Sight()
     {
         var view = Camera.main;
-        if (!IsSighting)
+        if (!_isSighting)
         {
             _fieldOfView = view.fieldOfView;
         }
-        IsSighting = !IsSighting;
-        view.fieldOfView = IsSighting ? SightFieldOfView : _fieldOfView;
+        _isSighting = !_isSighting;
+        view.fieldOfView = _isSighting ? SightFieldOfView : _fieldOfView;
     }
 }

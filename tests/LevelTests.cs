@@ -118,13 +118,16 @@ public class LevelTests : EngineTest
     }
 
     /// <summary>
-    /// The player turns to the enemy and holds the fire button until it falls.
+    /// The player keeps the enemy in his sights and holds the fire button until it falls.
     /// </summary>
     static void Shoot(AgentEnemy enemy)
     {
-        Camera.main.transform.LookAt(enemy.BodyPosition);
         PlayerController.Instance.OnFireButtonClickBegin();
-        Assert.True(FrameDriver.StepUntil(() => !enemy.IsAlive, 300));
+        Assert.True(FrameDriver.StepUntil(() =>
+        {
+            Camera.main.transform.LookAt(enemy.BodyPosition);
+            return !enemy.IsAlive;
+        }, 300));
         PlayerController.Instance.OnFireButtonClickEnd();
     }
 
@@ -261,6 +264,30 @@ public class LevelTests : EngineTest
         Assert.Single(Enemies);
         Assert.True(FrameDriver.StepUntil(() => UI.UiStateMachine.currentState is GamingUIStateVictory, 100));
         Assert.InRange(Time.time, 8f, 8.5f);
+    }
+
+    [Fact]
+    public void EndlessModeReplaysTheLastTwoMovesForwardFromTwoPositionsBack()
+    {
+        GameManager.LevelMode = GameManager.GameMode.Endless;
+        try
+        {
+            PlayLevel("MapLevel_1_1_0", "E-1-0");
+            Layout.PlayerControlPoints = new[] { Point("P1", 0, 0), Point("P2", 0, 2), Point("P3", 0, 4), Point("P4", 0, 6) };
+            Assert.True(FrameDriver.StepUntil(() => Enemies.Count == 1 && Enemies[0].IsAlive, 200));
+            Assert.Equal(0, WaveManager.Instance.CurrentWaveIndex);
+            Assert.Equal(2f, Player.transform.position.z, 3);
+
+            Shoot(Enemies[0]);
+            Assert.True(FrameDriver.StepUntil(() => Player.transform.position.z > 5.9f, 200));
+            Assert.True(FrameDriver.StepUntil(() => Enemies.Count == 1, 30));
+            Assert.Equal(2f, Player.transform.position.z, 3);
+            Assert.False(GameManager.IsGameOver);
+        }
+        finally
+        {
+            GameManager.LevelMode = GameManager.GameMode.Normal;
+        }
     }
 
     [Fact]
