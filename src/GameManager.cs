@@ -379,8 +379,7 @@ public static class GameManager
 
     /// <summary>
     /// Compares the certificate the app is signed with, read through the Android bridge, with the
-    /// release one. The release signature is not part of the sources, so the check fails until it is
-    /// set here.
+    /// release one. The release signature is not part of the sources: without it the check fails.
     /// </summary>
     public static bool VerifySignature()
     {
