@@ -16,9 +16,16 @@ public class UICamera : MonoBehaviour
     /// <summary>The touch whose messages are being sent.</summary>
     public static MouseOrTouch currentTouch;
 
+    /// <summary>The object under the touch.</summary>
+    public static GameObject hoveredObject;
+
     static UICamera()
     {
-        Engine.s_resetters.Add(() => currentTouch = null);
+        Engine.s_resetters.Add(() =>
+        {
+            currentTouch = null;
+            hoveredObject = null;
+        });
     }
 
     public Camera cachedCamera { get { return GetComponent<Camera>(); } }
