@@ -3,7 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// The player's character, as strong as the equipped armour. Armor takes damage before health;
-/// while invincible, nothing hurts. Its death is broadcast as "PlayerDying".
+/// while invincible, nothing hurts. Its death is broadcast as "PlayerDying", and as "Jidi_Lose",
+/// which loses a base battle.
 /// </summary>
 public class AgentPlayer : Agent
 {
@@ -63,5 +64,6 @@ public class AgentPlayer : Agent
         base.OnAgentDead();
         GameManager.IsGameOver = true;
         Messenger.Broadcast(GlobalKeys.GAME_PLAYER_DYING);
+        Messenger.Broadcast(GlobalKeys.MSG_Jidi_OnLose);
     }
 }
