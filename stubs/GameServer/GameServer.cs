@@ -40,6 +40,31 @@ public class GameServer : IDisposable
     readonly Dictionary<uint, JsonArray> _equipment = new Dictionary<uint, JsonArray>();
     readonly Dictionary<uint, JsonArray> _maps = new Dictionary<uint, JsonArray>();
 
+    // Each player's six bases (JidiServerData objects), crystals, PVP standing and battle records.
+    readonly Dictionary<uint, JsonArray> _bases = new Dictionary<uint, JsonArray>();
+    readonly Dictionary<uint, int> _crystals = new Dictionary<uint, int>();
+    readonly Dictionary<uint, JsonObject> _ranks = new Dictionary<uint, JsonObject>();
+    readonly Dictionary<uint, JsonArray> _records = new Dictionary<uint, JsonArray>();
+    uint _nextBaseId = 1, _nextRecordId = 1;
+
+    /// <summary>The crystals a player starts with; the first base comes bought and in use.</summary>
+    public const int StartCrystals = 5000;
+
+    /// <summary>A PVP player's score at the start, and what a battle's winner takes from the loser.</summary>
+    public const int StartScore = 1000, ScoreChange = 10;
+
+    /// <summary>The PVP coins a battle's winner earns.</summary>
+    public const int WinCoins = 10;
+
+    // The game's data: the base prices (schema JidiInfo) and upgrade prices (JidiLevelInfo) come from it.
+    static readonly JsonObject GameData = LoadGameData();
+
+    // The base upgrades the game asks for by name, and the level each raises.
+    static readonly Dictionary<string, string> LevelFields = new Dictionary<string, string>
+    {
+        { "hpLevel", "hpLevelId" }, { "attackLevel", "attackLevelId" }, { "crystalSpeedLevel", "crystalSpeedLevelId" }, { "crystalSlotUpperLimit", "crystalSlotUpperLimitId" }
+    };
+
     /// <summary>What the game sent last, by path without its ids (e.g. "POST map/result").</summary>
     public readonly Dictionary<string, JsonNode> Received = new Dictionary<string, JsonNode>();
 
@@ -152,6 +177,17 @@ public class GameServer : IDisposable
         {
             case "POST equipment": return UpdateEquipment(player, Parse(body));
             case "POST map/result": return MapResult(player, Parse(body));
+            case "GET jidi": return Ok(Bases(player));
+            case "POST jidi": return SaveDefenders(player, Id(rest), Parse(body));
+            case "POST jidi/buy": return Buy(player, Id(rest));
+            case "POST jidi/enable": return Enable(player, Id(rest));
+            case "POST jidi/upgrade": return Upgrade(player, Id(rest), query["type"]);
+            case "GET jidi/against": return JidiAgainst(player, query);
+            case "POST jidi/result": return JidiResult(player, Parse(body));
+            case "GET pvp/against": return Ok(new JsonArray(Opponents(player, query).Select(p => (JsonNode)PlayerInfo(p)).ToArray()));
+            case "GET pvp/rank": return Ok(Rank(player).DeepClone());
+            case "GET pvp/ranklist": return RankList(int.Parse(query["pvpgroup"] ?? "0"));
+            case "GET pvp/records": return Ok(Of(_records, player));
         }
         return null;
     }
@@ -296,5 +332,192 @@ public class GameServer : IDisposable
             }
         }
         return Ok(new JsonObject { ["mapList"] = maps.DeepClone(), ["equipmentList"] = Of(_equipment, player).DeepClone() });
+    }
+
+    // --- Bases and PVP
+    static JsonObject LoadGameData()
+    {
+        using (var stream = typeof(GameServer).Assembly.GetManifestResourceStream("game_data.json"))
+            return (JsonObject)JsonNode.Parse(stream);
+    }
+
+    static JsonObject Row(string schema, Func<JsonObject, bool> match)
+    {
+        return GameData.Select(kv => kv.Value as JsonObject).FirstOrDefault(row => row != null && (string)row["_gdeSchema"] == schema && match(row));
+    }
+
+    static JsonObject LevelRow(int jidiId, int level)
+    {
+        return Row("JidiLevelInfo", row => (int)row["JidiId"] == jidiId && (int)row["JidiLevel"] == level);
+    }
+
+    static uint Id(string[] rest)
+    {
+        return uint.Parse(rest[rest.Length - 1]);
+    }
+
+    string Name(uint player)
+    {
+        return (string)_accounts[player]["userName"];
+    }
+
+    JsonObject General(uint player)
+    {
+        return new JsonObject { ["playerId"] = player, ["name"] = Name(player) };
+    }
+
+    /// <summary>The player's six bases, made on first use, all at level 1.</summary>
+    JsonArray Bases(uint player)
+    {
+        JsonArray bases;
+        if (_bases.TryGetValue(player, out bases)) return bases;
+        _bases[player] = bases = new JsonArray();
+        _crystals[player] = StartCrystals;
+        for (int temp = 1; temp <= 6; temp++)
+            bases.Add(new JsonObject
+            {
+                ["model"] = new JsonObject { ["id"] = _nextBaseId++, ["jidiTempId"] = temp, ["purchased"] = temp == 1, ["enabled"] = temp == 1, ["hpLevelId"] = 1, ["attackLevelId"] = 1, ["crystalSpeedLevelId"] = 1, ["crystalSlotUpperLimitId"] = 1 },
+                ["defenderDataList"] = new JsonArray()
+            });
+        return bases;
+    }
+
+    JsonObject Base(uint player, uint id)
+    {
+        return Find(Bases(player), b => Uint(b["model"]["id"]) == id);
+    }
+
+    JsonObject BaseInUse(uint player)
+    {
+        return Find(Bases(player), b => (bool)b["model"]["enabled"]);
+    }
+
+    string SaveDefenders(uint player, uint id, JsonObject sent)
+    {
+        JsonObject jidi = Base(player, id);
+        if (jidi == null) return Error("no-base", "Unknown base");
+        jidi["defenderDataList"] = (sent["defenderDataList"] ?? new JsonArray()).DeepClone();
+        return Ok(jidi);
+    }
+
+    /// <summary>Buys the base at its price in the base table, and answers the player's account.</summary>
+    string Buy(uint player, uint id)
+    {
+        JsonObject jidi = Base(player, id);
+        if (jidi == null || (bool)jidi["model"]["purchased"]) return Error("no-base", "Unknown or purchased base");
+        int price = (int)Row("JidiInfo", row => (int)row["Id"] == (int)jidi["model"]["jidiTempId"])["Price"];
+        if (_crystals[player] < price) return Error("no-crystal", "Not enough crystal");
+        _crystals[player] -= price;
+        jidi["model"]["purchased"] = true;
+        return Ok(General(player));
+    }
+
+    /// <summary>Puts a bought base in use instead of the others.</summary>
+    string Enable(uint player, uint id)
+    {
+        JsonObject jidi = Base(player, id);
+        if (jidi == null || !(bool)jidi["model"]["purchased"]) return Error("not-purchased", "The base is not purchased");
+        foreach (JsonObject b in Bases(player)) b["model"]["enabled"] = false;
+        jidi["model"]["enabled"] = true;
+        return Ok(null);
+    }
+
+    /// <summary>Raises one level of a bought base for the price in its current level's row, while a next row exists;
+    /// answers the base and the player's account.</summary>
+    string Upgrade(uint player, uint id, string type)
+    {
+        JsonObject jidi = Base(player, id);
+        string field;
+        if (jidi == null || type == null || !LevelFields.TryGetValue(type, out field) || !(bool)jidi["model"]["purchased"]) return Error("no-base", "Unknown base or upgrade");
+        var model = (JsonObject)jidi["model"];
+        int temp = (int)model["jidiTempId"], level = (int)model[field];
+        if (LevelRow(temp, level + 1) == null) return Error("max-level", "The highest level");
+        int price = (int)LevelRow(temp, level)["UpgradePrice"];
+        if (_crystals[player] < price) return Error("no-crystal", "Not enough crystal");
+        _crystals[player] -= price;
+        model[field] = level + 1;
+        return Ok(new JsonObject { ["model"] = model.DeepClone(), ["newGeneral"] = General(player) });
+    }
+
+    /// <summary>The player's PVP standing, made on first use; its rank counts the players of its group with a higher score.</summary>
+    JsonObject Rank(uint player)
+    {
+        JsonObject rank;
+        if (!_ranks.TryGetValue(player, out rank))
+            _ranks[player] = rank = new JsonObject
+            {
+                ["id"] = player, ["playerId"] = player, ["playerName"] = Name(player), ["pvpGroup"] = 0, ["score"] = StartScore, ["pvpCoins"] = 0,
+                ["win"] = 0, ["lose"] = 0, ["attackWin"] = 0, ["attackLose"] = 0, ["defendWin"] = 0, ["defendLose"] = 0
+            };
+        rank["rank"] = 1 + _ranks.Values.Count(r => (int)r["pvpGroup"] == (int)rank["pvpGroup"] && (int)r["score"] > (int)rank["score"]);
+        return rank;
+    }
+
+    string RankList(int group)
+    {
+        var ranks = _ranks.Keys.Select(Rank).Where(r => (int)r["pvpGroup"] == group).OrderBy(r => (int)r["rank"]).ThenBy(r => Uint(r["id"]));
+        return Ok(new JsonArray(ranks.Select(r => r.DeepClone()).ToArray()));
+    }
+
+    /// <summary>The players whose base in use can be attacked: others of the group asked for, nearest in score first,
+    /// then the newest.</summary>
+    IEnumerable<uint> Opponents(uint player, System.Collections.Specialized.NameValueCollection query)
+    {
+        int group = int.Parse(query["pvpgroup"] ?? "0"), score = int.Parse(query["score"] ?? "0");
+        return _bases.Keys.Where(p => p != player && BaseInUse(p) != null && (int)Rank(p)["pvpGroup"] == group)
+            .OrderBy(p => Math.Abs((int)Rank(p)["score"] - score)).ThenByDescending(p => p).ToList();
+    }
+
+    /// <summary>A player's card: name, standing and equipment, each group's equipped items first (a base battle arms the
+    /// rival with the first of each weapon and armour group).</summary>
+    JsonObject PlayerInfo(uint player)
+    {
+        var equipments = new JsonArray();
+        foreach (JsonObject group in Of(_equipment, player))
+        {
+            var copy = (JsonObject)group.DeepClone();
+            copy["items"] = new JsonArray(((JsonArray)group["items"]).OfType<JsonObject>().OrderByDescending(i => (bool?)i["equipped"] == true).Select(i => i.DeepClone()).ToArray());
+            equipments.Add(copy);
+        }
+        return new JsonObject { ["name"] = Name(player), ["pvpRank"] = Rank(player).DeepClone(), ["equipments"] = equipments };
+    }
+
+    /// <summary>The base in use of the nearest opponent, with its owner's card.</summary>
+    string JidiAgainst(uint player, System.Collections.Specialized.NameValueCollection query)
+    {
+        uint rival = Opponents(player, query).FirstOrDefault();
+        if (rival == 0) return Error("no-opponent", "No opponent found");
+        var jidi = (JsonObject)BaseInUse(rival).DeepClone();
+        jidi["playerInfo"] = PlayerInfo(rival);
+        return Ok(jidi);
+    }
+
+    /// <summary>The end of an attack on another player's base: the winner takes ScoreChange of the loser's score and
+    /// earns WinCoins, both keep a record; answers the attacker's standing.</summary>
+    string JidiResult(uint player, JsonObject sent)
+    {
+        uint id = Uint(sent["jidiId"]);
+        uint rival = _bases.Keys.FirstOrDefault(p => Base(p, id) != null);
+        if (rival == 0 || rival == player) return Error("no-base", "Unknown base");
+        bool win = (int)sent["result"] == 1;
+        Battle(player, rival, "attack", win);
+        Battle(rival, player, "defend", !win);
+        return Ok(Rank(player).DeepClone());
+    }
+
+    void Battle(uint player, uint rival, string role, bool win)
+    {
+        JsonObject rank = Rank(player);
+        int change = win ? ScoreChange : -ScoreChange;
+        string result = win ? "Win" : "Lose";
+        rank["score"] = (int)rank["score"] + change;
+        rank[result.ToLower()] = (int)rank[result.ToLower()] + 1;
+        rank[role + result] = (int)rank[role + result] + 1;
+        if (win) rank["pvpCoins"] = (int)rank["pvpCoins"] + WinCoins;
+        Of(_records, player).Insert(0, new JsonObject
+        {
+            ["id"] = _nextRecordId++, ["srcPlayerId"] = player, ["targetPlayerId"] = rival, ["role"] = role == "attack" ? 1 : 0,
+            ["result"] = win ? 1 : 0, ["rankChange"] = change, ["fightName"] = Name(rival), ["updateTime"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds()
+        });
     }
 }
