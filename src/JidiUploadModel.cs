@@ -3,4 +3,9 @@
 /// </summary>
 public class JidiUploadModel
 {
+    /// <summary>The base attacked.</summary>
+    public uint jidiId { get; set; }
+
+    /// <summary>1 when the attacker won, else 0.</summary>
+    public int result { get; set; }
 }
