@@ -100,7 +100,8 @@ public class JidiTests : MenuTest
         return component;
     }
 
-    /// <summary>The menu scene opened on the base page, with the UI pool's prefabs of the base pages and PVP lists.</summary>
+    /// <summary>The menu scene opened on the base page (or the page of the entry), with the UI pool's prefabs of the
+    /// base pages and PVP lists.</summary>
     void BaseMenu(int entry = 5)
     {
         var prefabs = new[]
@@ -264,7 +265,8 @@ public class JidiTests : MenuTest
     {
         string rival = Rival().userName;
         string name = SignIn("attacker").userName;
-        BaseMenu();
+        BaseMenu(4);
+        Open(Ui.PVPViewPage.OnJidiButtonClick, Ui.JidiViewPage);
         JidiMatchConfirmViewPage match = Ui.JidiMatchConfirmViewPage;
         Open(Ui.JidiViewPage.OnMatchButtonClick, match);
 
