@@ -1,11 +1,20 @@
+using PathologicalGames;
 using UnityEngine;
 
 /// <summary>
 /// A gun: its setting is the gun model it was made from; its model is spawned under the given
-/// transform, and once placed gives the weapon its fire point and effects.
+/// transform, and once placed gives the weapon its fire point and effects. Its shots fly from the
+/// fire point.
 /// </summary>
 public class WeaponFirearm : WeaponBase
 {
+    /// <summary>
+    /// The shot that the gun fires, from the bullet pool.
+    /// </summary>
+    public Projectile Projectile;
+
+    float _nextFireTime;
+
     public GunModel FirearmSetting { get; private set; }
 
     /// <summary>
@@ -49,14 +58,45 @@ public class WeaponFirearm : WeaponBase
         Ammo++;
     }
 
+    /// <summary>
+    /// The player's shot: at the locked target, else straight ahead of the camera.
+    /// </summary>
     public override void Fire()
     {
-        throw new System.NotImplementedException();
+        var view = Camera.main.transform;
+        Fire(FPSCameraLockTarget.IsLocking ? FPSCameraLockTarget.LockPosition : view.position + view.forward * Projectile.Range);
     }
 
+    /// <summary>
+    /// A shot at dest, at most one each FireInterval while the magazine holds rounds; an empty
+    /// magazine is full again after the gun's reload time.
+    /// </summary>
     public override void Fire(Vector3 dest)
     {
-        throw new System.NotImplementedException();
+        if (Ammo <= 0 || TimeManager.GameTime < _nextFireTime)
+        {
+            return;
+        }
+        Ammo--;
+        _nextFireTime = TimeManager.GameTime + WeaponSetting.FireInterval;
+        if (WeaponEffect)
+        {
+            WeaponEffect.ShowFlare(true);
+        }
+        var origin = FirePoint ? FirePoint.position : transform.position;
+        var shot = PoolManager.Pools[GlobalKeys.POOL_SIMPLE_BULLETS].Spawn(Projectile.transform, origin, Quaternion.LookRotation(dest - origin)).GetComponent<Projectile>();
+        shot.Causer = GetComponentInParent<com.lanbenex.Agent>();
+        shot.Damage = FirearmSetting.CurrentDamage;
+        shot.WeaponId = FirearmSetting.ID;
+        if (Ammo == 0)
+        {
+            Invoke("Reload", FirearmSetting.CurrentReloadDuration);
+        }
+    }
+
+    void Reload()
+    {
+        Ammo = FirearmSetting.Ammo;
     }
 
     public override void StartForceFire(Vector3 dest)
