@@ -82,6 +82,7 @@ namespace UnityEngine
             string name = Path.GetFileName(path);
             if (type == typeof(TextAsset)) return null;
             if (type == typeof(Object) || type == typeof(GameObject)) return new GameObject(name, true);
+            if (type == typeof(Transform)) return new GameObject(name, true).transform;
             if (typeof(Component).IsAssignableFrom(type)) return new GameObject(name, true).AddComponent(type);
             var o = (Object)Activator.CreateInstance(type, true);
             o.name = name;
