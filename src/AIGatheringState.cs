@@ -5,11 +5,6 @@ using Prime31.StateKit;
 /// </summary>
 public class AIGatheringState : SKState<AgentAI>
 {
-    public override void begin()
-    {
-        throw new System.NotImplementedException();
-    }
-
     public override void update(float deltaTime)
     {
     }

@@ -50,17 +50,28 @@ public class AgentAI : Agent
         base.OnSpawned();
         CurrentMoveTargetIndex = 0;
         IsInjured = false;
-        StartCoroutine(SetMaxHpFromSetting());
+        // A pooled agent comes back thinking, whatever it was doing when it fell.
+        if (StateMachine != null)
+        {
+            ChangeToAiThinkState();
+        }
+        StartCoroutine(SetUpFromSetting());
     }
 
-    IEnumerator SetMaxHpFromSetting()
+    IEnumerator SetUpFromSetting()
     {
         // The spawner hands the AI setting over right after the spawn.
         yield return new WaitForEndOfFrame();
-        if (AiComponet && AiComponet.AISetting != null)
+        var setting = AiComponet ? AiComponet.AISetting : null;
+        if (setting != null)
         {
-            MaxHP = AiComponet.AISetting.HP;
+            MaxHP = setting.HP;
             CurrentHP = MaxHP;
+            var weaponController = GetComponent<WeaponController>();
+            if (weaponController && !string.IsNullOrEmpty(setting.WeaponID))
+            {
+                weaponController.InitWeapons(setting);
+            }
         }
     }
 

@@ -84,6 +84,14 @@ public class AgentEnemy : AgentAI
         if (PartsStates)
         {
             StateMachine.addState(new EnemyTakeDownState());
+            // The boss gets up when its take-down ends.
+            StateMachine.onStateChanged += () =>
+            {
+                if (StateMachine.previousState is EnemyTakeDownState)
+                {
+                    PartsStates.ResumeFromTakeDown();
+                }
+            };
             _partsStateMachine = new SKStateMachine<AgentEnemy>(this, new BossPartStateControlThinking());
             _partsStateMachine.addState(new BossPartStateControlHPState());
             _partsStateMachine.addState(new BossPartStateControlTimeState());
@@ -122,6 +130,11 @@ public class AgentEnemy : AgentAI
         if (!IsTakeDownNow)
         {
             IsInjured = true;
+            // The last hit reaction ended with EndBeaten; this one plays until it ends too.
+            if (Animator)
+            {
+                Animator.SetBool(GlobalKeys.ANIMATOR_HASH_END_BEATEN, false);
+            }
             StateMachine.changeState<EnemyInjuredState>();
         }
     }

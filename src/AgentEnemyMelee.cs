@@ -24,8 +24,12 @@ public class AgentEnemyMelee : AgentEnemy
         StateMachine.changeState<EnemyMeleeAttackState>();
     }
 
+    /// <summary>
+    /// The player is in reach once the enemy has run through all its attack points.
+    /// </summary>
     public bool CanAttack()
     {
-        throw new System.NotImplementedException();
+        var points = ((EnemyComponet)AiComponet).AttackPoints;
+        return AgentPlayer.Player && AgentPlayer.Player.IsAlive && CurrentMoveTargetIndex >= points.Length;
     }
 }

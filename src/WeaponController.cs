@@ -1,4 +1,5 @@
 using System;
+using GameDataEditor;
 using UnityEngine;
 
 /// <summary>
@@ -21,6 +22,27 @@ public class WeaponController : MonoBehaviour
     protected IWeaponHandler CurrentWeapon
     {
         get { return CurrentWeaponIndex < Weapons.Length ? Weapons[CurrentWeaponIndex].Weapon : null; }
+    }
+
+    /// <summary>
+    /// Arms the weapons with the guns of an AI setting: the i-th id of WeaponID, firing bursts of the
+    /// i-th of AttackCounts (an ally's one count serves all); the first is in hand.
+    /// </summary>
+    public void InitWeapons(AISetting setting)
+    {
+        var ids = setting.WeaponID.Split(',');
+        var counts = (setting is AllySetting ? ((AllySetting)setting).AttackCounts.ToString() : ((EnemySetting)setting).AttackCounts).Split(',');
+        for (int i = 0; i < Weapons.Length && i < ids.Length; i++)
+        {
+            WeaponSetting gun;
+            if (GDEDataManager.DataDictionary.TryGetCustom(ids[i].Trim(), out gun))
+            {
+                Weapons[i].Weapon.InitWeapon((GunModel)gun, Weapons[i].Weapon.transform);
+            }
+            int.TryParse(counts[Mathf.Min(i, counts.Length - 1)], out Weapons[i].AttackCount);
+            Weapons[i].Weapon.enabled = i == 0;
+        }
+        CurrentWeaponIndex = 0;
     }
 
     public int CurrentAttackCount()

@@ -1,0 +1,226 @@
+using System.Collections.Generic;
+using System.Linq;
+using com.lanbenex;
+using PathologicalGames;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The characters of a level: each test spawns what an agent's prefab holds into a built level
+/// (its control points, the pools, the player) and steps frames.
+/// </summary>
+public class AgentTests : EngineTest
+{
+    AgentPlayer Player;
+    WeaponFirearm Gun;
+    Projectile Bullet;
+
+    /// <summary>
+    /// The level scene: the pools, the control points, the sound and HUD managers, and the player
+    /// with his body and his gun.
+    /// </summary>
+    void Level(params GameObject[] points)
+    {
+        Bullet = FrameDriver.CreatePrefab("Bullet").AddComponent<Projectile>();
+        Pool(GlobalKeys.POOL_WILL_DESTROY);
+        Pool(GlobalKeys.POOL_SIMPLE_BULLETS);
+        SceneObject<LevelManager>("LevelManager", l =>
+        {
+            l.EnemyControlPoints = points;
+            l.AlliesControlPoints = points.Where(p => p.name.Contains(".")).ToArray();
+        });
+        SceneObject<GamingSoundController>("Sounds", s => s.zombieMove = new[] { new AudioClip() });
+        Player = SceneObject<AgentPlayer>("Player", p =>
+        {
+            p.BodyPoint = Body(p.transform, "Body");
+            Gun = Child<WeaponFirearm>(p, "Gun");
+            Gun.Projectile = Bullet;
+            p.MaxHP = 1000f;
+        });
+        Gun.InitWeapon(ItemsDataBase.Instance.GetGunByID("01"), Gun.transform, true);
+    }
+
+    static void Pool(string name)
+    {
+        SceneObject<SpawnPool>(name);
+    }
+
+    static GameObject Point(string name, float x, float z)
+    {
+        var point = new GameObject(name);
+        point.transform.position = new Vector3(x, 0f, z);
+        return point;
+    }
+
+    /// <summary>
+    /// A hit zone at the height of a body, which also blocks sight.
+    /// </summary>
+    static Transform Body(Transform owner, string name)
+    {
+        var body = new GameObject(name);
+        body.transform.SetParent(owner, false);
+        body.transform.localPosition = Vector3.up;
+        body.layer = owner.gameObject.layer;
+        body.AddComponent<HitZone>();
+        body.AddComponent<BoxCollider>();
+        return body.transform;
+    }
+
+    /// <summary>
+    /// The animator controller of a character: idle, run, the stride over a link, shooting with its
+    /// attack curve, the weapon change, the hit reaction, the boss's take-down, dying and revival.
+    /// </summary>
+    static RuntimeAnimatorController Controller()
+    {
+        var c = new RuntimeAnimatorController();
+        var idle = c.AddState("idle");
+        idle.behaviours.Add(new PatrolBehaviour());
+        idle.behaviours.Add(new PresetBehaviour());
+        c.AddState("run").behaviours.Add(new RunBehaviour());
+        var stride = c.AddState("strideOver");
+        stride.curve = "StrideOverCurve";
+        stride.behaviours.Add(new CurveBasedOffMeshLinkBehaviour());
+        var shoot = c.AddState("shoot");
+        shoot.curve = "AttackProgress";
+        shoot.length = 0.3f;
+        shoot.behaviours.Add(new HeadRotateBehaviour());
+        var change = c.AddState("changeWeapon");
+        change.curve = "ChangeWeaponCurve";
+        change.length = 0.3f;
+        change.behaviours.Add(new ChangeWeaponBehaviour());
+        c.AddState("beaten").length = 0.5f;
+        c.AddState("takeDown");
+        c.AddState("dying");
+        c.AddTransition(null, "dying", "Dying");
+        c.AddTransition(null, "beaten", "Beaten");
+        c.AddTransition(null, "changeWeapon", "ChangeWeapon");
+        c.AddTransition(null, "takeDown", "TakeDown");
+        c.AddTransition("idle", "run", "Run");
+        c.AddTransition("idle", "shoot", "ShootAttack");
+        c.AddTransition("run", "idle", "Run", false);
+        c.AddTransition("run", "strideOver", "StrideOver");
+        c.AddTransition("strideOver", "run", "StrideOver", false);
+        c.AddTransition("shoot", "idle", "ShootAttack", false);
+        c.AddTransition("changeWeapon", "idle", null);
+        c.AddTransition("beaten", "idle", "EndBeaten");
+        c.AddTransition("takeDown", "idle", "TakeDown", false);
+        c.AddTransition("dying", "idle", "Revive");
+        return c;
+    }
+
+    /// <summary>
+    /// A character's prefab: the agent and its AI data, a nav agent, the animator, the body, and
+    /// a weapon controller with the named guns.
+    /// </summary>
+    T Prefab<T, TAi, TWeapons>(string name, params string[] guns) where T : Agent where TAi : AiComponet where TWeapons : WeaponController
+    {
+        var go = FrameDriver.CreatePrefab(name);
+        go.layer = typeof(AgentEnemy).IsAssignableFrom(typeof(T)) ? Layer.Enemy : 0;
+        go.AddComponent<Animator>().runtimeAnimatorController = Controller();
+        go.AddComponent<NavMeshAgent>();
+        go.AddComponent<TAi>();
+        go.AddComponent<TWeapons>().Weapons = guns.Select(gun =>
+        {
+            var weapon = new GameObject(gun).AddComponent<WeaponFirearm>();
+            weapon.transform.SetParent(go.transform, false);
+            weapon.transform.localPosition = Vector3.up;
+            weapon.Projectile = Bullet;
+            return new WeaponController.WeaponItem { Weapon = weapon };
+        }).ToArray();
+        var agent = go.AddComponent<T>();
+        agent.BodyPoint = Body(go.transform, "Body");
+        return agent;
+    }
+
+    /// <summary>
+    /// What the wave manager does: spawns the prefab at the first point and hands it the points and
+    /// the AI record.
+    /// </summary>
+    static T Spawn<T>(T prefab, string aiKey, params string[] points) where T : AgentAI
+    {
+        var point = LevelManager.Instance.GetEnemyControlPoint(points[0]).transform;
+        var agent = PoolManager.Pools[GlobalKeys.POOL_WILL_DESTROY].Spawn(prefab.transform, point.position, point.rotation).GetComponent<T>();
+        var ai = agent.GetComponent<EnemyComponet>();
+        ai.AttackPoints = points;
+        ai.AISetting = (AISetting)ItemsDataBase.Instance.GetAIData(aiKey);
+        return agent;
+    }
+
+    /// <summary>
+    /// The player's gun fires at the agent's body, and the shot flies.
+    /// </summary>
+    void Shoot(Agent target)
+    {
+        Gun.Fire(target.BodyPosition);
+        FrameDriver.Step(5);
+    }
+
+    static bool In<TState>(AgentAI agent)
+    {
+        return agent.StateMachine.currentState is TState;
+    }
+
+    static bool Playing(Agent agent, string state)
+    {
+        return agent.Animator.GetCurrentAnimatorStateInfo(0).IsName(state);
+    }
+
+    float PlayerHealth
+    {
+        get { return Player.CurrentHP + Player.CurrentArmor; }
+    }
+
+    [Fact]
+    public void AnEnemyMovesToItsPointsAttacksInBurstsIsInjuredWhenHitAndDiesCounted()
+    {
+        Level(Point("E1", 0f, 20f), Point("E2", 2f, 12f));
+        var prefab = Prefab<AgentEnemy, EnemyComponet, EnemyWeaponController>("Soldier", "Rifle");
+        var dead = new List<AgentEnemy>();
+        AgentEnemy.OnEnemyDead += dead.Add;
+        AgentEnemy.EnemiesKilledCount = -1;
+        var soldier = Spawn(prefab, "Enemy_101", "E1", "E2");
+        var setting = soldier.AiComponet.AISetting;
+        setting.Aggressivity = 0f;
+
+        // It thinks, then walks through its points: E1, where it stands, then E2.
+        Assert.True(FrameDriver.StepUntil(() => soldier.CurrentMoveTargetIndex == 2, 300));
+        Assert.Equal(new Vector3(2f, 0f, 12f), soldier.transform.position);
+        Assert.Equal(100f, soldier.MaxHP);
+
+        // Its rifle fires bursts of AttackCounts shots at the player, one each AttackFrequency.
+        setting.Aggressivity = 1f;
+        float health = PlayerHealth;
+        Assert.True(FrameDriver.StepUntil(() => PlayerHealth < health, 200));
+        float shot = health - PlayerHealth;
+        Assert.True(Playing(soldier, "shoot"));
+        FrameDriver.Step(Mathf.RoundToInt(1.5f * setting.AttackFrequency * 30));
+        Assert.Equal(health - 2 * shot, PlayerHealth, 3);
+        Assert.True(FrameDriver.StepUntil(() => In<EnemyThinkingState>(soldier), 200));
+        Assert.Equal(health - 3 * shot, PlayerHealth, 3);
+
+        // A hit plays the beaten reaction; when it has played, the enemy thinks again.
+        Shoot(soldier);
+        Assert.Equal(70f, soldier.CurrentHP);
+        Assert.True(soldier.IsInjured && In<EnemyInjuredState>(soldier) && Playing(soldier, "beaten"));
+        Assert.True(FrameDriver.StepUntil(() => !soldier.IsInjured, 30));
+        Assert.False(In<EnemyInjuredState>(soldier));
+        FrameDriver.Step();
+        Assert.False(Playing(soldier, "beaten"));
+
+        // It falls, is counted, and goes back to its pool; spawned again, it thinks anew.
+        while (soldier.IsAlive)
+        {
+            Shoot(soldier);
+        }
+        Assert.True(Playing(soldier, "dying"));
+        Assert.Equal(new[] { soldier }, dead);
+        Assert.Equal(1, AgentEnemy.EnemiesKilledCount);
+        Assert.DoesNotContain(soldier, AgentEnemy.AgentEnemies.Values);
+        Assert.True(FrameDriver.StepUntil(() => !soldier.gameObject.activeSelf, 100));
+        Assert.Same(soldier, Spawn(prefab, "Enemy_101", "E1", "E2"));
+        FrameDriver.Step();
+        Assert.True(soldier.IsAlive && In<EnemyThinkingState>(soldier) && Playing(soldier, "idle"));
+        AgentEnemy.OnEnemyDead -= dead.Add;
+        Assert.Empty(FrameDriver.Exceptions);
+    }
+}
