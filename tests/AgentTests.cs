@@ -12,12 +12,11 @@ using Xunit;
 public class AgentTests : EngineTest
 {
     AgentPlayer Player;
-    WeaponFirearm Gun;
     Projectile Bullet;
 
     /// <summary>
-    /// The level scene: the pools, the control points, the sound and HUD managers, and the player
-    /// with his body and his gun.
+    /// The level scene: the pools, the control points (the allies' are named after the player's
+    /// position, "P1.0"), the sound manager, and the player with his body.
     /// </summary>
     void Level(params GameObject[] points)
     {
@@ -28,16 +27,18 @@ public class AgentTests : EngineTest
         {
             l.EnemyControlPoints = points;
             l.AlliesControlPoints = points.Where(p => p.name.Contains(".")).ToArray();
+            var positions = typeof(LevelManager).GetField("PlayerControlPoints");
+            if (positions != null)
+            {
+                positions.SetValue(l, new[] { Point("P1", 0f, 0f) });
+            }
         });
         SceneObject<GamingSoundController>("Sounds", s => s.zombieMove = new[] { new AudioClip() });
         Player = SceneObject<AgentPlayer>("Player", p =>
         {
             p.BodyPoint = Body(p.transform, "Body");
-            Gun = Child<WeaponFirearm>(p, "Gun");
-            Gun.Projectile = Bullet;
             p.MaxHP = 1000f;
         });
-        Gun.InitWeapon(ItemsDataBase.Instance.GetGunByID("01"), Gun.transform, true);
     }
 
     static void Pool(string name)
@@ -53,7 +54,7 @@ public class AgentTests : EngineTest
     }
 
     /// <summary>
-    /// A hit zone at the height of a body, which also blocks sight.
+    /// A hit zone at the height of a body; an enemy's also blocks sight.
     /// </summary>
     static Transform Body(Transform owner, string name)
     {
@@ -62,7 +63,10 @@ public class AgentTests : EngineTest
         body.transform.localPosition = Vector3.up;
         body.layer = owner.gameObject.layer;
         body.AddComponent<HitZone>();
-        body.AddComponent<BoxCollider>();
+        if (body.layer == Layer.Enemy)
+        {
+            body.AddComponent<BoxCollider>();
+        }
         return body.transform;
     }
 
@@ -147,12 +151,29 @@ public class AgentTests : EngineTest
     }
 
     /// <summary>
-    /// The player's gun fires at the agent's body, and the shot flies.
+    /// A shot flies from the causer's body at the target's, as a gun fires it (the player's by
+    /// default).
     /// </summary>
-    void Shoot(Agent target)
+    void Shoot(Agent target, float damage = 30f, Agent causer = null)
     {
-        Gun.Fire(target.BodyPosition);
+        causer = causer ?? Player;
+        var shot = PoolManager.Pools[GlobalKeys.POOL_SIMPLE_BULLETS].Spawn(Bullet.transform, causer.BodyPosition, Quaternion.LookRotation(target.BodyPosition - causer.BodyPosition)).GetComponent<Projectile>();
+        shot.Causer = causer;
+        shot.Damage = damage;
         FrameDriver.Step(5);
+    }
+
+    /// <summary>
+    /// What the ally manager does: spawns the ally at its point with its model and index.
+    /// </summary>
+    static AgentAlly SpawnAlly(AgentAlly prefab, string id, int index)
+    {
+        var point = LevelManager.Instance.GetAlliesControlPoint(index).transform;
+        var ally = PoolManager.Pools[GlobalKeys.POOL_WILL_DESTROY].Spawn(prefab.transform, point.position, point.rotation).GetComponent<AgentAlly>();
+        ally.AllyComponent.AllyModel = ItemsDataBase.Instance.GetAllyByID(id);
+        AllyManager.Instance.Allies.Add(ally);
+        ally.AllyIndex = index;
+        return ally;
     }
 
     static bool In<TState>(AgentAI agent)
@@ -221,6 +242,64 @@ public class AgentTests : EngineTest
         FrameDriver.Step();
         Assert.True(soldier.IsAlive && In<EnemyThinkingState>(soldier) && Playing(soldier, "idle"));
         AgentEnemy.OnEnemyDead -= dead.Add;
+        Assert.Empty(FrameDriver.Exceptions);
+    }
+
+    [Fact]
+    public void AnAllyAttacksAVisibleEnemyFollowsTheAdvanceAndRevivesAfterOneAndSniperLevelsEndWhenAllFall()
+    {
+        var point = Point("P1.0", -3f, 2f);
+        Level(Point("E1", 10f, 20f), point);
+        SceneObject<AllyManager>("AllyManager");
+        var soldier = Spawn(Prefab<AgentEnemy, EnemyComponet, EnemyWeaponController>("Soldier"), "Enemy_101", "E1");
+        soldier.AiComponet.AISetting.Aggressivity = 0f;
+        var ally = SpawnAlly(Prefab<AgentAlly, AllyComponent, WeaponController>("Ally12", "Rifle", "Rocket"), "Ally_01", 0);
+        var setting = ally.AiComponet.AISetting;
+        setting.Aggressivity = 1f;
+        var wall = new GameObject("Wall");
+        wall.AddComponent<BoxCollider>().size = new Vector3(4f, 4f, 0.2f);
+        wall.transform.position = new Vector3(3.5f, 1f, 11f);
+        wall.transform.rotation = Quaternion.LookRotation(soldier.BodyPosition - ally.BodyPosition);
+
+        // Behind the wall the enemy is not a target; in sight, the ally fires a burst at it.
+        FrameDriver.Step(60);
+        Assert.Null(ally.CurrentAttackTarget);
+        Assert.Equal(100f, soldier.CurrentHP);
+        wall.SetActive(false);
+        Assert.True(FrameDriver.StepUntil(() => soldier.CurrentHP < 100f, 200));
+        Assert.Same(soldier, ally.CurrentAttackTarget);
+        Assert.True(FrameDriver.StepUntil(() => In<AIThinkingState>(ally), 300));
+        Assert.Equal(100f - 3 * (100f - 88f), soldier.CurrentHP, 3);
+
+        // An advance order heals 5% and sends it to its point, where it tells that it arrived.
+        setting.Aggressivity = 0f;
+        Shoot(ally, 100f, soldier);
+        Assert.Equal(300f, ally.CurrentHP);
+        point.transform.position = new Vector3(-3f, 0f, 8f);
+        var arrived = 0;
+        Messenger.AddListener("AlliesArrived", () => arrived++);
+        PlayerPositionController.OurAgentCount = 0;
+        Messenger.Broadcast("AllyMoveForward", "AlliesArrived", true);
+        Assert.Equal(320f, ally.CurrentHP);
+        Assert.True(FrameDriver.StepUntil(() => arrived == 1, 200));
+        Assert.Equal(point.transform.position, ally.transform.position);
+        Assert.Equal(1, PlayerPositionController.OurAgentCount);
+
+        // In a sniper level the last ally's fall ends the game; the next advance revives it.
+        var levelType = GameManager.LevelType;
+        GameManager.LevelType = GameManager.GameType.Sniper;
+        var dying = 0;
+        Messenger.AddListener("AllyDying", () => dying++);
+        Shoot(ally, 1000f, soldier);
+        Assert.True(!ally.IsAlive && GameManager.IsGameOver && dying == 1 && Playing(ally, "dying"));
+        Messenger.Broadcast("MoveForward", true);
+        Messenger.Broadcast("MoveForward", true);
+        Assert.True(FrameDriver.StepUntil(() => ally.IsAlive, 40));
+        Assert.Equal(20f, ally.CurrentHP);
+        Assert.True(FrameDriver.StepUntil(() => In<AIMoveState>(ally), 20));
+        Assert.True(Playing(ally, "idle") || Playing(ally, "run"));
+        GameManager.LevelType = levelType;
+        GameManager.IsGameOver = false;
         Assert.Empty(FrameDriver.Exceptions);
     }
 }
