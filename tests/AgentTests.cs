@@ -72,7 +72,7 @@ public class AgentTests : EngineTest
 
     /// <summary>
     /// The animator controller of a character: idle, run, the stride over a link, shooting with its
-    /// attack curve, the weapon change, the hit reaction, the boss's take-down, dying and revival.
+    /// attack curve, throwing, the weapon change, the hit reaction, the boss's take-down, dying and revival.
     /// </summary>
     static RuntimeAnimatorController Controller()
     {
@@ -88,9 +88,10 @@ public class AgentTests : EngineTest
         shoot.curve = "AttackProgress";
         shoot.length = 0.3f;
         shoot.behaviours.Add(new HeadRotateBehaviour());
+        c.AddState("cast").curve = "AttackProgress";
         var change = c.AddState("changeWeapon");
         change.curve = "ChangeWeaponCurve";
-        change.length = 0.3f;
+        change.length = 0.5f;
         change.behaviours.Add(new ChangeWeaponBehaviour());
         c.AddState("beaten").length = 0.5f;
         c.AddState("takeDown");
@@ -104,7 +105,9 @@ public class AgentTests : EngineTest
         c.AddTransition("run", "idle", "Run", false);
         c.AddTransition("run", "strideOver", "StrideOver");
         c.AddTransition("strideOver", "run", "StrideOver", false);
+        c.AddTransition("idle", "cast", "CastAttack");
         c.AddTransition("shoot", "idle", "ShootAttack", false);
+        c.AddTransition("cast", "idle", null);
         c.AddTransition("changeWeapon", "idle", null);
         c.AddTransition("beaten", "idle", "EndBeaten");
         c.AddTransition("takeDown", "idle", "TakeDown", false);
@@ -178,7 +181,7 @@ public class AgentTests : EngineTest
 
     static bool In<TState>(AgentAI agent)
     {
-        return agent.StateMachine.currentState is TState;
+        return agent.StateMachine != null && agent.StateMachine.currentState is TState;
     }
 
     static bool Playing(Agent agent, string state)
@@ -300,6 +303,46 @@ public class AgentTests : EngineTest
         Assert.True(Playing(ally, "idle") || Playing(ally, "run"));
         GameManager.LevelType = levelType;
         GameManager.IsGameOver = false;
+        Assert.Empty(FrameDriver.Exceptions);
+    }
+
+    [Fact]
+    public void ARivalPlayerHidesAndAttacksWithRifleSniperOrRpgByItsStrategy()
+    {
+        Random.seed = 3;
+        Level(Point("R1", 0f, 15f));
+        Player.MaxHP = 1E6f;
+        var rival = Spawn(Prefab<AgentEnemyPlayer, EnemyPlayerComponet, EnemyPlayerWeaponController>("Rival", "Rifle", "Sniper", "RPG"), "Enemy_301", "R1");
+        var strategy = ((EnemyPlayerComponet)rival.AiComponet).pvpStrategy = new EnemyStrategy { AttackRatePara = 0f, HideRatePara = 10f, PrepareTimePara = 0f };
+        var weapons = rival.GetComponent<EnemyPlayerWeaponController>();
+        weapons.RPGNumber = 1;
+        var setting = rival.AiComponet.AISetting;
+        setting.AttackFrequency = 0.1f;
+
+        // Unwilling to attack and keen to hide, it hides for HideDuration, then thinks again.
+        Assert.True(FrameDriver.StepUntil(() => In<EnemyPlayerHideState>(rival), 60));
+        FrameDriver.Step(Mathf.RoundToInt(setting.HideDuration * 30) - 2);
+        Assert.True(In<EnemyPlayerHideState>(rival));
+        Assert.True(FrameDriver.StepUntil(() => In<EnemyPlayerThinkingState>(rival), 5));
+
+        // A sniper's strategy fires one sniper shot.
+        strategy.AttackRatePara = 10f;
+        strategy.SnipeRatePara = 10f;
+        float health = PlayerHealth;
+        Assert.True(FrameDriver.StepUntil(() => In<EnemyPlayerAttackState>(rival), 60));
+        Assert.True(FrameDriver.StepUntil(() => In<EnemyPlayerThinkingState>(rival), 200));
+        Assert.Equal(1, weapons.CurrentWeaponIndex);
+        Assert.Equal(health - 60f, PlayerHealth, 3);
+
+        // Else it fires rifle bursts of five shots or more, and now and then one of its RPGs.
+        strategy.SnipeRatePara = 0f;
+        health = PlayerHealth;
+        Assert.True(FrameDriver.StepUntil(() => In<EnemyPlayerAttackState>(rival), 60));
+        Assert.True(FrameDriver.StepUntil(() => In<EnemyPlayerThinkingState>(rival), 200));
+        Assert.Equal(0, weapons.CurrentWeaponIndex);
+        Assert.True(health - PlayerHealth >= 5 * 30f);
+        Assert.True(FrameDriver.StepUntil(() => weapons.RPGNumber == 0, 6000));
+        Assert.Equal(2, weapons.CurrentWeaponIndex);
         Assert.Empty(FrameDriver.Exceptions);
     }
 }
