@@ -116,14 +116,17 @@ public class AgentTests : EngineTest
     }
 
     /// <summary>
-    /// A character's prefab: the agent and its AI data, a nav agent, the animator, the body, and
-    /// a weapon controller with the named guns.
+    /// A character's prefab: the agent and its AI data, a nav agent, the animator (not a
+    /// vehicle's), the body, and a weapon controller with the named guns.
     /// </summary>
     T Prefab<T, TAi, TWeapons>(string name, params string[] guns) where T : Agent where TAi : AiComponet where TWeapons : WeaponController
     {
         var go = FrameDriver.CreatePrefab(name);
         go.layer = typeof(AgentEnemy).IsAssignableFrom(typeof(T)) ? Layer.Enemy : 0;
-        go.AddComponent<Animator>().runtimeAnimatorController = Controller();
+        if (!typeof(AgentEnemyWarGear).IsAssignableFrom(typeof(T)))
+        {
+            go.AddComponent<Animator>().runtimeAnimatorController = Controller();
+        }
         go.AddComponent<NavMeshAgent>();
         go.AddComponent<TAi>();
         go.AddComponent<TWeapons>().Weapons = guns.Select(gun =>
@@ -343,6 +346,67 @@ public class AgentTests : EngineTest
         Assert.True(health - PlayerHealth >= 5 * 30f);
         Assert.True(FrameDriver.StepUntil(() => weapons.RPGNumber == 0, 6000));
         Assert.Equal(2, weapons.CurrentWeaponIndex);
+        Assert.Empty(FrameDriver.Exceptions);
+    }
+
+    /// <summary>
+    /// A vehicle with a rifle and a rocket (the record of two such guns), facing the player.
+    /// </summary>
+    AgentEnemyWarGear Vehicle(string name, AgentEnemyWarGear.WarGear type, string point)
+    {
+        var prefab = Prefab<AgentEnemyWarGear, EnemyComponet, EnemyWarGearWeaponController>(name, "PrimaryGun", "SecondaryRocket");
+        prefab.m_WarGearType = type;
+        var pedestal = new GameObject("Pedestal").transform;
+        pedestal.SetParent(prefab.transform, false);
+        prefab.GetComponent<EnemyWarGearWeaponController>().Pedestal = pedestal;
+        var vehicle = Spawn(prefab, "Enemy_201", point);
+        vehicle.transform.rotation = Quaternion.LookRotation(Vector3.back);
+        vehicle.AiComponet.AISetting.AttackFrequency = 0.5f;
+        return vehicle;
+    }
+
+    static float Yaw(Transform aimed, Vector3 at)
+    {
+        return Vector3.Angle(Vector3.ProjectOnPlane(aimed.forward, Vector3.up), Vector3.ProjectOnPlane(at - aimed.position, Vector3.up));
+    }
+
+    [Fact]
+    public void VehiclesAimAndFireTheirWeaponsInTurnAndPauseWhenHit()
+    {
+        Level(Point("T1", 10f, 20f), Point("H1", -10f, 30f));
+        var tank = Vehicle("Tank", AgentEnemyWarGear.WarGear.WarTank, "T1");
+        var weapons = (EnemyWarGearWeaponController)tank.GetComponent<WeaponController>();
+        tank.AiComponet.AISetting.Aggressivity = 1f;
+
+        // The tank turns its pedestal to the player for its primary's burst, then its secondary
+        // turns itself for its one rocket.
+        float health = PlayerHealth;
+        Assert.True(FrameDriver.StepUntil(() => In<EnemyTankAttackState>(tank), 60));
+        Assert.False(tank.NavMeshAgent.enabled);
+        Assert.True(FrameDriver.StepUntil(() => PlayerHealth < health, 300));
+        Assert.True(Yaw(weapons.Pedestal, Player.BodyPosition) < 1f);
+        Assert.True(FrameDriver.StepUntil(() => weapons.CurrentWeaponIndex == 1, 100));
+        Assert.Equal(health - 3 * 12f, PlayerHealth, 3);
+        Assert.True(FrameDriver.StepUntil(() => In<EnemyWarGearThinkingState>(tank), 300));
+        Assert.Equal(health - 3 * 12f - 60f, PlayerHealth, 3);
+        Assert.True(Yaw(weapons.Weapons[1].Weapon.transform, Player.BodyPosition) < 1f);
+
+        // A hit pauses it for HideDuration.
+        Shoot(tank);
+        Assert.True(In<EnemyWarGearInjuredState>(tank));
+        FrameDriver.Step(Mathf.RoundToInt(tank.AiComponet.AISetting.HideDuration * 30) - 10);
+        Assert.True(In<EnemyWarGearInjuredState>(tank));
+        Assert.True(FrameDriver.StepUntil(() => In<EnemyWarGearThinkingState>(tank), 15));
+
+        // The helicopter turns itself to the player and fires each weapon's burst in turn.
+        tank.AiComponet.AISetting.Aggressivity = 0f;
+        var helicopter = Vehicle("Helicopter", AgentEnemyWarGear.WarGear.MilitaryHelicopter, "H1");
+        helicopter.AiComponet.AISetting.Aggressivity = 1f;
+        health = PlayerHealth;
+        Assert.True(FrameDriver.StepUntil(() => In<EnemyHelicopterAttackState>(helicopter), 60));
+        Assert.True(FrameDriver.StepUntil(() => In<EnemyWarGearThinkingState>(helicopter), 400));
+        Assert.Equal(health - 3 * 12f - 60f, PlayerHealth, 3);
+        Assert.True(Yaw(helicopter.transform, Player.BodyPosition) < 1f);
         Assert.Empty(FrameDriver.Exceptions);
     }
 }
