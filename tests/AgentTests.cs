@@ -409,4 +409,56 @@ public class AgentTests : EngineTest
         Assert.True(Yaw(helicopter.transform, Player.BodyPosition) < 1f);
         Assert.Empty(FrameDriver.Exceptions);
     }
+
+    [Fact]
+    public void AHostageHidesMovesThroughItsPointsPausesWhenHitAndLeaves()
+    {
+        Level(Point("H1", 0f, 20f), Point("H2", 4f, 16f), Point("H3", 4f, 10f), Point("E1", 10f, 20f));
+        var soldier = Spawn(Prefab<AgentEnemy, EnemyComponet, EnemyWeaponController>("Soldier"), "Enemy_101", "E1");
+        soldier.AiComponet.AISetting.Aggressivity = 0f;
+        var hostage = Spawn(Prefab<AgentHostage, EnemyComponet, WeaponController>("Hostage"), "Ally_01", "H1", "H2", "H3");
+        var setting = hostage.AiComponet.AISetting;
+        setting.HideChance = 1f;
+
+        Assert.True(FrameDriver.StepUntil(() => In<AIHideState>(hostage), 60));
+        setting.HideChance = 0f;
+        Assert.True(FrameDriver.StepUntil(() => hostage.CurrentMoveTargetIndex == 2, 300));
+        Assert.Equal(new Vector3(4f, 0f, 16f), hostage.transform.position);
+
+        // An enemy's shot stops it for HideDuration; then it goes on to its last point and leaves.
+        Shoot(hostage, 10f, soldier);
+        Assert.True(hostage.IsInjured && In<HostageInjuredState>(hostage));
+        Assert.True(FrameDriver.StepUntil(() => In<HostageThinkingState>(hostage), 70));
+        Assert.False(hostage.IsInjured);
+        Assert.True(FrameDriver.StepUntil(() => hostage.CurrentMoveTargetIndex == 3, 300));
+        Assert.Equal(new Vector3(4f, 0f, 10f), hostage.transform.position);
+        Assert.True(FrameDriver.StepUntil(() => !hostage.gameObject.activeSelf, 60));
+        Assert.Empty(FrameDriver.Exceptions);
+    }
+
+    [Fact]
+    public void AZombieChasesTheNearestSurvivorAndHoldsItDownUntilItFalls()
+    {
+        Level(Point("Z1", 0f, 30f), Point("Z2", 0f, 20f), Point("S1", 6f, 12f), Point("S2", -9f, 12f));
+        var prefab = Prefab<AgentSurvivor, EnemyComponet, WeaponController>("Survivor");
+        var survivor = Spawn(prefab, "Ally_01", "S1");
+        Spawn(prefab, "Ally_01", "S2");
+        var zombie = Spawn(Prefab<AgentEnemyZombie, EnemyComponet, EnemyWeaponController>("Zombie"), "Zombie_101", "Z1", "Z2");
+        zombie.AiComponet.AISetting.Aggressivity = 0f;
+
+        Assert.True(FrameDriver.StepUntil(() => In<SurvivorUnderAttackState>(survivor), 600));
+        Assert.Same(survivor, zombie.CurrentAttackTarget);
+        Assert.Equal(survivor.transform.position, zombie.transform.position);
+        FrameDriver.Step();
+        Assert.True(Playing(survivor, "dying"));
+
+        while (zombie.IsAlive)
+        {
+            Shoot(zombie);
+        }
+        Assert.True(In<AIWakeUpState>(survivor));
+        FrameDriver.Step();
+        Assert.True(Playing(survivor, "idle"));
+        Assert.Empty(FrameDriver.Exceptions);
+    }
 }
