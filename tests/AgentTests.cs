@@ -157,13 +157,14 @@ public class AgentTests : EngineTest
     }
 
     /// <summary>
-    /// A shot flies from the causer's body at the target's, as a gun fires it (the player's by
-    /// default).
+    /// A shot flies from the causer's body at the target's body or zone, as a gun fires it (the
+    /// player's by default).
     /// </summary>
-    void Shoot(Agent target, float damage = 30f, Agent causer = null)
+    void Shoot(Agent target, float damage = 30f, Agent causer = null, Transform zone = null)
     {
         causer = causer ?? Player;
-        var shot = PoolManager.Pools[GlobalKeys.POOL_SIMPLE_BULLETS].Spawn(Bullet.transform, causer.BodyPosition, Quaternion.LookRotation(target.BodyPosition - causer.BodyPosition)).GetComponent<Projectile>();
+        var at = (zone ?? target.BodyPoint).position;
+        var shot = PoolManager.Pools[GlobalKeys.POOL_SIMPLE_BULLETS].Spawn(Bullet.transform, causer.BodyPosition, Quaternion.LookRotation(at - causer.BodyPosition)).GetComponent<Projectile>();
         shot.Causer = causer;
         shot.Damage = damage;
         FrameDriver.Step(5);
@@ -460,5 +461,69 @@ public class AgentTests : EngineTest
         FrameDriver.Step();
         Assert.True(Playing(survivor, "idle"));
         Assert.Empty(FrameDriver.Exceptions);
+    }
+
+    [Fact]
+    public void ABossPartTakesExtraDamageAndTakesItDownAndPhasesChangeOnHealthOrTime()
+    {
+        Level(Point("B1", 0f, 20f));
+        SceneObject<HUDManager>("HUD");
+        var prefab = Prefab<AgentEnemy, EnemyComponet, EnemyWeaponController>("Boss");
+        var head = new GameObject("Head").AddComponent<BossHitZone>();
+        var arm = new GameObject("Arm").AddComponent<BossHitZone>();
+        head.transform.SetParent(prefab.transform, false);
+        head.transform.localPosition = new Vector3(0f, 2.2f, 0f);
+        arm.transform.SetParent(prefab.transform, false);
+        arm.transform.localPosition = new Vector3(1.2f, 1f, 0f);
+        var parts = prefab.gameObject.AddComponent<BossPartsStates>();
+        Set(parts, "partStateSequence", new[]
+        {
+            new BossPartsStates.PartState { randomPart = new[] { 1 }, nextStateConditionHP = 0.8f },
+            new BossPartsStates.PartState { randomPart = new[] { 1 }, nextStateConditionHP = 0.5f, takeDownDuration = 2f },
+            new BossPartsStates.PartState { randomPart = new[] { 2 }, nextStateConditionDuration = 3f },
+            new BossPartsStates.PartState { randomPart = new[] { 1 } },
+        });
+        Set(parts, "partColliderMaterials", new[]
+        {
+            new BossPartsStates.PartColliderMaterial { part = 1, damageAbleParts = new[] { head }, highLightMaterialsIndex = new int[0] },
+            new BossPartsStates.PartColliderMaterial { part = 2, damageAbleParts = new[] { arm }, highLightMaterialsIndex = new int[0] },
+        });
+        var boss = Spawn(prefab, "Enemy_301", "B1");
+        boss.AiComponet.AISetting.Aggressivity = 0f;
+        FrameDriver.Step(30);
+        head = boss.GetComponentsInChildren<BossHitZone>()[0];
+        arm = boss.GetComponentsInChildren<BossHitZone>()[1];
+
+        // At 80% health the first weak spot lights up: it takes double damage, and a hit there
+        // takes the boss down for the phase's take-down time.
+        Shoot(boss, 200f);
+        Assert.Equal(1, boss.PartsStates.CurrentStateSequenceIndex);
+        Assert.True(head.TakeDownOnDamage);
+        Shoot(boss, 30f, null, head.transform);
+        Assert.Equal(740f, boss.CurrentHP);
+        FrameDriver.Step();
+        Assert.True(boss.IsTakeDownNow && Playing(boss, "takeDown"));
+        FrameDriver.Step(50);
+        Assert.True(boss.IsTakeDownNow);
+        Assert.True(FrameDriver.StepUntil(() => In<EnemyThinkingState>(boss), 15));
+        FrameDriver.Step();
+        Assert.True(Playing(boss, "idle"));
+
+        // At half health the next phase moves the weak spot to the arm; that phase ends after its
+        // time, and the last one lights the head again.
+        Shoot(boss, 300f);
+        Assert.Equal(2, boss.PartsStates.CurrentStateSequenceIndex);
+        Assert.True(arm.TakeDownOnDamage && !head.TakeDownOnDamage);
+        Assert.Equal(new[] { 0.5f, 2f }, new[] { head.DamageModifier, arm.DamageModifier });
+        FrameDriver.Step(80);
+        Assert.Equal(2, boss.PartsStates.CurrentStateSequenceIndex);
+        Assert.True(FrameDriver.StepUntil(() => boss.PartsStates.CurrentStateSequenceIndex == 3, 20));
+        Assert.Equal(new[] { 2f, 0.5f }, new[] { head.DamageModifier, arm.DamageModifier });
+        Assert.Empty(FrameDriver.Exceptions);
+    }
+
+    static void Set(object target, string field, object value)
+    {
+        target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);
     }
 }
