@@ -71,7 +71,7 @@ public class AgentTests : EngineTest
     }
 
     /// <summary>
-    /// The animator controller of a character: idle, run, the stride over a link, shooting with its
+    /// The animator controller of a character: idle, run, the stride and the jump over a link, shooting with its
     /// attack curve, throwing, the weapon change, the hit reaction, the boss's take-down, dying and revival.
     /// </summary>
     static RuntimeAnimatorController Controller()
@@ -84,6 +84,7 @@ public class AgentTests : EngineTest
         var stride = c.AddState("strideOver");
         stride.curve = "StrideOverCurve";
         stride.behaviours.Add(new CurveBasedOffMeshLinkBehaviour());
+        c.AddState("jump").behaviours.Add(new SpeedBasedOffMeshLinkBehaviour());
         var shoot = c.AddState("shoot");
         shoot.curve = "AttackProgress";
         shoot.length = 0.3f;
@@ -105,6 +106,8 @@ public class AgentTests : EngineTest
         c.AddTransition("run", "idle", "Run", false);
         c.AddTransition("run", "strideOver", "StrideOver");
         c.AddTransition("strideOver", "run", "StrideOver", false);
+        c.AddTransition("run", "jump", "Jump");
+        c.AddTransition("jump", "run", "Jump", false);
         c.AddTransition("idle", "cast", "CastAttack");
         c.AddTransition("shoot", "idle", "ShootAttack", false);
         c.AddTransition("cast", "idle", null);
@@ -525,5 +528,48 @@ public class AgentTests : EngineTest
     static void Set(object target, string field, object value)
     {
         target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);
+    }
+
+    static OffMeshLink Link(string area, Vector3 start, Vector3 end)
+    {
+        var link = new GameObject(area).AddComponent<OffMeshLink>();
+        link.startTransform = new GameObject("Start").transform;
+        link.startTransform.position = start;
+        link.endTransform = new GameObject("End").transform;
+        link.endTransform.position = end;
+        link.area = NavMesh.GetAreaFromName(area);
+        return link;
+    }
+
+    [Fact]
+    public void AnAgentIsCarriedAcrossOffMeshLinksByItsAnimationAndCompletesThem()
+    {
+        Level(Point("E1", 0f, 30f), Point("E2", 0f, 0f));
+        Link("StrideOver", new Vector3(0f, 0f, 22f), new Vector3(0f, 0f, 19f));
+        Link("Jump", new Vector3(0f, 0f, 10f), new Vector3(0f, 2f, 6f));
+        var soldier = Spawn(Prefab<AgentEnemy, EnemyComponet, EnemyWeaponController>("Soldier"), "Enemy_101", "E1", "E2");
+        soldier.AiComponet.AISetting.Aggressivity = 0f;
+        var nav = soldier.NavMeshAgent;
+
+        // The stride follows its clip's curve, with an arc over the obstacle.
+        Assert.True(FrameDriver.StepUntil(() => nav.isOnOffMeshLink, 300));
+        Assert.Equal(22f, soldier.transform.position.z, 3);
+        float top = 0f;
+        Assert.True(FrameDriver.StepUntil(() => (top = Mathf.Max(top, soldier.transform.position.y)) > 0f && !nav.isOnOffMeshLink, 60));
+        Assert.True(top > 1f);
+        Assert.Equal(19f, soldier.transform.position.z, 0);
+        FrameDriver.Step();
+        Assert.True(Playing(soldier, "run"));
+
+        // The jump takes the link's length at the enemy's rush speed, and lands on the far end.
+        Assert.True(FrameDriver.StepUntil(() => nav.isOnOffMeshLink, 300));
+        Assert.True(FrameDriver.StepUntil(() => Playing(soldier, "jump"), 3));
+        int frames = 0;
+        Assert.True(FrameDriver.StepUntil(() => frames++ >= 0 && !nav.isOnOffMeshLink, 60));
+        Assert.InRange(frames - Mathf.Sqrt(20f) / soldier.AiComponet.AISetting.RushSpeed * 30f, 0f, 2f);
+        Assert.Equal(6f, soldier.transform.position.z, 0);
+        Assert.True(FrameDriver.StepUntil(() => soldier.CurrentMoveTargetIndex == 2, 300));
+        Assert.Equal(Vector3.zero, soldier.transform.position);
+        Assert.Empty(FrameDriver.Exceptions);
     }
 }
