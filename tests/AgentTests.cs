@@ -572,4 +572,27 @@ public class AgentTests : EngineTest
         Assert.Equal(Vector3.zero, soldier.transform.position);
         Assert.Empty(FrameDriver.Exceptions);
     }
+
+    [Fact]
+    public void AMeleeEnemyRunsThroughItsPointsBeforeItsCloseCombatBlowOneAtATime()
+    {
+        Level(Point("M1", 0f, 20f), Point("M2", 0f, 2f), Point("M3", 3f, 20f));
+        SceneObject<CloseCombatController>("CloseCombat");
+        var prefab = Prefab<AgentEnemyMelee, EnemyComponet, EnemyWeaponController>("Melee", "Knife");
+        var melee = Spawn(prefab, "Enemy_101", "M1", "M2");
+        var other = Spawn(prefab, "Enemy_101", "M3");
+        melee.AiComponet.AISetting.Aggressivity = 1f;
+
+        // Out of reach it runs on instead of attacking; at its last point it starts the sequence,
+        // and its blow lands on the player near the end of the swing.
+        Assert.True(FrameDriver.StepUntil(() => In<AIMoveState>(melee), 60));
+        Assert.True(FrameDriver.StepUntil(() => melee.startCloseCombat, 600));
+        Assert.Equal(2, melee.CurrentMoveTargetIndex);
+        Assert.True(other.CurrentMoveTargetIndex >= 1 && !CloseCombatController.Instance.ShowCloseCombat(other));
+        float health = PlayerHealth;
+        Assert.True(FrameDriver.StepUntil(() => melee.doCloseCombat, 60));
+        Assert.True(FrameDriver.StepUntil(() => PlayerHealth < health, 10));
+        Assert.True(CloseCombatController.Instance.ShowCloseCombat(other));
+        Assert.Empty(FrameDriver.Exceptions);
+    }
 }
