@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// The player's controls: the fire button, the sniper scope and the stance, over the player's
-/// character and its weapons.
+/// character and its weapons. A shot fired while auto tracking runs costs no round.
 /// </summary>
 public class PlayerController : MonoBehaviour
 {
@@ -20,27 +20,61 @@ public class PlayerController : MonoBehaviour
         get { return AgentPlayer.Player.PlayerWc; }
     }
 
+    /// <summary>
+    /// The field of view through the sniper scope.
+    /// </summary>
+    public float SightFieldOfView = 20f;
+
+    bool _isFiring;
+
+    bool _isSighting;
+
+    float _fieldOfView;
+
     void Awake()
     {
         Instance = this;
         PlayerState = PlayerState.StandUp;
     }
 
+    void Update()
+    {
+        if (_isFiring && !GameManager.IsGameOver)
+        {
+            int ammo = WeaponsCtrl.ActiveWeapon.Ammo;
+            WeaponsCtrl.ActiveWeapon.Fire();
+            if (WeaponsCtrl.ActiveWeapon.Ammo < ammo && AutoTrackingEnemy.Instance)
+            {
+                AutoTrackingEnemy.Instance.OnFire();
+            }
+        }
+    }
+
+    /// <summary>
+    /// The fire button is held: the active weapon fires as fast as it can.
+    /// </summary>
     public void OnFireButtonClickBegin()
     {
-        throw new System.NotImplementedException();
+        _isFiring = true;
     }
 
     public void OnFireButtonClickEnd()
     {
-        throw new System.NotImplementedException();
+        _isFiring = false;
+        WeaponsCtrl.StopForceFire();
     }
 
     /// <summary>
-    /// Toggles the sniper scope.
+    /// Toggles the sniper scope, which narrows the camera's view.
     /// </summary>
     public void Sight()
     {
-        throw new System.NotImplementedException();
+        var view = Camera.main;
+        if (!_isSighting)
+        {
+            _fieldOfView = view.fieldOfView;
+        }
+        _isSighting = !_isSighting;
+        view.fieldOfView = _isSighting ? SightFieldOfView : _fieldOfView;
     }
 }
