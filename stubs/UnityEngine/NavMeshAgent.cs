@@ -97,8 +97,8 @@ namespace UnityEngine
             if (to.magnitude <= Mathf.Max(stoppingDistance, 1E-4f) || step <= 0f) return;
             if (EnterLink(pos, step)) return;
             Vector3 dir = to.normalized;
-            // The last step ends just inside the stopping distance (at the destination when it is 0), so the arrival shows in remainingDistance.
-            transform.position = step < to.magnitude - stoppingDistance ? pos + dir * step : m_Destination - dir * Mathf.Max(0f, stoppingDistance - 1E-4f);
+            float move = Mathf.Min(step, to.magnitude - stoppingDistance);
+            transform.position = pos + dir * move;
             velocity = dir * speed;
             var flat = new Vector3(dir.x, 0f, dir.z);
             if (updateRotation && flat.sqrMagnitude > 1E-8f) transform.rotation = Quaternion.LookRotation(flat);
