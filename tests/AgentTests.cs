@@ -16,7 +16,8 @@ public class AgentTests : EngineTest
 
     /// <summary>
     /// The level scene: the pools, the control points (the allies' are named after the player's
-    /// position, "P1.0"), the sound manager, and the player with his body.
+    /// positions P1 and P2, "P1.1"), the sound manager, and the player with his body, as strong as
+    /// his armour once the level has started.
     /// </summary>
     void Level(params GameObject[] points)
     {
@@ -27,18 +28,11 @@ public class AgentTests : EngineTest
         {
             l.EnemyControlPoints = points;
             l.AlliesControlPoints = points.Where(p => p.name.Contains(".")).ToArray();
-            var positions = typeof(LevelManager).GetField("PlayerControlPoints");
-            if (positions != null)
-            {
-                positions.SetValue(l, new[] { Point("P1", 0f, 0f) });
-            }
+            l.PlayerControlPoints = new[] { Point("P1", 0f, 0f), Point("P2", 0f, 8f) };
         });
         SceneObject<GamingSoundController>("Sounds", s => s.zombieMove = new[] { new AudioClip() });
-        Player = SceneObject<AgentPlayer>("Player", p =>
-        {
-            p.BodyPoint = Body(p.transform, "Body");
-            p.MaxHP = 1000f;
-        });
+        Player = SceneObject<AgentPlayer>("Player", p => p.BodyPoint = Body(p.transform, "Body"));
+        FrameDriver.Step();
     }
 
     static void Pool(string name)
@@ -71,8 +65,9 @@ public class AgentTests : EngineTest
     }
 
     /// <summary>
-    /// The animator controller of a character: idle, run, the stride and the jump over a link, shooting with its
-    /// attack curve, throwing, the weapon change, the hit reaction, the boss's take-down, dying and revival.
+    /// The animator controller of a character: idle, run, the stride and the jump over a link,
+    /// shooting with its attack curve, throwing, the weapon change, the hit reaction, the boss's
+    /// take-down, dying and revival.
     /// </summary>
     static RuntimeAnimatorController Controller()
     {
@@ -122,7 +117,7 @@ public class AgentTests : EngineTest
     /// A character's prefab: the agent and its AI data, a nav agent, the animator (not a
     /// vehicle's), the body, and a weapon controller with the named guns.
     /// </summary>
-    T Prefab<T, TAi, TWeapons>(string name, params string[] guns) where T : Agent where TAi : AiComponet where TWeapons : WeaponController
+    T Character<T, TAi, TWeapons>(string name, params string[] guns) where T : Agent where TAi : AiComponet where TWeapons : WeaponController
     {
         var go = FrameDriver.CreatePrefab(name);
         go.layer = typeof(AgentEnemy).IsAssignableFrom(typeof(T)) ? Layer.Enemy : 0;
@@ -173,19 +168,6 @@ public class AgentTests : EngineTest
         FrameDriver.Step(5);
     }
 
-    /// <summary>
-    /// What the ally manager does: spawns the ally at its point with its model and index.
-    /// </summary>
-    static AgentAlly SpawnAlly(AgentAlly prefab, string id, int index)
-    {
-        var point = LevelManager.Instance.GetAlliesControlPoint(index).transform;
-        var ally = PoolManager.Pools[GlobalKeys.POOL_WILL_DESTROY].Spawn(prefab.transform, point.position, point.rotation).GetComponent<AgentAlly>();
-        ally.AllyComponent.AllyModel = ItemsDataBase.Instance.GetAllyByID(id);
-        AllyManager.Instance.Allies.Add(ally);
-        ally.AllyIndex = index;
-        return ally;
-    }
-
     static bool In<TState>(AgentAI agent)
     {
         return agent.StateMachine != null && agent.StateMachine.currentState is TState;
@@ -205,7 +187,7 @@ public class AgentTests : EngineTest
     public void AnEnemyMovesToItsPointsAttacksInBurstsIsInjuredWhenHitAndDiesCounted()
     {
         Level(Point("E1", 0f, 20f), Point("E2", 2f, 12f));
-        var prefab = Prefab<AgentEnemy, EnemyComponet, EnemyWeaponController>("Soldier", "Rifle");
+        var prefab = Character<AgentEnemy, EnemyComponet, EnemyWeaponController>("Soldier", "Rifle");
         var dead = new List<AgentEnemy>();
         AgentEnemy.OnEnemyDead += dead.Add;
         AgentEnemy.EnemiesKilledCount = -1;
@@ -229,14 +211,17 @@ public class AgentTests : EngineTest
         Assert.True(FrameDriver.StepUntil(() => In<EnemyThinkingState>(soldier), 200));
         Assert.Equal(health - 3 * shot, PlayerHealth, 3);
 
-        // A hit plays the beaten reaction; when it has played, the enemy thinks again.
-        Shoot(soldier);
-        Assert.Equal(70f, soldier.CurrentHP);
-        Assert.True(soldier.IsInjured && In<EnemyInjuredState>(soldier) && Playing(soldier, "beaten"));
-        Assert.True(FrameDriver.StepUntil(() => !soldier.IsInjured, 30));
-        Assert.False(In<EnemyInjuredState>(soldier));
-        FrameDriver.Step();
-        Assert.False(Playing(soldier, "beaten"));
+        // Each hit plays the beaten reaction; when it has played, the enemy thinks again.
+        for (int hit = 1; hit <= 2; hit++)
+        {
+            Shoot(soldier);
+            Assert.Equal(100f - 30f * hit, soldier.CurrentHP);
+            Assert.True(soldier.IsInjured && In<EnemyInjuredState>(soldier) && Playing(soldier, "beaten"));
+            Assert.True(FrameDriver.StepUntil(() => !soldier.IsInjured, 30));
+            Assert.False(In<EnemyInjuredState>(soldier));
+            FrameDriver.Step();
+            Assert.False(Playing(soldier, "beaten"));
+        }
 
         // It falls, is counted, and goes back to its pool; spawned again, it thinks anew.
         while (soldier.IsAlive)
@@ -256,14 +241,16 @@ public class AgentTests : EngineTest
     }
 
     [Fact]
-    public void AnAllyAttacksAVisibleEnemyFollowsTheAdvanceAndRevivesAfterOneAndSniperLevelsEndWhenAllFall()
+    public void AnAllyAttacksAVisibleEnemyFollowsTheMoveForwardRevivesOnTheNextAndEndsSniperLevelsWhenAllFall()
     {
-        var point = Point("P1.0", -3f, 2f);
-        Level(Point("E1", 10f, 20f), point);
+        Level(Point("E1", 10f, 20f), Point("P1.1", -3f, 2f), Point("P2.1", -3f, 8f));
+        ItemsDataBase.Instance.Equip(ItemsDataBase.Instance.GetAllyByID("Ally_01"), true, AllySlot.Right);
+        FrameDriver.AddResource("Allies/Ally12", Character<AgentAlly, AllyComponent, WeaponController>("Ally12", "Rifle", "Rocket").gameObject);
         SceneObject<AllyManager>("AllyManager");
-        var soldier = Spawn(Prefab<AgentEnemy, EnemyComponet, EnemyWeaponController>("Soldier"), "Enemy_101", "E1");
+        var soldier = Spawn(Character<AgentEnemy, EnemyComponet, EnemyWeaponController>("Soldier"), "Enemy_101", "E1");
         soldier.AiComponet.AISetting.Aggressivity = 0f;
-        var ally = SpawnAlly(Prefab<AgentAlly, AllyComponent, WeaponController>("Ally12", "Rifle", "Rocket"), "Ally_01", 0);
+        FrameDriver.Step();
+        var ally = AllyManager.Instance.Allies.Single();
         var setting = ally.AiComponet.AISetting;
         setting.Aggressivity = 1f;
         var wall = new GameObject("Wall");
@@ -279,21 +266,18 @@ public class AgentTests : EngineTest
         Assert.True(FrameDriver.StepUntil(() => soldier.CurrentHP < 100f, 200));
         Assert.Same(soldier, ally.CurrentAttackTarget);
         Assert.True(FrameDriver.StepUntil(() => In<AIThinkingState>(ally), 300));
-        Assert.Equal(100f - 3 * (100f - 88f), soldier.CurrentHP, 3);
+        Assert.Equal(100f - 3 * 12f, soldier.CurrentHP, 3);
 
-        // An advance order heals 5% and sends it to its point, where it tells that it arrived.
+        // The player's move forward heals it by 5% and sends it to its point at his next position.
         setting.Aggressivity = 0f;
         Shoot(ally, 100f, soldier);
         Assert.Equal(300f, ally.CurrentHP);
-        point.transform.position = new Vector3(-3f, 0f, 8f);
-        var arrived = 0;
-        Messenger.AddListener("AlliesArrived", () => arrived++);
         PlayerPositionController.OurAgentCount = 0;
-        Messenger.Broadcast("AllyMoveForward", "AlliesArrived", true);
+        Messenger.Broadcast("MoveForward", true);
+        LevelManager.Instance.MovePlayerForward();
         Assert.Equal(320f, ally.CurrentHP);
-        Assert.True(FrameDriver.StepUntil(() => arrived == 1, 200));
-        Assert.Equal(point.transform.position, ally.transform.position);
-        Assert.Equal(1, PlayerPositionController.OurAgentCount);
+        Assert.True(FrameDriver.StepUntil(() => PlayerPositionController.OurAgentCount == 1, 200));
+        Assert.Equal(new Vector3(-3f, 0f, 8f), ally.transform.position);
 
         // In a sniper level the last ally's fall ends the game; the next advance revives it.
         var levelType = GameManager.LevelType;
@@ -319,7 +303,7 @@ public class AgentTests : EngineTest
         Random.seed = 3;
         Level(Point("R1", 0f, 15f));
         Player.MaxHP = 1E6f;
-        var rival = Spawn(Prefab<AgentEnemyPlayer, EnemyPlayerComponet, EnemyPlayerWeaponController>("Rival", "Rifle", "Sniper", "RPG"), "Enemy_301", "R1");
+        var rival = Spawn(Character<AgentEnemyPlayer, EnemyPlayerComponet, EnemyPlayerWeaponController>("Rival", "Rifle", "Sniper", "RPG"), "Enemy_301", "R1");
         var strategy = ((EnemyPlayerComponet)rival.AiComponet).pvpStrategy = new EnemyStrategy { AttackRatePara = 0f, HideRatePara = 10f, PrepareTimePara = 0f };
         var weapons = rival.GetComponent<EnemyPlayerWeaponController>();
         weapons.RPGNumber = 1;
@@ -358,7 +342,7 @@ public class AgentTests : EngineTest
     /// </summary>
     AgentEnemyWarGear Vehicle(string name, AgentEnemyWarGear.WarGear type, string point)
     {
-        var prefab = Prefab<AgentEnemyWarGear, EnemyComponet, EnemyWarGearWeaponController>(name, "PrimaryGun", "SecondaryRocket");
+        var prefab = Character<AgentEnemyWarGear, EnemyComponet, EnemyWarGearWeaponController>(name, "PrimaryGun", "SecondaryRocket");
         prefab.m_WarGearType = type;
         var pedestal = new GameObject("Pedestal").transform;
         pedestal.SetParent(prefab.transform, false);
@@ -418,9 +402,9 @@ public class AgentTests : EngineTest
     public void AHostageHidesMovesThroughItsPointsPausesWhenHitAndLeaves()
     {
         Level(Point("H1", 0f, 20f), Point("H2", 4f, 16f), Point("H3", 4f, 10f), Point("E1", 10f, 20f));
-        var soldier = Spawn(Prefab<AgentEnemy, EnemyComponet, EnemyWeaponController>("Soldier"), "Enemy_101", "E1");
+        var soldier = Spawn(Character<AgentEnemy, EnemyComponet, EnemyWeaponController>("Soldier"), "Enemy_101", "E1");
         soldier.AiComponet.AISetting.Aggressivity = 0f;
-        var hostage = Spawn(Prefab<AgentHostage, EnemyComponet, WeaponController>("Hostage"), "Ally_01", "H1", "H2", "H3");
+        var hostage = Spawn(Character<AgentHostage, EnemyComponet, WeaponController>("Hostage"), "Ally_01", "H1", "H2", "H3");
         var setting = hostage.AiComponet.AISetting;
         setting.HideChance = 1f;
 
@@ -444,10 +428,10 @@ public class AgentTests : EngineTest
     public void AZombieChasesTheNearestSurvivorAndHoldsItDownUntilItFalls()
     {
         Level(Point("Z1", 0f, 30f), Point("Z2", 0f, 20f), Point("S1", 6f, 12f), Point("S2", -9f, 12f));
-        var prefab = Prefab<AgentSurvivor, EnemyComponet, WeaponController>("Survivor");
+        var prefab = Character<AgentSurvivor, EnemyComponet, WeaponController>("Survivor");
         var survivor = Spawn(prefab, "Ally_01", "S1");
         Spawn(prefab, "Ally_01", "S2");
-        var zombie = Spawn(Prefab<AgentEnemyZombie, EnemyComponet, EnemyWeaponController>("Zombie"), "Zombie_101", "Z1", "Z2");
+        var zombie = Spawn(Character<AgentEnemyZombie, EnemyComponet, EnemyWeaponController>("Zombie"), "Zombie_101", "Z1", "Z2");
         zombie.AiComponet.AISetting.Aggressivity = 0f;
 
         Assert.True(FrameDriver.StepUntil(() => In<SurvivorUnderAttackState>(survivor), 600));
@@ -471,7 +455,7 @@ public class AgentTests : EngineTest
     {
         Level(Point("B1", 0f, 20f));
         SceneObject<HUDManager>("HUD");
-        var prefab = Prefab<AgentEnemy, EnemyComponet, EnemyWeaponController>("Boss");
+        var prefab = Character<AgentEnemy, EnemyComponet, EnemyWeaponController>("Boss");
         var head = new GameObject("Head").AddComponent<BossHitZone>();
         var arm = new GameObject("Arm").AddComponent<BossHitZone>();
         head.transform.SetParent(prefab.transform, false);
@@ -547,7 +531,7 @@ public class AgentTests : EngineTest
         Level(Point("E1", 0f, 30f), Point("E2", 0f, 0f));
         Link("StrideOver", new Vector3(0f, 0f, 22f), new Vector3(0f, 0f, 19f));
         Link("Jump", new Vector3(0f, 0f, 10f), new Vector3(0f, 2f, 6f));
-        var soldier = Spawn(Prefab<AgentEnemy, EnemyComponet, EnemyWeaponController>("Soldier"), "Enemy_101", "E1", "E2");
+        var soldier = Spawn(Character<AgentEnemy, EnemyComponet, EnemyWeaponController>("Soldier"), "Enemy_101", "E1", "E2");
         soldier.AiComponet.AISetting.Aggressivity = 0f;
         var nav = soldier.NavMeshAgent;
 
@@ -569,7 +553,7 @@ public class AgentTests : EngineTest
         Assert.InRange(frames - Mathf.Sqrt(20f) / soldier.AiComponet.AISetting.RushSpeed * 30f, 0f, 2f);
         Assert.Equal(6f, soldier.transform.position.z, 0);
         Assert.True(FrameDriver.StepUntil(() => soldier.CurrentMoveTargetIndex == 2, 300));
-        Assert.Equal(Vector3.zero, soldier.transform.position);
+        Assert.True(soldier.transform.position == Vector3.zero);
         Assert.Empty(FrameDriver.Exceptions);
     }
 
@@ -578,7 +562,7 @@ public class AgentTests : EngineTest
     {
         Level(Point("M1", 0f, 20f), Point("M2", 0f, 2f), Point("M3", 3f, 20f));
         SceneObject<CloseCombatController>("CloseCombat");
-        var prefab = Prefab<AgentEnemyMelee, EnemyComponet, EnemyWeaponController>("Melee", "Knife");
+        var prefab = Character<AgentEnemyMelee, EnemyComponet, EnemyWeaponController>("Melee", "Knife");
         var melee = Spawn(prefab, "Enemy_101", "M1", "M2");
         var other = Spawn(prefab, "Enemy_101", "M3");
         melee.AiComponet.AISetting.Aggressivity = 1f;
