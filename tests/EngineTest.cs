@@ -1,4 +1,6 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using belranex.UI;
@@ -15,8 +17,59 @@ public abstract class EngineTest : IDisposable
     /// <summary>The stand-in of the game's servers, started once for all tests; the game's server addresses point at it.</summary>
     protected static readonly GameServer Server = StartServer();
 
+    // The game's static fields as a new process has them; the server is started first, as NetManager reads its address.
+    static readonly List<KeyValuePair<FieldInfo, object>> Statics = SnapshotStatics();
+
     // Starts the server before the first test builds anything, not when a test first reads Server.
     static EngineTest() { }
+
+    static List<KeyValuePair<FieldInfo, object>> SnapshotStatics()
+    {
+        var statics = new List<KeyValuePair<FieldInfo, object>>();
+        foreach (var type in typeof(GameManager).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
+        {
+            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(type.TypeHandle);
+            foreach (var field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                if (!field.IsLiteral) statics.Add(new KeyValuePair<FieldInfo, object>(field, Copy(field.GetValue(null))));
+        }
+        return statics;
+    }
+
+    static object Copy(object value)
+    {
+        if (value is Array) return ((Array)value).Clone();
+        if (!(value is IDictionary || value is IList)) return value;
+        var copy = Activator.CreateInstance(value.GetType());
+        Fill(copy, value);
+        return copy;
+    }
+
+    static void Fill(object target, object source)
+    {
+        if (target is IDictionary)
+            foreach (DictionaryEntry entry in (IDictionary)source) ((IDictionary)target)[entry.Key] = entry.Value;
+        else
+            foreach (var item in (IList)source) ((IList)target).Add(item);
+    }
+
+    /// <summary>Puts the game's static fields back as a new process has them.</summary>
+    static void ResetStatics()
+    {
+        foreach (var entry in Statics)
+        {
+            if (!entry.Key.IsInitOnly)
+            {
+                entry.Key.SetValue(null, Copy(entry.Value));
+                continue;
+            }
+            var current = entry.Key.GetValue(null);
+            if (current is Array) Array.Copy((Array)entry.Value, (Array)current, ((Array)current).Length);
+            else if (current is IDictionary) ((IDictionary)current).Clear();
+            else if (current is IList) ((IList)current).Clear();
+            else continue;
+            if (!(current is Array)) Fill(current, entry.Value);
+        }
+    }
 
     static GameServer StartServer()
     {
@@ -31,15 +84,14 @@ public abstract class EngineTest : IDisposable
 
     protected EngineTest()
     {
-        FrameDriver.Reset(DataPath);
-        UIPopup.KillAll();
-        UIPopup.StopActivityIndicator();
+        Relaunch();
     }
 
     /// <summary>Quits the game and starts it again on the same preferences.</summary>
     protected void Relaunch()
     {
         FrameDriver.Reset(DataPath);
+        ResetStatics();
     }
 
     /// <summary>An object as a scene holds it: its fields are set before it wakes.</summary>

@@ -47,13 +47,19 @@ namespace UnityEngine
             for (int i = 0; i < frames; i++) Engine.RunFrame(DeltaTime);
         }
 
-        /// <summary>Steps frames until the condition holds, waiting for pending HTTP requests; false when maxFrames pass first.</summary>
+        /// <summary>Steps frames until the condition holds; false when maxFrames pass first. Frames that wait for an
+        /// HTTP reply are not counted, up to half a minute.</summary>
         public static bool StepUntil(Func<bool> condition, int maxFrames = 3000)
         {
+            var waited = System.Diagnostics.Stopwatch.StartNew();
             for (int i = 0; i < maxFrames; i++)
             {
                 if (condition()) return true;
-                if (WWW.s_pending > 0) Thread.Sleep(2);
+                if (WWW.s_pending > 0 && waited.Elapsed.TotalSeconds < 30)
+                {
+                    Thread.Sleep(2);
+                    i--;
+                }
                 Step();
             }
             return condition();
