@@ -339,11 +339,9 @@ public class ShopTests : EngineTest
         Assert.Equal(0, GameManager.GiftTime);
     }
 
-    /// <summary>Tapjoy's manager as the start scene holds it; it keeps its instance and placements in statics.</summary>
+    /// <summary>Tapjoy's manager as the start scene holds it.</summary>
     static TapjoyManager Tapjoy()
     {
-        typeof(TapjoyManager).GetField("mInstance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-        TapjoyManager.placement_Video = TapjoyManager.placement_OfferWall = null;
         return SceneObject<TapjoyManager>("TapjoyManager");
     }
 
