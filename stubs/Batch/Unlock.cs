@@ -76,8 +76,6 @@ namespace Batch
         /// <summary>Test call: a code the service knows and the offer it redeems, once.</summary>
         public static void AddCode(string code, Offer offer) { s_codes[code] = offer; }
 
-        /// <summary>Test call: an offer the service gives the user unasked; a started plugin redeems it in its next frame.</summary>
-        public static void AddAutomaticOffer(Offer offer) { s_automatic.Add(offer); }
 
         public void RedeemCode(string code)
         {

@@ -1,4 +1,4 @@
-// Stand-in for Unity Standard Assets' CrossPlatformInput: virtual buttons named by the code, which keep their state.
+// Stand-in for Unity Standard Assets' CrossPlatformInput: virtual buttons named by the code, which keep when they were released.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -8,8 +8,7 @@ namespace UnityStandardAssets.CrossPlatformInput
     {
         class VirtualButton
         {
-            public bool Held;
-            public int DownFrame = -1, UpFrame = -1;
+            public int UpFrame = -1;
         }
 
         static readonly Dictionary<string, VirtualButton> s_buttons = new Dictionary<string, VirtualButton>();
@@ -23,24 +22,12 @@ namespace UnityStandardAssets.CrossPlatformInput
             return b;
         }
 
-        // A press or release shows in GetButtonDown/GetButtonUp during the frame after the one it happened in.
-        public static void SetButtonDown(string name)
-        {
-            var b = Button(name);
-            if (b.Held) return;
-            b.Held = true;
-            b.DownFrame = Time.frameCount;
-        }
-
         public static void SetButtonUp(string name)
         {
             var b = Button(name);
-            b.Held = false;
             b.UpFrame = Time.frameCount;
         }
 
-        public static bool GetButton(string name) { return Button(name).Held; }
-        public static bool GetButtonDown(string name) { return Button(name).DownFrame == Time.frameCount - 1; }
         public static bool GetButtonUp(string name) { return Button(name).UpFrame == Time.frameCount - 1; }
     }
 }

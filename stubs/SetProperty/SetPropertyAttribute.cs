@@ -5,7 +5,6 @@ using System;
 public class SetPropertyAttribute : Attribute
 {
     public string Name { get; private set; }
-    public bool IsDirty { get; set; }
 
     public SetPropertyAttribute(string name)
     {

@@ -11,9 +11,6 @@ namespace UnityEngine
         internal float m_Length, m_NormalizedTime;
 
         public bool IsName(string name) { return name != null && (name == m_Name || name == m_FullPath); }
-        public bool IsTag(string tag) { return m_Name != null && tag == m_Tag; }
-        public int shortNameHash { get { return m_Name == null ? 0 : Animator.StringToHash(m_Name); } }
-        public float normalizedTime { get { return m_NormalizedTime; } }
         public float length { get { return m_Length; } }
     }
 
@@ -62,11 +59,6 @@ namespace UnityEngine
 
         internal readonly List<Layer> m_Layers = new List<Layer> { new Layer { Name = "Base Layer", Weight = 1f } };
 
-        public int AddLayer(string name)
-        {
-            m_Layers.Add(new Layer { Name = name });
-            return m_Layers.Count - 1;
-        }
 
         /// <summary>Adds a state to the layer; the layer's first state is the one it starts in.</summary>
         public AnimatorState AddState(string name, int layerIndex = 0)
@@ -146,7 +138,6 @@ namespace UnityEngine
         // --- Layers
         public int GetLayerIndex(string layerName) { return m_Controller == null ? -1 : m_Controller.m_Layers.FindIndex(l => l.Name == layerName); }
 
-        public float GetLayerWeight(int layerIndex) { Bind(); return layerIndex >= 0 && layerIndex < m_Weights.Length ? m_Weights[layerIndex] : 0f; }
 
         public void SetLayerWeight(int layerIndex, float weight)
         {

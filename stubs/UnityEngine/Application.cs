@@ -21,13 +21,9 @@ namespace UnityEngine
         internal static string s_persistentDataPath = Path.Combine(Path.GetTempPath(), "unity-standin");
 
         public static bool isPlaying { get { return true; } }
-        public static bool isEditor { get { return false; } }
         public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
         public static SystemLanguage systemLanguage { get; internal set; } = SystemLanguage.English;
         public static string persistentDataPath { get { return s_persistentDataPath; } }
-        public static string loadedLevelName { get { return s_loadedLevelName; } }
-        public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
 
         public static void Quit()
         {
@@ -37,14 +33,11 @@ namespace UnityEngine
             PlayerPrefs.Save();
         }
 
-        public static void OpenURL(string url) { FrameDriver.OpenedUrls.Add(url); }
 
         [Obsolete("use SceneManager.LoadScene")]
         public static void LoadLevel(string name) { Engine.RequestLoad(name, false, false); }
         [Obsolete("use SceneManager.LoadSceneAsync")]
         public static AsyncOperation LoadLevelAsync(string name) { return Engine.RequestLoad(name, false, true); }
-        [Obsolete("use SceneManager.LoadScene")]
-        public static void LoadLevelAdditive(string name) { Engine.RequestLoad(name, true, false); }
         [Obsolete("use SceneManager.LoadSceneAsync")]
         public static AsyncOperation LoadLevelAdditiveAsync(string name) { return Engine.RequestLoad(name, true, true); }
     }

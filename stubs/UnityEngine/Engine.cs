@@ -26,7 +26,6 @@ namespace UnityEngine
             public MonoBehaviour Owner;
             public string Method;
             public float Time;
-            public float Repeat;
             public int Frame;
         }
 
@@ -318,9 +317,9 @@ namespace UnityEngine
         }
 
         // --- Invoke
-        internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
+        internal static void AddInvoke(MonoBehaviour owner, string method, float time)
         {
-            s_invokes.Add(new InvokeEntry { Owner = owner, Method = method, Time = Time.time + time, Repeat = repeat, Frame = s_inFrame ? Time.frameCount : Time.frameCount - 1 });
+            s_invokes.Add(new InvokeEntry { Owner = owner, Method = method, Time = Time.time + time, Frame = s_inFrame ? Time.frameCount : Time.frameCount - 1 });
         }
 
         internal static void CancelInvoke(MonoBehaviour owner, string method)
@@ -344,8 +343,7 @@ namespace UnityEngine
                     continue;
                 }
                 if (Time.time < i.Time - 1E-5f || Time.frameCount <= i.Frame) continue;
-                if (i.Repeat > 0f) i.Time += i.Repeat;
-                else s_invokes.Remove(i);
+                s_invokes.Remove(i);
                 Call(i.Owner, i.Method);
             }
         }
@@ -599,7 +597,6 @@ namespace UnityEngine
                 foreach (var root in Roots().ToList())
                     if (!root.m_dontDestroy) DestroyNow(root);
                 Application.s_loadedLevelName = op.m_scene;
-                Time.s_levelLoadTime = Time.time;
             }
             op.progress = 1f;
             op.isDone = true;

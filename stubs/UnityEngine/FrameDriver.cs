@@ -20,8 +20,6 @@ namespace UnityEngine
         /// <summary>Exceptions that scripts threw inside engine callbacks.</summary>
         public static readonly List<Exception> Exceptions = new List<Exception>();
 
-        public static readonly List<string> OpenedUrls = new List<string>();
-
         /// <summary>Ends the running game (OnDestroy for every object, preferences saved) and starts an empty one.
         /// The preferences are read from dataPath, a new temp folder when null.</summary>
         public static void Reset(string dataPath = null)
@@ -32,7 +30,6 @@ namespace UnityEngine
             Input.Reset();
             Time.Reset();
             Exceptions.Clear();
-            OpenedUrls.Clear();
             SceneLoaded = null;
             QuitRequested = false;
             Application.s_loadedLevelName = string.Empty;

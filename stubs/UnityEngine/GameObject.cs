@@ -38,7 +38,6 @@ namespace UnityEngine
         public Transform transform { get { return m_transform; } }
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
-        public bool isStatic { get; set; }
 
         public bool activeSelf { get { return m_activeSelf; } }
 
@@ -64,8 +63,6 @@ namespace UnityEngine
             Engine.ApplyActiveChanges(before);
         }
 
-        [Obsolete("use SetActive")]
-        public void SetActiveRecursively(bool state) { SetActive(state); }
 
         public bool CompareTag(string t) { return tag == t; }
 
@@ -179,12 +176,7 @@ namespace UnityEngine
             return Engine.SceneObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
         }
 
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-        public static GameObject FindGameObjectWithTag(string tag) { return Engine.SceneObjects().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy); }
-        public static GameObject[] FindGameObjectsWithTag(string tag) { return Engine.SceneObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray(); }
 
-        public static GameObject CreatePrimitive(PrimitiveType type) { return new GameObject(type.ToString()); }
     }
 
-    public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
 }

@@ -32,7 +32,6 @@ namespace UnityEngine
         public int areaMask = -1;
         public bool isStopped { get; set; }
         public Vector3 velocity { get; private set; }
-        public bool hasPath { get { return m_HasPath; } }
         public bool pathPending { get { return m_PathPending; } }
         public bool isOnOffMeshLink { get { return m_Link.valid; } }
         public OffMeshLinkData currentOffMeshLinkData { get { return m_Link; } }
@@ -71,12 +70,6 @@ namespace UnityEngine
         public void Stop() { isStopped = true; velocity = Vector3.zero; }
         public void Resume() { isStopped = false; }
 
-        public bool Warp(Vector3 newPosition)
-        {
-            transform.position = newPosition;
-            ClearPath();
-            return true;
-        }
 
         /// <summary>Puts the agent at the far end of the link it is on and lets it walk on.</summary>
         public void CompleteOffMeshLink()

@@ -5,7 +5,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum HideFlags { None = 0, HideInHierarchy = 1, DontSave = 52, HideAndDontSave = 61 }
 
     public class Object
     {
@@ -14,7 +13,6 @@ namespace UnityEngine
         string m_name = string.Empty;
         internal bool m_destroyed;
 
-        public HideFlags hideFlags { get; set; }
 
         public virtual string name
         {
@@ -22,7 +20,6 @@ namespace UnityEngine
             set { m_name = value ?? string.Empty; }
         }
 
-        public int GetInstanceID() { return m_id; }
 
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 

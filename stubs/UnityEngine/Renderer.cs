@@ -21,7 +21,6 @@ namespace UnityEngine
         public void SetFloat(string propertyName, float value) { m_Floats[propertyName] = value; }
         public float GetFloat(string propertyName) { float v; return m_Floats.TryGetValue(propertyName, out v) ? v : 0f; }
         public void SetColor(string propertyName, Color value) { m_Colors[propertyName] = value; }
-        public Color GetColor(string propertyName) { Color v; return m_Colors.TryGetValue(propertyName, out v) ? v : default(Color); }
     }
 
     public class Renderer : Component

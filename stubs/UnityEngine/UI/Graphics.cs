@@ -15,7 +15,6 @@ namespace UnityEngine
     {
         float m_Alpha = 1f;
 
-        public float GetAlpha() { return m_Alpha; }
         public void SetAlpha(float alpha) { m_Alpha = alpha; }
     }
 }
@@ -52,8 +51,6 @@ namespace UnityEngine.UI
         [SerializeField] float m_MaxValue = 1f;
         [SerializeField] float m_Value;
 
-        public float minValue { get { return m_MinValue; } set { m_MinValue = value; this.value = m_Value; } }
-        public float maxValue { get { return m_MaxValue; } set { m_MaxValue = value; this.value = m_Value; } }
         public float value { get { return m_Value; } set { m_Value = Mathf.Clamp(value, m_MinValue, m_MaxValue); } }
     }
 }
