@@ -10,12 +10,12 @@ using Xunit;
 /// Playing a level: what the menu leaves for it, the objects its scene and prefabs hold, and the
 /// player's hands on the fire button.
 /// </summary>
-public class LevelTests : EngineTest
+public abstract class LevelTest : EngineTest
 {
-    GamingUIManager UI;
-    GameResultController Result;
-    AgentPlayer Player;
-    LevelManager Layout;
+    protected GamingUIManager UI;
+    protected GameResultController Result;
+    protected AgentPlayer Player;
+    protected LevelManager Layout;
 
     /// <summary>
     /// The level of the map key with its missions, as the map page prepares it, then the scene:
@@ -23,7 +23,7 @@ public class LevelTests : EngineTest
     /// player's positions P1 and P2, the managers, the HUD and the result page, and the player
     /// with his two guns and his camera.
     /// </summary>
-    void PlayLevel(string levelKey, string waveId, params Mission[] missions)
+    protected void PlayLevel(string levelKey, string waveId, params Mission[] missions)
     {
         GDEMapLevelData level;
         ItemsDataBase.Instance.GetEquipedGuns();
@@ -100,19 +100,19 @@ public class LevelTests : EngineTest
         });
     }
 
-    static void Pool(string name, Transform prefab)
+    protected static void Pool(string name, Transform prefab)
     {
         SceneObject<SpawnPool>(name).prefabs[prefab.name] = prefab;
     }
 
-    static GameObject Point(string name, float x, float z)
+    protected static GameObject Point(string name, float x, float z)
     {
         var point = new GameObject(name);
         point.transform.position = new Vector3(x, 0f, z);
         return point;
     }
 
-    static List<AgentEnemy> Enemies
+    protected static List<AgentEnemy> Enemies
     {
         get { return AgentEnemy.AgentEnemies.Values.ToList(); }
     }
@@ -120,7 +120,7 @@ public class LevelTests : EngineTest
     /// <summary>
     /// The player keeps the enemy in his sights and holds the fire button until it falls.
     /// </summary>
-    static void Shoot(AgentEnemy enemy)
+    protected static void Shoot(AgentEnemy enemy)
     {
         PlayerController.Instance.OnFireButtonClickBegin();
         Assert.True(FrameDriver.StepUntil(() =>
@@ -130,7 +130,10 @@ public class LevelTests : EngineTest
         }, 300));
         PlayerController.Instance.OnFireButtonClickEnd();
     }
+}
 
+public class LevelTests : LevelTest
+{
     [Fact]
     public void WavesSpawnAtTheirPointsAndAdvanceWhenClearedWhenTheEventFinishesAndWhenTheirTimeEnds()
     {
