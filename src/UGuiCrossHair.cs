@@ -13,10 +13,26 @@ public class UGuiCrossHair : TrackEnemy
         ClosestTarget = TrackClosest();
     }
 
+    /// <summary>
+    /// True when the view's centre line passes through a hit zone of a valid enemy.
+    /// </summary>
     public bool IsAimEnemy()
     {
-        RaycastHit hit;
-        return Physics.Raycast(fpsCamera.position, fpsCamera.forward, out hit, Mathf.Infinity, Layer.Mask.CrosshairBlockers)
-            && hit.collider.gameObject.layer == Layer.Enemy;
+        foreach (var zone in HitDetection.Zones)
+        {
+            var hitZone = zone as HitZone;
+            var enemy = hitZone == null ? null : hitZone.Owner as AgentEnemy;
+            if (enemy == null || !hitZone.gameObject.activeInHierarchy || !IsValidEnemy(enemy))
+            {
+                continue;
+            }
+            var offset = hitZone.transform.position - fpsCamera.position;
+            float along = Vector3.Dot(offset, fpsCamera.forward);
+            if (along > 0f && (offset - fpsCamera.forward * along).magnitude <= hitZone.Radius)
+            {
+                return true;
+            }
+        }
+        return false;
     }
 }
