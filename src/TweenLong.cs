@@ -36,6 +36,12 @@ public class TweenLong : MonoBehaviour
             .OnComplete(() => Show(value));
     }
 
+    // The tween outlives its object otherwise, as when a scene loads while it runs.
+    void OnDestroy()
+    {
+        if (_tween != null) _tween.Kill();
+    }
+
     void Show(long value)
     {
         _value = value;

@@ -46,4 +46,10 @@ public class TweenProgress : MonoBehaviour
                 EventDelegate.Execute(onFinished);
             });
     }
+
+    // The tween outlives its object otherwise, as when a scene loads while it runs.
+    void OnDestroy()
+    {
+        if (_tween != null) _tween.Kill();
+    }
 }
