@@ -296,7 +296,7 @@ public class LevelTests : LevelTest
     [Fact]
     public void WinningTheLastLevelOfAChapterUnlocksTheNextChapterAndTheEliteSeries()
     {
-        PlayLevel("MapLevel_1_3_0", "1-2-0");
+        PlayLevel("MapLevel_1_4_0", "1-2-0");
         Assert.True(FrameDriver.StepUntil(() => Enemies.Count == 1 && Enemies[0].IsAlive, 30));
         Shoot(Enemies[0]);
         Assert.True(FrameDriver.StepUntil(() => UI.UiStateMachine.currentState is GamingUIStateVictory, 5));

@@ -148,7 +148,7 @@ public class MapTests : RewardMenuTest
         FrameDriver.Step(30);
 
         Assert.Equal("lb-Chapter", Map.ChapterName.text);
-        Assert.Equal(3, Map.MapLevelList.transform.childCount);
+        Assert.Equal(4, Map.MapLevelList.transform.childCount);
         Assert.True(Cell(0).Selected.activeSelf);
         Assert.Equal(new[] { false, true, true }, Enumerable.Range(0, 3).Select(i => Cell(i).Locked.activeSelf));
         Assert.False(Map.BtnPrevious.activeSelf);
