@@ -88,7 +88,7 @@ public class RewardTests : RewardMenuTest, IDisposable
         Assert.True(FrameDriver.StepUntil(() => rows[0].GetButton.gameObject.activeSelf));
         Assert.Equal(7, rows.Count);
         Assert.Equal("SignInItem0", rows[0].name);
-        Assert.Equal(new[] { "5", "500", "1" }, rows[0].rewardItems.Select(r => r.amountLabel.text));
+        Assert.Equal(new[] { "5", "500", "10" }, rows[0].rewardItems.Select(r => r.amountLabel.text));
         Assert.True(rows[1].GettingBtn.gameObject.activeSelf);
 
         uint cash = GameManager.PlayerCash, diamonds = GameManager.PlayerDiamond;
@@ -99,7 +99,7 @@ public class RewardTests : RewardMenuTest, IDisposable
         FrameDriver.Step(10);
         Assert.Equal(cash + 500, GameManager.PlayerCash);
         Assert.Equal(diamonds + 5, GameManager.PlayerDiamond);
-        Assert.Equal(health + 1, ItemsDataBase.Instance.GetItem("Health").ItemsStock);
+        Assert.Equal(10, ItemsDataBase.Instance.GetGunByID("01").CurrentFragments);
         Assert.False(rows[1].GetButton.gameObject.activeSelf);
 
         ServerDay(2);
@@ -107,7 +107,7 @@ public class RewardTests : RewardMenuTest, IDisposable
         Assert.True(FrameDriver.StepUntil(() => rows[1].GetButton.gameObject.activeSelf));
         signIn.OnReceive();
         Assert.True(FrameDriver.StepUntil(() => rows[1].GotBtn.gameObject.activeSelf));
-        Assert.Equal(5, ItemsDataBase.Instance.GetGunByID("04").CurrentFragments);
+        Assert.Equal(health + 1, ItemsDataBase.Instance.GetItem("Health").ItemsStock);
         Assert.True(rows[2].GettingBtn.gameObject.activeSelf);
         Assert.Empty(FrameDriver.Exceptions);
     }
