@@ -203,6 +203,7 @@ public class GuideLevelTests : LevelTest
 public class GuideMenuTests : MenuTest
 {
     GuideUI Guide;
+    GuidePopup PopupGuide;
     readonly List<string> Scenes = new List<string>();
 
     void GuideMenu()
@@ -211,10 +212,7 @@ public class GuideMenuTests : MenuTest
         MenuScene();
         new GameObject("LoadManager").AddComponent<LoadManager>().enabled = false;
         FrameDriver.SceneLoaded += (scene, additive) => Scenes.Add(scene);
-        var cell = FrameDriver.CreatePrefab("MapLevelItem");
-        cell.AddComponent<MapLevelItem>();
-        cell.AddComponent<UICenterOn>();
-        Widgets(cell.GetComponent<MapLevelItem>());
+        var cell = Prefab<MapLevelItem>("MapLevelItem", m => m.gameObject.AddComponent<UICenterOn>());
         SceneObject<UIPrefabPoolManager>("Pools", pools => pools.PrefabPoolCollection =
             new List<UIPrefabPool> { new UIPrefabPool { Prefab = cell.AddComponent<UIPoolObject>() } });
         Ui.MapViewPage = Page<MapViewPage>("MapViewPage", m =>
@@ -247,6 +245,12 @@ public class GuideMenuTests : MenuTest
             g.MissionList = Ui.MissionViewPage.MissionList.gameObject;
             g.PrepareSecondaryWeapon = Ui.PrepareViewPage.WeaponItems[1];
             // The buttons whose pages hold no field for them.
+            Widgets(g);
+        });
+        // The popup scene's guide.
+        PopupGuide = SceneObject<GuidePopup>("GuidePopup", g =>
+        {
+            g.GuideButton = Widgets(Child<GuideUIButton>(g, "GuideButton"));
             Widgets(g);
         });
         Settle();
@@ -315,6 +319,16 @@ public class GuideMenuTests : MenuTest
         Assert.True(FrameDriver.StepUntil(() => NetworkTime.UtcNow != null));
         GuideMenu();
         Assert.Equal(1, GameManager.GuideStepNumber);
+        PointsAt(Guide.MainMapButton, "guide-tips-begin-game");
+        // The tip sits on the side away from the pointer; a tap beside the target shows the hint for 2 s.
+        Assert.True(Guide.Tip.Left.activeSelf);
+        Assert.False(Guide.Tip.Right.activeSelf);
+        Guide.GuideButton.OnBgClick();
+        Assert.True(Guide.GuideButton.BgAni.activeSelf);
+        FrameDriver.Step(61);
+        Assert.False(Guide.GuideButton.BgAni.activeSelf);
+        Assert.True(PopupGuide.gameObject.activeSelf);
+        Assert.False(PopupGuide.BG.activeSelf);
         Tap(Guide.MainMapButton, "guide-tips-begin-game");
         Assert.Same(Ui.MapViewPage, Ui.CurrentViewPage);
         Tap(Cell(0), "guide-tips-choose-level");
@@ -388,6 +402,7 @@ public class GuideMenuTests : MenuTest
         Tap(Guide.PrepareStartButton, "guide-tips-prepare-start");
         Assert.Equal(49, GameManager.GuideStepNumber);
         Assert.False(Guide.GuideButton.gameObject.activeSelf);
+        Assert.False(PopupGuide.gameObject.activeSelf);
         Assert.Empty(FrameDriver.Exceptions);
 
         // The last level passes its step, and the next launch ends the tutorial.
