@@ -11,10 +11,10 @@ public class RewardTests : RewardMenuTest, IDisposable
     static void ServerDay(int day)
     {
         bool answered = false;
-        GameManager.ExtraDayCount = 0;
         NetworkTime.Run(time => answered = true);
         Assert.True(FrameDriver.StepUntil(() => answered));
-        var now = NetworkTime.UtcNow.Value;
+        // The server's own date: the open calendar keeps seeing the day set before while the server answers.
+        var now = NetworkTime.UtcNow.Value.AddDays(-GameManager.ExtraDayCount);
         GameManager.ExtraDayCount = (new DateTime(now.Year, now.Month, 1).AddMonths(1) - now.Date).Days + day - 1;
     }
 
