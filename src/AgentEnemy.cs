@@ -44,6 +44,7 @@ public class AgentEnemy : AgentAI
     SKStateMachine<AgentEnemy> _partsStateMachine;
 
     Agent _lastAttacker;
+    E_BodyPart _lastBodyPart;
 
     public AutoTrackingComponent ATC { get; private set; }
 
@@ -181,6 +182,12 @@ public class AgentEnemy : AgentAI
             StateMachine.changeState<EnemyTakeDownState>();
         }
         _lastAttacker = inAttacker;
+        _lastBodyPart = bodyPart;
+        // The player's hits and kills count for the level's missions.
+        if (inAttacker is AgentPlayer && bodyPart == E_BodyPart.Head && IsAlive)
+        {
+            DataCollector.Collect(DataType.HeadshotEnemy, 1, DataOperate.Add);
+        }
         base.TakeDamage(inAttacker, inDamage, inHitTransform, inImpulse, inWeaponId, damageType, bodyPart, bodyPartDestroyed);
     }
 
@@ -208,6 +215,14 @@ public class AgentEnemy : AgentAI
         if (WaveManager.Instance)
         {
             WaveManager.Instance.IsPlayerLastKill = _lastAttacker is AgentPlayer;
+        }
+        if (_lastAttacker is AgentPlayer)
+        {
+            DataCollector.Collect(DataType.KillEnemy, 1, DataOperate.Add);
+            if (_lastBodyPart == E_BodyPart.Head)
+            {
+                DataCollector.Collect(DataType.HeadshotKillEnemy, 1, DataOperate.Add);
+            }
         }
         AgentEnemies.Remove(gameObject);
         EnemiesKilledCount = Mathf.Max(EnemiesKilledCount, 0) + 1;

@@ -4,4 +4,5 @@
 public enum E_BodyPart
 {
     Body,
+    Head,
 }

@@ -86,6 +86,10 @@ public class WeaponFirearm : WeaponBase
         var origin = FirePoint ? FirePoint.position : transform.position;
         var shot = PoolManager.Pools[GlobalKeys.POOL_SIMPLE_BULLETS].Spawn(Projectile.transform, origin, Quaternion.LookRotation(dest - origin)).GetComponent<Projectile>();
         shot.Causer = GetComponentInParent<com.lanbenex.Agent>();
+        if (shot.Causer is AgentPlayer)
+        {
+            DataCollector.Collect(DataType.ShotsFired, 1, DataOperate.Add);
+        }
         shot.Damage = FirearmSetting.CurrentDamage;
         shot.WeaponId = FirearmSetting.ID;
         if (Ammo == 0)

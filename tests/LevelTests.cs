@@ -179,7 +179,7 @@ public class LevelTests : LevelTest
     {
         var missions = new[]
         {
-            Mission(MissionType.LimitTime, 120, MissionReward.Type.Coin, null, 50),
+            Mission(MissionType.KillEnemy, 1, MissionReward.Type.Coin, null, 50),
             Mission(MissionType.PlayerHPRemain, 50, MissionReward.Type.Diamond, null, 2),
             Mission(MissionType.AllyAlive, 1, MissionReward.Type.Item, "Health", 1),
         };
