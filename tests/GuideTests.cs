@@ -344,7 +344,10 @@ public class GuideMenuTests : MenuTest
         Won(8, 1);
         var rifle = ItemsDataBase.Instance.GetGunByID("01");
         Tap(Guide.SevenDayLoginButton, "guide-tips-main-login7");
-        Tap(Row<SignInItemInfo>(Ui.servenDayPopupPage.SevenDayList, "SignInItem0").GetButton.gameObject, "guide-tips-get-reward");
+        // The day's button shows once the server's time has come.
+        var day = Row<SignInItemInfo>(Ui.servenDayPopupPage.SevenDayList, "SignInItem0");
+        Assert.True(FrameDriver.StepUntil(() => day.GetButton.gameObject.activeSelf));
+        Tap(day.GetButton.gameObject, "guide-tips-get-reward");
         Assert.True(FrameDriver.StepUntil(() => rifle.CurrentFragments == 10));
         Tap(Guide.SevenCloseButton);
         Assert.False(Ui.servenDayPopupPage.gameObject.activeSelf);
