@@ -285,6 +285,12 @@ public class AccountUIManager : MonoBehaviour
 
         UserData data = new UserData();
         data.data = "Test Data2";
+        if (currentSelectGroup != null)
+        {
+            currentAccount.groupId = currentSelectGroup.id;
+        }
+        WaitingBegin();
+        NetManager.Instance.updateAccount(currentAccount, changeGroupCallback);
     }
 
     public void startGame()
@@ -449,6 +455,7 @@ public class AccountUIManager : MonoBehaviour
                 ServerConstants.resetUrl();
 
                 WaitingBegin();
+                NetManager.Instance.getServerData(currentAccount.groupId, currentAccount.id, currentAccount.token, GeneralCallback);
             }
         }
     }

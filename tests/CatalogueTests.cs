@@ -1,4 +1,5 @@
 using System.Linq;
+using Assets._Assets_.Scripts.Server;
 using belranex.UI;
 using GameDataEditor;
 using Lottery;
@@ -135,6 +136,7 @@ public class CatalogueTests : EngineTest
     [Fact]
     public void ExperienceRaisesTheLevelRefillsStaminaAndCountsTheLevelMission()
     {
+        Account account = SignIn("rex");
         var missions = SceneObject<MissionController>("Missions");
         FrameDriver.Step();
         ActionManager.Instance.Add(-10);
@@ -150,12 +152,10 @@ public class CatalogueTests : EngineTest
         Assert.Equal(3u, GameManager.PlayerLevel);
         Assert.Equal(GameManager.CalculateExp(3), GameManager.PlayerExp);
 
-        // The account the server sent last sets the level.
-        ServerData.generalInstance = new AccountGeneral { name = "Rex", level = 12 };
+        // The account the server sent last names the player; it holds no level, so the player's stays.
         GameManager.resetGameManager();
-        ServerData.generalInstance = null;
-        Assert.Equal("Rex", GameManager.PlayerName);
-        Assert.Equal(12u, GameManager.PlayerLevel);
+        Assert.Equal(account.userName, GameManager.PlayerName);
+        Assert.Equal(3u, GameManager.PlayerLevel);
     }
 
     [Fact]

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using Assets._Assets_.Scripts.Server;
 using belranex.UI;
 using UnityEngine;
 using Xunit;
@@ -92,6 +93,101 @@ public abstract class EngineTest : IDisposable
     {
         FrameDriver.Reset(DataPath);
         ResetStatics();
+    }
+
+    protected static void Wait(Func<bool> condition)
+    {
+        Assert.True(FrameDriver.StepUntil(condition), "no reply " + string.Join("\n", FrameDriver.Exceptions));
+    }
+
+    /// <summary>The object at the path from a scene root, made where it is missing.</summary>
+    protected static GameObject At(string path)
+    {
+        Transform parent = null;
+        foreach (string name in path.Split('/'))
+        {
+            Transform t = parent == null ? (GameObject.Find("/" + name) ?? new GameObject(name)).transform : parent.Find(name);
+            if (t == null)
+            {
+                t = new GameObject(name).transform;
+                t.SetParent(parent, false);
+            }
+            parent = t;
+        }
+        return parent.gameObject;
+    }
+
+    protected static T At<T>(string path) where T : Component
+    {
+        return At(path).GetComponent<T>() ?? At(path).AddComponent<T>();
+    }
+
+    /// <summary>Types into a form's name and password fields.</summary>
+    protected static void Fill(string form, string name, string password)
+    {
+        foreach (string field in new[] { "/groupname/nameInput", "/grouppassword/passwordInput", "/grouppassword2/password2Input" })
+        {
+            GameObject input = GameObject.Find(form + field);
+            if (input != null) input.GetComponent<UIInput>().value = field.StartsWith("/groupname") ? name : password;
+        }
+    }
+
+    /// <summary>The login scene: its panels, forms and lists under the names AccountUIManager finds, its go-game button
+    /// and the "GroupItem" prefab.</summary>
+    protected static AccountUIManager LoginScene()
+    {
+        foreach (string panel in new[] { "UI_Login", "UI_Regist", "UI_Server", "UI_Binding", "UI_Other", "UI_Group", "CoverPage", "UI_Login/btnGuest", "UI_Login/btnBinding" }) At(panel);
+        foreach (string form in new[] { "UI_Regist/regist_bg", "UI_Binding/binding_bg", "UI_Other/other_bg" })
+            foreach (string field in new[] { "/groupname/nameInput", "/grouppassword/passwordInput", "/grouppassword2/password2Input" })
+            {
+                At<UILabel>(form + field + "/Label");
+                At<UIInput>(form + field);
+            }
+        foreach (string label in new[] { "group1/IdLabel", "group1/NameLabel", "group2/TitleLabel" }) At<UILabel>("UI_Group/" + label);
+        At<UIGrid>("UI_Group/group2/ScrollView/GridView");
+        var item = FrameDriver.CreatePrefab("GroupItem");
+        item.AddComponent<ServerGroupItem>();
+        item.AddComponent<UIButton>();
+        Child<UILabel>(item.transform, "IdLabel");
+        Child<UILabel>(item.transform, "NameLabel");
+        FrameDriver.AddResource("GroupItem", item);
+
+        var list = At<UIPopupList>("UI_Login/User_list");
+        var ui = SceneObject<AccountUIManager>("AccountUI");
+        EventDelegate.Add(list.onChange, ui.onUserSelected);
+        At<UILabel>("UI_Server/btnGo/Label");
+        EventDelegate.Add(At<UIButton>("UI_Server/btnGo").onClick, ui.onGoGameClick);
+        FrameDriver.Step();
+        return ui;
+    }
+
+    /// <summary>Presses the login scene's go-game button, and waits until the game starts.</summary>
+    protected static void GoGame()
+    {
+        bool started = false;
+        FrameDriver.SceneLoaded += (scene, additive) => started |= scene == "RealStartScene";
+        At("UI_Server/btnGo").SendMessage("OnClick");
+        Wait(() => started);
+    }
+
+    /// <summary>
+    /// Signs in on the login scene as a player does: registers a new account under the name with a suffix of its own
+    /// (or logs in with the name when registered), chooses the first server group and goes into the game.
+    /// </summary>
+    protected static Account SignIn(string name, bool registered = false)
+    {
+        var ui = LoginScene();
+        string form = registered ? "UI_Other/other_bg" : "UI_Regist/regist_bg";
+        if (registered) ui.showOtherView(); else ui.showRegistView();
+        Fill(form, registered ? name : name + Guid.NewGuid().ToString("N").Substring(0, 6), "pw");
+        if (registered) ui.commitOther(); else ui.commitRegist();
+        Wait(() => ui.serverPanel.activeSelf);
+        ui.onChangeGroupClick();
+        Transform grid = GameObject.Find("UI_Group/group2/ScrollView/GridView").transform;
+        Wait(() => grid.childCount > 0);
+        grid.GetChild(0).gameObject.SendMessage("OnClick");
+        GoGame();
+        return Account.Instance;
     }
 
     /// <summary>An object as a scene holds it: its fields are set before it wakes.</summary>

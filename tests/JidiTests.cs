@@ -15,11 +15,6 @@ using Xunit;
 /// </summary>
 public class JidiTests : MenuTest
 {
-    static void Wait(Func<bool> condition)
-    {
-        Assert.True(FrameDriver.StepUntil(condition), "no reply " + string.Join("\n", FrameDriver.Exceptions));
-    }
-
     /// <summary>The content of the server's reply to the request.</summary>
     static string Content(Action<ServerCallback> request)
     {
@@ -27,14 +22,6 @@ public class JidiTests : MenuTest
         request(www => content = JsonMapper.ToObject<ResponseObj>(www.text).content ?? string.Empty);
         Wait(() => content != null);
         return content;
-    }
-
-    /// <summary>A new account, signed in as the login scene's group choice leaves it.</summary>
-    static Account SignIn(string name)
-    {
-        name += Guid.NewGuid().ToString("N").Substring(0, 6);
-        string code = Content(cb => NetManager.Instance.userRegist(new Account { userName = name, password = StringEncryption.GetMd5_16("pw") }, cb)).Trim('"');
-        return Account.Instance = JsonMapper.ToObject<Account>(Content(cb => NetManager.Instance.codeLogin(code, cb)));
     }
 
     static List<JidiServerData> Bases()
@@ -369,9 +356,10 @@ public class JidiTests : MenuTest
         agent.OnHitZoneMeleeDamage(agent.GetComponentInChildren<HitZone>(), new DamageData { Damage = 100000f });
     }
 
+    /// <summary>The last battle record of the account, signed in again.</summary>
     static PVPRecord LastRecord(Account account)
     {
-        Account.Instance = account;
+        SignIn(account.userName, true);
         return JsonMapper.ToObject<List<PVPRecord>>(Content(NetManager.Instance.getPvpRecordList))[0];
     }
 
@@ -415,13 +403,13 @@ public class JidiTests : MenuTest
         Assert.True(Result.Victory.activeSelf);
         Assert.False(Result.Lose.activeSelf);
         Assert.Equal(new[] { 1010, 1, GameServer.WinCoins }, new[] { ServerData.playerPvpRank.score, ServerData.playerPvpRank.attackWin, ServerData.playerPvpRank.pvpCoins });
-        PVPRecord defence = LastRecord(rival);
-        Assert.Equal(new[] { 0, 0, -10 }, new[] { defence.role, defence.result, defence.rankChange });
-        Assert.Equal(player.userName, defence.fightName);
-
         Result.OnBackButtonClick();
         Assert.Equal(5, GlobalSettingManager.Instance.uiEntry);
         Assert.Empty(FrameDriver.Exceptions);
+
+        PVPRecord defence = LastRecord(rival);
+        Assert.Equal(new[] { 0, 0, -10 }, new[] { defence.role, defence.result, defence.rankChange });
+        Assert.Equal(player.userName, defence.fightName);
     }
 
     [Fact]

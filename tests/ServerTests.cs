@@ -7,72 +7,9 @@ using Xunit;
 
 public class ServerTests : EngineTest
 {
-    static void Wait(System.Func<bool> condition)
-    {
-        Assert.True(FrameDriver.StepUntil(condition), "no reply " + string.Join("\n", FrameDriver.Exceptions));
-    }
-
     static List<Account> StoredAccounts()
     {
         return JsonMapper.ToObject<List<Account>>(PlayerPrefs.GetString("Account"));
-    }
-
-    /// <summary>The object at the path from a scene root, made where it is missing.</summary>
-    static GameObject At(string path)
-    {
-        Transform parent = null;
-        foreach (string name in path.Split('/'))
-        {
-            Transform t = parent == null ? (GameObject.Find("/" + name) ?? new GameObject(name)).transform : parent.Find(name);
-            if (t == null)
-            {
-                t = new GameObject(name).transform;
-                t.SetParent(parent, false);
-            }
-            parent = t;
-        }
-        return parent.gameObject;
-    }
-
-    static T At<T>(string path) where T : Component
-    {
-        return At(path).GetComponent<T>() ?? At(path).AddComponent<T>();
-    }
-
-    /// <summary>Types into a form's name and password fields.</summary>
-    static void Fill(string form, string name, string password)
-    {
-        foreach (string field in new[] { "/groupname/nameInput", "/grouppassword/passwordInput", "/grouppassword2/password2Input" })
-        {
-            GameObject input = GameObject.Find(form + field);
-            if (input != null) input.GetComponent<UIInput>().value = field.StartsWith("/groupname") ? name : password;
-        }
-    }
-
-    /// <summary>The login scene: its panels, forms and lists under the names AccountUIManager finds, and the "GroupItem" prefab.</summary>
-    static AccountUIManager LoginScene()
-    {
-        foreach (string panel in new[] { "UI_Login", "UI_Regist", "UI_Server", "UI_Binding", "UI_Other", "UI_Group", "CoverPage", "UI_Login/btnGuest", "UI_Login/btnBinding" }) At(panel);
-        foreach (string form in new[] { "UI_Regist/regist_bg", "UI_Binding/binding_bg", "UI_Other/other_bg" })
-            foreach (string field in new[] { "/groupname/nameInput", "/grouppassword/passwordInput", "/grouppassword2/password2Input" })
-            {
-                At<UILabel>(form + field + "/Label");
-                At<UIInput>(form + field);
-            }
-        foreach (string label in new[] { "group1/IdLabel", "group1/NameLabel", "group2/TitleLabel" }) At<UILabel>("UI_Group/" + label);
-        At<UIGrid>("UI_Group/group2/ScrollView/GridView");
-        var item = FrameDriver.CreatePrefab("GroupItem");
-        item.AddComponent<ServerGroupItem>();
-        item.AddComponent<UIButton>();
-        Child<UILabel>(item.transform, "IdLabel");
-        Child<UILabel>(item.transform, "NameLabel");
-        FrameDriver.AddResource("GroupItem", item);
-
-        var list = At<UIPopupList>("UI_Login/User_list");
-        var ui = SceneObject<AccountUIManager>("AccountUI");
-        EventDelegate.Add(list.onChange, ui.onUserSelected);
-        FrameDriver.Step();
-        return ui;
     }
 
     [Fact]
@@ -157,6 +94,27 @@ public class ServerTests : EngineTest
         Fill("UI_Other/other_bg", "bob", "pass");
         ui.commitOther();
         Wait(() => ui.serverPanel.activeSelf);
+
+        // Into the game in group G2: the account keeps the group, and the game takes the player's record there.
+        ui.onChangeGroupClick();
+        grid.GetChild(1).gameObject.SendMessage("OnClick");
+        GoGame();
+        Assert.Equal(2u, (uint)Server.Received["POST auth/update"]["groupId"]);
+        Assert.Equal(new[] { guest.id, 2u }, new[] { Account.Instance.id, Account.Instance.groupId });
+        Assert.Equal(new[] { guest.id, 2u }, new[] { ServerData.generalInstance.playerId, ServerData.generalInstance.groupId });
+        Assert.Equal("bob", ServerData.generalInstance.name);
+        Assert.Equal(new[] { guest.id, 2u }, new[] { Ranking.Instance.playerId, Ranking.Instance.groupId });
+        Assert.Empty(ServerData.equipmentInstance);
+        Assert.Equal("exp_10", ServerData.mapDrops["1_1_0"].rewardItems[3].key);
+
+        // Next launch, bob from the history goes in without choosing: his account keeps the group.
+        Relaunch();
+        ui = LoginScene();
+        GameObject.Find("User_list").GetComponent<UIPopupList>().value = "bob";
+        ui.onLoginClick();
+        Wait(() => ui.serverPanel.activeSelf);
+        GoGame();
+        Assert.Equal(2u, ServerData.generalInstance.groupId);
     }
 
     /// <summary>The menu scene's UIManager with the shop and the sync page. UIManager's own Start asks to quit
@@ -256,16 +214,8 @@ public class ServerTests : EngineTest
     [Fact]
     public void EquipmentUpdateAndLevelResultAreKeptByTheServerAndComeBackToTheirCallbacks()
     {
+        SignIn("erin");
         var ui = MenuScene();
-        ServerData.equipmentInstance = new List<Equipment>();
-        ServerData.mapInstance = null;
-        // Signed in, as the login scene leaves it.
-        var login = new Account { userName = "erin", password = StringEncryption.GetMd5_16("pw") };
-        string code = null;
-        NetManager.Instance.userRegist(login, www => code = JsonMapper.ToObject<ResponseObj>(www.text).content.Trim('"'));
-        Wait(() => code != null);
-        NetManager.Instance.codeLogin(code, www => Account.Instance = JsonMapper.ToObject<Account>(JsonMapper.ToObject<ResponseObj>(www.text).content));
-        Wait(() => Account.Instance != null && Account.Instance.userName == "erin");
 
         AllyModel ally = ItemsDataBase.Instance.GetAllyByID("Ally_02");
         ally.CurrentHPLevel = 3;

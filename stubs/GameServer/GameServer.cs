@@ -179,6 +179,7 @@ public class GameServer : IDisposable
             case "POST map/result": return MapResult(player, Parse(body));
             case "GET jidi": return Ok(Bases(player));
             case "POST jidi": return SaveDefenders(player, Id(rest), Parse(body));
+            case "GET users/all": return AllData(player, query["groupid"]);
             case "POST jidi/buy": return Buy(player, Id(rest));
             case "POST jidi/enable": return Enable(player, Id(rest));
             case "POST jidi/upgrade": return Upgrade(player, Id(rest), query["type"]);
@@ -250,7 +251,7 @@ public class GameServer : IDisposable
         return Ok(reply);
     }
 
-    /// <summary>Gives the account known by its id and token the name and password hash it was sent.</summary>
+    /// <summary>Gives the account known by its id and token the name, password hash and server group it was sent.</summary>
     string UpdateAccount(JsonObject sent)
     {
         JsonObject account;
@@ -259,6 +260,9 @@ public class GameServer : IDisposable
         if (name != null && _accounts.Values.Any(a => a != account && (string)a["userName"] == name)) return Error("user-exists", "The user name is taken");
         if (name != null) account["userName"] = name;
         if (sent["password"] != null) account["password"] = (string)sent["password"];
+        uint group = Uint(sent["groupId"]);
+        if (group != 0 && Find(_groups, g => (int)g["id"] == group) == null) return Error("no-group", "Unknown server group");
+        if (group != 0) account["groupId"] = group;
         var reply = (JsonObject)account.DeepClone();
         reply.Remove("password");
         return Ok(reply);
@@ -363,7 +367,25 @@ public class GameServer : IDisposable
 
     JsonObject General(uint player)
     {
-        return new JsonObject { ["playerId"] = player, ["name"] = Name(player) };
+        return new JsonObject { ["groupId"] = Uint(_accounts[player]["groupId"]), ["playerId"] = player, ["name"] = Name(player) };
+    }
+
+    /// <summary>What the game loads on entering the server group the account chose: the player's record there, his
+    /// standing, the equipment he uploaded and the drops of each level in the game's data.</summary>
+    string AllData(uint player, string groupId)
+    {
+        JsonObject general = General(player);
+        if (Uint(general["groupId"]) == 0 || general["groupId"].ToString() != groupId) return Error("no-group", "Not in this server group");
+        var ranking = (JsonObject)Rank(player).DeepClone();
+        ranking["groupId"] = Uint(general["groupId"]);
+        var drops = new JsonObject();
+        foreach (JsonObject row in GameData.Select(kv => kv.Value as JsonObject).Where(row => row != null && (string)row["_gdeSchema"] == "DropData"))
+        {
+            string map = (string)row["MapId"];
+            if (drops[map] == null) drops[map] = new JsonObject { ["mapId"] = map, ["rewardItems"] = new JsonArray() };
+            ((JsonArray)drops[map]["rewardItems"]).Add(new JsonObject { ["key"] = (string)row["ItemKey"], ["itemType"] = (int)row["ItemType"], ["probability"] = (int)row["Probability"], ["max"] = (int)row["Max"], ["icon"] = (string)row["Icon"], ["desc"] = (string)row["Desc"] });
+        }
+        return Ok(new JsonObject { ["general"] = general, ["userRanking"] = ranking, ["equipmentList"] = Of(_equipment, player).DeepClone(), ["dropItems"] = drops });
     }
 
     /// <summary>The player's six bases, made on first use, all at level 1.</summary>

@@ -10,5 +10,6 @@ namespace Assets._Assets_.Scripts.Server
         public string userName { get; set; }
         public string password { get; set; }
         public string appName { get; set; }
+        public uint groupId { get; set; }
     }
 }
