@@ -307,6 +307,14 @@ public class LevelTests : LevelTest
     }
 
     [Fact]
+    public void AWaveManagerWithoutWaveSettingsRemovesItselfBeforeItsStart()
+    {
+        PlayLevel("MapLevel_1_1_0", "9-9-0");
+        FrameDriver.Step(5);
+        Assert.Empty(FrameDriver.Exceptions);
+    }
+
+    [Fact]
     public void AnEnemyThatThePoolLacksIsLoadedAndSpawnedAtItsPoint()
     {
         PlayLevel("MapLevel_1_1_0", "1-2-0");

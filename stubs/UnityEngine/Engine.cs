@@ -195,7 +195,7 @@ namespace UnityEngine
             var behaviours = s_behaviours.ToArray();
             foreach (var b in behaviours)
             {
-                if (b.m_started || !b.isActiveAndEnabled) continue;
+                if (b.m_started || !b.isActiveAndEnabled || Doomed(b)) continue;
                 b.m_started = true;
                 var mb = b as MonoBehaviour;
                 var r = Call(b, "Start") as IEnumerator;
@@ -221,6 +221,12 @@ namespace UnityEngine
             s_behaviours.RemoveAll(b => b.m_destroyed);
             s_objects.RemoveAll(g => g.m_destroyed);
             s_inFrame = false;
+        }
+
+        // A behaviour whose own or its object's destruction is due by this frame's end gets no Start, as in Unity.
+        static bool Doomed(Behaviour b)
+        {
+            return s_destroys.Any(d => (ReferenceEquals(d.Key, b) || ReferenceEquals(d.Key, b.gameObject)) && Time.time + 1E-5f >= d.Value);
         }
 
         // --- Coroutines
