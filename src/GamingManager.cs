@@ -6,7 +6,7 @@ using UnityEngine;
 /// Runs a level: its state machine starts in play and goes to victory on "GameWin" and to defeat
 /// when the player dies, or the last ally of a sniper level; it remembers the experience at the
 /// start for the result page. The level's missions run from the start to the end of the game.
-/// Pausing stops game time until Resume.
+/// Pausing stops game time until Resume or the level's end.
 /// </summary>
 public class GamingManager : MonoBehaviour
 {
@@ -52,6 +52,7 @@ public class GamingManager : MonoBehaviour
         Messenger.RemoveListener(GlobalKeys.GAME_WIN, Victory);
         Messenger.RemoveListener(GlobalKeys.GAME_PLAYER_DYING, Loose);
         Messenger.RemoveListener(GlobalKeys.GAME_ALLY_DYING, Loose);
+        TimeManager.StopSlowTimeWithTag(this);
     }
 
     void OnApplicationPause(bool pause)

@@ -364,6 +364,11 @@ public class LevelTests : LevelTest
     [Fact]
     public void PausingStopsGameTimeUntilResumeAndTheMenuButtonLoadsTheMenu()
     {
+        // The start scene has opened the menu before the level.
+        var start = new GameObject("Initialize");
+        start.AddComponent<GlobalSettingManager>();
+        start.AddComponent<belranex.Actions.LoadManager>();
+        FrameDriver.Step(3);
         PlayLevel("MapLevel_1_1_0", "1-2-0");
         var gaming = GamingManager.Instance;
         FrameDriver.Step();
@@ -385,13 +390,17 @@ public class LevelTests : LevelTest
         var scenes = new List<string>();
         FrameDriver.SceneLoaded += (scene, additive) => scenes.Add(scene);
         gaming.Pause();
-        var start = new GameObject("Initialize");
-        start.AddComponent<GlobalSettingManager>();
-        start.AddComponent<belranex.Actions.LoadManager>();
-        gaming.Menu();
+        Child<MenuButton>(UI.Pause, "Menu").OnPointerClick();
         FrameDriver.Step(3);
         Assert.Contains("Loading", scenes);
         Assert.Equal(1f, Time.timeScale);
+
+        // The next level's game time runs and its shots land; the ally the first catalogue read
+        // granted stays out of it.
+        ItemsDataBase.Instance.Equip(ItemsDataBase.Instance.GetEquipedAllies()[0], false, AllySlot.Null);
+        PlayLevel("MapLevel_1_1_0", "1-2-0");
+        Assert.True(FrameDriver.StepUntil(() => Enemies.Count == 1 && Enemies[0].IsAlive, 30));
+        Shoot(Enemies[0]);
         Assert.Empty(FrameDriver.Exceptions);
     }
 
