@@ -66,13 +66,13 @@ public class GamingManager : MonoBehaviour
 
     public void Victory()
     {
-        MissionManager.Instance.FinishOneGame();
+        MissionManager.Instance.StopOneGame();
         StateMachine.changeState<GamingStateVictory>();
     }
 
     public void Loose()
     {
-        MissionManager.Instance.FinishOneGame();
+        MissionManager.Instance.StopOneGame();
         StateMachine.changeState<GamingStateLoose>();
     }
 

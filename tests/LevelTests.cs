@@ -180,7 +180,7 @@ public class LevelTests : LevelTest
         var missions = new[]
         {
             Mission(MissionType.KillEnemy, 1, MissionReward.Type.Coin, null, 50),
-            Mission(MissionType.PlayerHPRemain, 50, MissionReward.Type.Diamond, null, 2),
+            Mission(MissionType.PlayerHPRemain, 50, MissionReward.Type.Exp, null, 2),
             Mission(MissionType.AllyAlive, 1, MissionReward.Type.Item, "Health", 1),
         };
         PlayLevel("MapLevel_1_1_0", "1-2-0", missions);
@@ -200,7 +200,7 @@ public class LevelTests : LevelTest
         Assert.Equal("100", Result.LevelReward.text);
         Assert.Equal("52", Result.StarReward.text);
         Assert.Equal("6", Result.Exp.text);
-        Assert.True(GameManager.PlayerCash >= cash + 150);
+        Assert.Equal(cash + 152, GameManager.PlayerCash);
         var drops = Result.DropResultController.Rewards;
         Assert.Contains(drops, drop => drop.ItemType == 5);
         Assert.Equal(exp + 6 + drops.Where(drop => drop.ItemType == 5).Sum(drop => drop.Max), GameManager.PlayerExp);
@@ -212,8 +212,8 @@ public class LevelTests : LevelTest
         ItemsDataBase.Instance.GetEquipedGuns();
         Assert.Equal(2, MapLevel("MapLevel_1_1_0").Stars);
         Assert.False(MapLevel("MapLevel_1_2_0").Locked);
-        Assert.True(missions[0].IsDoneSelf("1-1-0"));
-        Assert.False(missions[2].IsDoneSelf("1-1-0"));
+        // The next game starts the missions afresh.
+        Assert.False(missions[0].IsDoneSelf("1-1-0"));
         Assert.Empty(FrameDriver.Exceptions);
     }
 
@@ -332,15 +332,17 @@ public class LevelTests : LevelTest
     [Fact]
     public void ThePlayersDeathLosesAndTheResultGivesExperienceOnly()
     {
-        PlayLevel("MapLevel_1_1_0", "1-2-0", Mission(MissionType.LimitTime, 120, MissionReward.Type.Coin, null, 50));
+        var kill = Mission(MissionType.KillEnemy, 1, MissionReward.Type.Coin, null, 25);
+        PlayLevel("MapLevel_1_1_0", "1-1-0", kill);
         uint cash = GameManager.PlayerCash, exp = GameManager.PlayerExp;
-        Assert.True(FrameDriver.StepUntil(() => Enemies.Count == 1 && Enemies[0].IsAlive, 30));
+        Assert.True(FrameDriver.StepUntil(() => Enemies.Count == 2 && Enemies.All(e => e.IsAlive), 60));
         Assert.Equal(200f, Player.MaxHP);
         Assert.Equal(100f, Player.MaxArmor);
+        Shoot(Enemies[0]);
 
-        // The soldier's grenade goes off at the player's feet.
+        // The other soldier's grenade goes off at the player's feet.
         var blast = ProjectileEffectManager.Instance.GetExplosion(PoolManager.Pools[GlobalKeys.POOL_WEAPON_EFFECTS].prefabs["Blast"].GetComponent<Explosion>(), Player.transform.position, Quaternion.identity);
-        blast.causer = Enemies[0];
+        blast.causer = Enemies.First(e => e.IsAlive);
         blast.damage = 1000f;
         Assert.True(FrameDriver.StepUntil(() => UI.UiStateMachine.currentState is GamingUIStateLoose, 5));
         FrameDriver.Step(15);
@@ -358,6 +360,7 @@ public class LevelTests : LevelTest
         Assert.True(MapLevel("MapLevel_1_2_0").Locked);
         Assert.False(Result.Missions[0].gameObject.activeSelf);
         Assert.False(Result.Stars[0].gameObject.activeSelf);
+        Assert.False(kill.IsDoneSelf("1-1-0"));
         Assert.Empty(FrameDriver.Exceptions);
     }
 
