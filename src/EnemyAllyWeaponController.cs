@@ -6,4 +6,9 @@ using System.Collections.Generic;
 public class EnemyAllyWeaponController : EnemyWeaponController
 {
     public Dictionary<string, float> AllyDamage;
+
+    protected override Dictionary<string, float> Damages
+    {
+        get { return AllyDamage; }
+    }
 }

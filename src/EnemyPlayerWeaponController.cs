@@ -9,4 +9,9 @@ public class EnemyPlayerWeaponController : EnemyWeaponController
     public int RPGNumber { get; set; }
 
     public Dictionary<string, float> weaponDamages;
+
+    protected override Dictionary<string, float> Damages
+    {
+        get { return weaponDamages; }
+    }
 }

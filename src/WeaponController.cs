@@ -45,6 +45,14 @@ public class WeaponController : MonoBehaviour
         CurrentWeaponIndex = 0;
     }
 
+    /// <summary>
+    /// The damage of a shot of the gun.
+    /// </summary>
+    public virtual float Damage(GunModel gun)
+    {
+        return gun.CurrentDamage;
+    }
+
     public int CurrentAttackCount()
     {
         return CurrentWeaponIndex < Weapons.Length ? Weapons[CurrentWeaponIndex].AttackCount : 0;

@@ -90,7 +90,7 @@ public class WeaponFirearm : WeaponBase
         {
             DataCollector.Collect(DataType.ShotsFired, 1, DataOperate.Add);
         }
-        shot.Damage = FirearmSetting.CurrentDamage;
+        shot.Damage = GetComponentInParent<WeaponController>().Damage(FirearmSetting);
         shot.WeaponId = FirearmSetting.ID;
         if (Ammo == 0)
         {

@@ -307,6 +307,9 @@ public class AgentTests : EngineTest
         var strategy = ((EnemyPlayerComponet)rival.AiComponet).pvpStrategy = new EnemyStrategy { AttackRatePara = 0f, HideRatePara = 10f, PrepareTimePara = 0f };
         var weapons = rival.GetComponent<EnemyPlayerWeaponController>();
         weapons.RPGNumber = 1;
+        // What a base battle hands him: his sniper's damage, and his armour.
+        weapons.weaponDamages = new Dictionary<string, float> { { "101", 77f } };
+        ((EnemyPlayerComponet)rival.AiComponet).MaxArmor = 50f;
         var setting = rival.AiComponet.AISetting;
         setting.AttackFrequency = 0.1f;
 
@@ -316,14 +319,14 @@ public class AgentTests : EngineTest
         Assert.True(In<EnemyPlayerHideState>(rival));
         Assert.True(FrameDriver.StepUntil(() => In<EnemyPlayerThinkingState>(rival), 5));
 
-        // A sniper's strategy fires one sniper shot.
+        // A sniper's strategy fires one sniper shot, of the damage handed over.
         strategy.AttackRatePara = 10f;
         strategy.SnipeRatePara = 10f;
         float health = PlayerHealth;
         Assert.True(FrameDriver.StepUntil(() => In<EnemyPlayerAttackState>(rival), 60));
         Assert.True(FrameDriver.StepUntil(() => In<EnemyPlayerThinkingState>(rival), 200));
         Assert.Equal(1, weapons.CurrentWeaponIndex);
-        Assert.Equal(health - 60f, PlayerHealth, 3);
+        Assert.Equal(health - 77f, PlayerHealth, 3);
 
         // Else it fires rifle bursts of five shots or more, and now and then one of its RPGs.
         strategy.SnipeRatePara = 0f;
@@ -334,6 +337,19 @@ public class AgentTests : EngineTest
         Assert.True(health - PlayerHealth >= 5 * 30f);
         Assert.True(FrameDriver.StepUntil(() => weapons.RPGNumber == 0, 6000));
         Assert.Equal(2, weapons.CurrentWeaponIndex);
+
+        // His armour takes hits before his health; his ally's guns do the damage handed over too.
+        Shoot(rival, 30f);
+        Assert.Equal(1000f, rival.CurrentHP);
+        Shoot(rival, 30f);
+        Assert.Equal(990f, rival.CurrentHP);
+        Shoot(rival, 1000f);
+        var ally = Spawn(Character<AgentEnemy, EnemyComponet, EnemyAllyWeaponController>("Ally12_pvp", "Rifle"), "Enemy_101", "R1");
+        ally.GetComponent<EnemyAllyWeaponController>().AllyDamage = new Dictionary<string, float> { { "201", 11f } };
+        ally.AiComponet.AISetting.Aggressivity = 1f;
+        health = PlayerHealth;
+        Assert.True(FrameDriver.StepUntil(() => PlayerHealth < health, 200));
+        Assert.Equal(health - 11f, PlayerHealth, 3);
         Assert.Empty(FrameDriver.Exceptions);
     }
 
