@@ -24,7 +24,9 @@ public class EnemyWeaponController : WeaponController
         var animator = GetComponent<UnityEngine.Animator>();
         if (animator)
         {
+            // The change starts at once, while its behaviour still reads the weapon changed from.
             animator.SetTrigger(GlobalKeys.ANIMATOR_HASH_CHANGE_WEAPON);
+            animator.Update(0f);
         }
         base.ChangeWeapon(index);
     }

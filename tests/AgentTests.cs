@@ -187,20 +187,23 @@ public class AgentTests : EngineTest
     public void AnEnemyMovesToItsPointsAttacksInBurstsIsInjuredWhenHitAndDiesCounted()
     {
         Level(Point("E1", 0f, 20f), Point("E2", 2f, 12f));
-        var prefab = Character<AgentEnemy, EnemyComponet, EnemyWeaponController>("Soldier", "Rifle");
+        var prefab = Character<AgentEnemy, EnemyComponet, EnemyWeaponController>("Soldier", "Rifle", "Grenade");
         var dead = new List<AgentEnemy>();
         AgentEnemy.OnEnemyDead += dead.Add;
         AgentEnemy.EnemiesKilledCount = -1;
         var soldier = Spawn(prefab, "Enemy_101", "E1", "E2");
-        var setting = soldier.AiComponet.AISetting;
+        var setting = (EnemySetting)soldier.AiComponet.AISetting;
         setting.Aggressivity = 0f;
+        setting.WeaponID = "201,290";
+        setting.AttackCounts = "3,1";
 
         // It thinks, then walks through its points: E1, where it stands, then E2.
         Assert.True(FrameDriver.StepUntil(() => soldier.CurrentMoveTargetIndex == 2, 300));
         Assert.Equal(new Vector3(2f, 0f, 12f), soldier.transform.position);
         Assert.Equal(100f, soldier.MaxHP);
 
-        // Its rifle fires bursts of AttackCounts shots at the player, one each AttackFrequency.
+        // Its rifle fires bursts of AttackCounts shots at the player, one each AttackFrequency;
+        // then it changes to its grenade, which it throws, and back to its rifle, which it shoots.
         setting.Aggressivity = 1f;
         float health = PlayerHealth;
         Assert.True(FrameDriver.StepUntil(() => PlayerHealth < health, 200));
@@ -208,8 +211,14 @@ public class AgentTests : EngineTest
         Assert.True(Playing(soldier, "shoot"));
         FrameDriver.Step(Mathf.RoundToInt(1.5f * setting.AttackFrequency * 30));
         Assert.Equal(health - 2 * shot, PlayerHealth, 3);
+        foreach (string played in new[] { "cast", "shoot" })
+        {
+            Assert.True(FrameDriver.StepUntil(() => Playing(soldier, "changeWeapon"), 200));
+            Assert.True(FrameDriver.StepUntil(() => !Playing(soldier, "changeWeapon") && !Playing(soldier, "idle"), 30));
+            Assert.True(Playing(soldier, played));
+        }
         Assert.True(FrameDriver.StepUntil(() => In<EnemyThinkingState>(soldier), 200));
-        Assert.Equal(health - 3 * shot, PlayerHealth, 3);
+        Assert.Equal(health - 3 * shot - 40f, PlayerHealth, 3);
 
         // Each hit plays the beaten reaction; when it has played, the enemy thinks again.
         for (int hit = 1; hit <= 2; hit++)
@@ -332,7 +341,7 @@ public class AgentTests : EngineTest
         strategy.SnipeRatePara = 0f;
         health = PlayerHealth;
         Assert.True(FrameDriver.StepUntil(() => In<EnemyPlayerAttackState>(rival), 60));
-        Assert.True(FrameDriver.StepUntil(() => In<EnemyPlayerThinkingState>(rival), 200));
+        Assert.True(FrameDriver.StepUntil(() => In<EnemyPlayerThinkingState>(rival), 1000));
         Assert.Equal(0, weapons.CurrentWeaponIndex);
         Assert.True(health - PlayerHealth >= 5 * 30f);
         Assert.True(FrameDriver.StepUntil(() => weapons.RPGNumber == 0, 6000));

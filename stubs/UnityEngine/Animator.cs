@@ -176,7 +176,10 @@ namespace UnityEngine
             Debug.LogWarning("Animator.Play: state " + stateName + " could not be found.");
         }
 
-        internal override void EngineUpdate()
+        internal override void EngineUpdate() { Update(Time.deltaTime); }
+
+        /// <summary>Evaluates the animator over the seconds given: the states advance, and a transition that holds is taken.</summary>
+        public void Update(float deltaTime)
         {
             Bind();
             for (int i = 0; i < m_Current.Length && isActiveAndEnabled; i++)
@@ -188,7 +191,7 @@ namespace UnityEngine
                     continue;
                 }
                 var state = m_Current[i];
-                m_Time[i] += Time.deltaTime * speed / Mathf.Max(state.length, 1E-6f);
+                m_Time[i] += deltaTime * speed / Mathf.Max(state.length, 1E-6f);
                 if (state.curve != null) SetFloat(state.curve, state.loop ? m_Time[i] - Mathf.Floor(m_Time[i]) : Mathf.Clamp01(m_Time[i]));
                 var next = layer.Transitions.FirstOrDefault(t => (t.From == null ? t.To != state : t.From == state) && Holds(t, i));
                 if (next != null)
