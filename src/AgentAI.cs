@@ -84,6 +84,15 @@ public class AgentAI : Agent
         }
     }
 
+    /// <summary>
+    /// A dead agent stays where it fell.
+    /// </summary>
+    public override void OnAgentDead()
+    {
+        base.OnAgentDead();
+        NavMeshAgent.enabled = false;
+    }
+
     protected virtual void InitAiStateMachine()
     {
     }

@@ -246,6 +246,14 @@ public class AgentTests : EngineTest
         FrameDriver.Step();
         Assert.True(soldier.IsAlive && In<EnemyThinkingState>(soldier) && Playing(soldier, "idle"));
         AgentEnemy.OnEnemyDead -= dead.Add;
+
+        // Killed while it walks, it stays where it fell.
+        soldier.AiComponet.AISetting.Aggressivity = 0f;
+        Assert.True(FrameDriver.StepUntil(() => soldier.NavMeshAgent.velocity != Vector3.zero, 200));
+        Shoot(soldier, 1000f);
+        var fell = soldier.transform.position;
+        FrameDriver.Step(30);
+        Assert.Equal(fell, soldier.transform.position);
         Assert.Empty(FrameDriver.Exceptions);
     }
 
