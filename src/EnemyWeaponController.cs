@@ -22,7 +22,7 @@ public class EnemyWeaponController : WeaponController
     public override void ChangeWeapon(int index)
     {
         var animator = GetComponent<UnityEngine.Animator>();
-        if (animator)
+        if (animator && Weapons.Length > 0)
         {
             // The change starts at once, while its behaviour still reads the weapon changed from.
             animator.SetTrigger(GlobalKeys.ANIMATOR_HASH_CHANGE_WEAPON);

@@ -473,6 +473,12 @@ public class AgentTests : EngineTest
         FrameDriver.Step();
         Assert.True(Playing(survivor, "dying"));
 
+        // Aggressive, it attacks with no weapon to change to.
+        zombie.AiComponet.AISetting.Aggressivity = 1f;
+        Assert.True(FrameDriver.StepUntil(() => In<EnemyAttackState>(zombie), 60));
+        Assert.True(FrameDriver.StepUntil(() => In<EnemyThinkingState>(zombie), 200));
+        Assert.Empty(FrameDriver.Exceptions);
+
         while (zombie.IsAlive)
         {
             Shoot(zombie);
