@@ -490,6 +490,22 @@ public class AgentTests : EngineTest
     }
 
     [Fact]
+    public void AMoveAndAttackEnemyShootsThePlayerOnItsWay()
+    {
+        Level(Point("E1", 0f, 30f), Point("E2", 0f, 10f));
+        var enemy = Spawn(Character<AgentEnemyMoveAttack, EnemyComponet, EnemyWeaponController>("Runner", "Rifle"), "Enemy_101", "E1", "E2");
+        enemy.AiComponet.AISetting.Aggressivity = 0f;
+
+        // On its way to E2 it fires at the player, and is Attacking while it does.
+        Assert.True(FrameDriver.StepUntil(() => enemy.CurrentMoveTargetIndex == 1, 100));
+        float health = PlayerHealth;
+        Assert.True(FrameDriver.StepUntil(() => PlayerHealth < health, 200));
+        Assert.True(In<AIMoveAndAttackState>(enemy) && enemy.NavMeshAgent.velocity != Vector3.zero);
+        Assert.Equal(AttackStatusDefine.Attacking, ((AIMoveAndAttackState)enemy.StateMachine.currentState)._attackStatusDefine);
+        Assert.Empty(FrameDriver.Exceptions);
+    }
+
+    [Fact]
     public void ABossPartTakesExtraDamageAndTakesItDownAndPhasesChangeOnHealthOrTime()
     {
         Level(Point("B1", 0f, 20f));
