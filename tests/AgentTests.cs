@@ -187,20 +187,23 @@ public class AgentTests : EngineTest
     public void AnEnemyMovesToItsPointsAttacksInBurstsIsInjuredWhenHitAndDiesCounted()
     {
         Level(Point("E1", 0f, 20f), Point("E2", 2f, 12f));
-        var prefab = Character<AgentEnemy, EnemyComponet, EnemyWeaponController>("Soldier", "Rifle");
+        var prefab = Character<AgentEnemy, EnemyComponet, EnemyWeaponController>("Soldier", "Rifle", "Grenade");
         var dead = new List<AgentEnemy>();
         AgentEnemy.OnEnemyDead += dead.Add;
         AgentEnemy.EnemiesKilledCount = -1;
         var soldier = Spawn(prefab, "Enemy_101", "E1", "E2");
-        var setting = soldier.AiComponet.AISetting;
+        var setting = (EnemySetting)soldier.AiComponet.AISetting;
         setting.Aggressivity = 0f;
+        setting.WeaponID = "201,290";
+        setting.AttackCounts = "3,1";
 
         // It thinks, then walks through its points: E1, where it stands, then E2.
         Assert.True(FrameDriver.StepUntil(() => soldier.CurrentMoveTargetIndex == 2, 300));
         Assert.Equal(new Vector3(2f, 0f, 12f), soldier.transform.position);
         Assert.Equal(100f, soldier.MaxHP);
 
-        // Its rifle fires bursts of AttackCounts shots at the player, one each AttackFrequency.
+        // Its rifle fires bursts of AttackCounts shots at the player, one each AttackFrequency;
+        // then it changes to its grenade, which it throws, and back to its rifle, which it shoots.
         setting.Aggressivity = 1f;
         float health = PlayerHealth;
         Assert.True(FrameDriver.StepUntil(() => PlayerHealth < health, 200));
@@ -208,8 +211,14 @@ public class AgentTests : EngineTest
         Assert.True(Playing(soldier, "shoot"));
         FrameDriver.Step(Mathf.RoundToInt(1.5f * setting.AttackFrequency * 30));
         Assert.Equal(health - 2 * shot, PlayerHealth, 3);
+        foreach (string played in new[] { "cast", "shoot" })
+        {
+            Assert.True(FrameDriver.StepUntil(() => Playing(soldier, "changeWeapon"), 200));
+            Assert.True(FrameDriver.StepUntil(() => !Playing(soldier, "changeWeapon") && !Playing(soldier, "idle"), 30));
+            Assert.True(Playing(soldier, played));
+        }
         Assert.True(FrameDriver.StepUntil(() => In<EnemyThinkingState>(soldier), 200));
-        Assert.Equal(health - 3 * shot, PlayerHealth, 3);
+        Assert.Equal(health - 3 * shot - 40f, PlayerHealth, 3);
 
         // Each hit plays the beaten reaction; when it has played, the enemy thinks again.
         for (int hit = 1; hit <= 2; hit++)
@@ -237,6 +246,14 @@ public class AgentTests : EngineTest
         FrameDriver.Step();
         Assert.True(soldier.IsAlive && In<EnemyThinkingState>(soldier) && Playing(soldier, "idle"));
         AgentEnemy.OnEnemyDead -= dead.Add;
+
+        // Killed while it walks, it stays where it fell.
+        soldier.AiComponet.AISetting.Aggressivity = 0f;
+        Assert.True(FrameDriver.StepUntil(() => soldier.NavMeshAgent.velocity != Vector3.zero, 200));
+        Shoot(soldier, 1000f);
+        var fell = soldier.transform.position;
+        FrameDriver.Step(30);
+        Assert.Equal(fell, soldier.transform.position);
         Assert.Empty(FrameDriver.Exceptions);
     }
 
@@ -307,6 +324,9 @@ public class AgentTests : EngineTest
         var strategy = ((EnemyPlayerComponet)rival.AiComponet).pvpStrategy = new EnemyStrategy { AttackRatePara = 0f, HideRatePara = 10f, PrepareTimePara = 0f };
         var weapons = rival.GetComponent<EnemyPlayerWeaponController>();
         weapons.RPGNumber = 1;
+        // What a base battle hands him: his sniper's damage, and his armour.
+        weapons.weaponDamages = new Dictionary<string, float> { { "101", 77f } };
+        ((EnemyPlayerComponet)rival.AiComponet).MaxArmor = 50f;
         var setting = rival.AiComponet.AISetting;
         setting.AttackFrequency = 0.1f;
 
@@ -316,24 +336,37 @@ public class AgentTests : EngineTest
         Assert.True(In<EnemyPlayerHideState>(rival));
         Assert.True(FrameDriver.StepUntil(() => In<EnemyPlayerThinkingState>(rival), 5));
 
-        // A sniper's strategy fires one sniper shot.
+        // A sniper's strategy fires one sniper shot, of the damage handed over.
         strategy.AttackRatePara = 10f;
         strategy.SnipeRatePara = 10f;
         float health = PlayerHealth;
         Assert.True(FrameDriver.StepUntil(() => In<EnemyPlayerAttackState>(rival), 60));
         Assert.True(FrameDriver.StepUntil(() => In<EnemyPlayerThinkingState>(rival), 200));
         Assert.Equal(1, weapons.CurrentWeaponIndex);
-        Assert.Equal(health - 60f, PlayerHealth, 3);
+        Assert.Equal(health - 77f, PlayerHealth, 3);
 
         // Else it fires rifle bursts of five shots or more, and now and then one of its RPGs.
         strategy.SnipeRatePara = 0f;
         health = PlayerHealth;
         Assert.True(FrameDriver.StepUntil(() => In<EnemyPlayerAttackState>(rival), 60));
-        Assert.True(FrameDriver.StepUntil(() => In<EnemyPlayerThinkingState>(rival), 200));
+        Assert.True(FrameDriver.StepUntil(() => In<EnemyPlayerThinkingState>(rival), 1000));
         Assert.Equal(0, weapons.CurrentWeaponIndex);
         Assert.True(health - PlayerHealth >= 5 * 30f);
         Assert.True(FrameDriver.StepUntil(() => weapons.RPGNumber == 0, 6000));
         Assert.Equal(2, weapons.CurrentWeaponIndex);
+
+        // His armour takes hits before his health; his ally's guns do the damage handed over too.
+        Shoot(rival, 30f);
+        Assert.Equal(1000f, rival.CurrentHP);
+        Shoot(rival, 30f);
+        Assert.Equal(990f, rival.CurrentHP);
+        Shoot(rival, 1000f);
+        var ally = Spawn(Character<AgentEnemy, EnemyComponet, EnemyAllyWeaponController>("Ally12_pvp", "Rifle"), "Enemy_101", "R1");
+        ally.GetComponent<EnemyAllyWeaponController>().AllyDamage = new Dictionary<string, float> { { "201", 11f } };
+        ally.AiComponet.AISetting.Aggressivity = 1f;
+        health = PlayerHealth;
+        Assert.True(FrameDriver.StepUntil(() => PlayerHealth < health, 200));
+        Assert.Equal(health - 11f, PlayerHealth, 3);
         Assert.Empty(FrameDriver.Exceptions);
     }
 
@@ -440,6 +473,12 @@ public class AgentTests : EngineTest
         FrameDriver.Step();
         Assert.True(Playing(survivor, "dying"));
 
+        // Aggressive, it attacks with no weapon to change to.
+        zombie.AiComponet.AISetting.Aggressivity = 1f;
+        Assert.True(FrameDriver.StepUntil(() => In<EnemyAttackState>(zombie), 60));
+        Assert.True(FrameDriver.StepUntil(() => In<EnemyThinkingState>(zombie), 200));
+        Assert.Empty(FrameDriver.Exceptions);
+
         while (zombie.IsAlive)
         {
             Shoot(zombie);
@@ -447,6 +486,22 @@ public class AgentTests : EngineTest
         Assert.True(In<AIWakeUpState>(survivor));
         FrameDriver.Step();
         Assert.True(Playing(survivor, "idle"));
+        Assert.Empty(FrameDriver.Exceptions);
+    }
+
+    [Fact]
+    public void AMoveAndAttackEnemyShootsThePlayerOnItsWay()
+    {
+        Level(Point("E1", 0f, 30f), Point("E2", 0f, 10f));
+        var enemy = Spawn(Character<AgentEnemyMoveAttack, EnemyComponet, EnemyWeaponController>("Runner", "Rifle"), "Enemy_101", "E1", "E2");
+        enemy.AiComponet.AISetting.Aggressivity = 0f;
+
+        // On its way to E2 it fires at the player, and is Attacking while it does.
+        Assert.True(FrameDriver.StepUntil(() => enemy.CurrentMoveTargetIndex == 1, 100));
+        float health = PlayerHealth;
+        Assert.True(FrameDriver.StepUntil(() => PlayerHealth < health, 200));
+        Assert.True(In<AIMoveAndAttackState>(enemy) && enemy.NavMeshAgent.velocity != Vector3.zero);
+        Assert.Equal(AttackStatusDefine.Attacking, ((AIMoveAndAttackState)enemy.StateMachine.currentState)._attackStatusDefine);
         Assert.Empty(FrameDriver.Exceptions);
     }
 
