@@ -110,9 +110,9 @@ public class AllyModel : BaseItemModel
     }
 
     /// <summary>
-    /// The attribute with levelsUp more upgrade levels: Damage is the first weapon's, Skill the
-    /// second weapon's, both grown by Upgrade.Damage; HP grows by Upgrade.HP; DPS is the damage of
-    /// AttackCounts shots every AttackFrequency seconds.
+    /// The attribute with levelsUp more upgrade levels: Damage is the first weapon's, grown by
+    /// Upgrade.Damage; HP grows by Upgrade.HP; Skill is the record's fraction, grown by SkillGrowth;
+    /// DPS is the damage of AttackCounts shots every AttackFrequency seconds.
     /// </summary>
     private float Param(Attributes attribute, int levelsUp, int advancedLevel)
     {
@@ -121,7 +121,7 @@ public class AllyModel : BaseItemModel
             case Attributes.HP:
                 return CaculateGunProperties.CaculateArmorHp(CurrentHPLevel + levelsUp, (int)Setting.HP, Setting.Upgrade.HP, ItemTypes.Ally, advancedLevel);
             case Attributes.Skill:
-                return CaculateGunProperties.CaculateDamage(CurrentSkillLevel + levelsUp, Setting.CurrentWeaponDamage(1), Setting.Upgrade.Damage, ItemTypes.Ally, advancedLevel);
+                return CaculateGunProperties.CaculateLevelValue(CurrentSkillLevel + levelsUp, Setting.Skill, Setting.SkillGrowth);
             case Attributes.DPS:
                 float damage = Param(Attributes.Damage, levelsUp, advancedLevel);
                 return Setting.AttackFrequency > 0f ? damage * Setting.AttackCounts / Setting.AttackFrequency : damage;

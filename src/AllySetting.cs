@@ -12,6 +12,8 @@ public class AllySetting : AISetting
     private string _EName;
     private string _Desc;
     private string _SkillDesc;
+    private float _Skill;
+    private float _SkillGrowth;
     private int _UnlockLevel;
     private int _CashPrice;
     private int _Quality;
@@ -39,6 +41,8 @@ public class AllySetting : AISetting
     private static string ENameKey = "EName";
     private static string DescKey = "Desc";
     private static string SkillDescKey = "SkillDesc";
+    private static string SkillKey = "Skill";
+    private static string SkillGrowthKey = "SkillGrowth";
     private static string UnlockLevelKey = "UnlockLevel";
     private static string CashPriceKey = "CashPrice";
     private static string QualityKey = "Quality";
@@ -139,6 +143,36 @@ public class AllySetting : AISetting
             {
                 _SkillDesc = value;
                 GDEDataManager.SetString(_key + "_" + SkillDescKey, _SkillDesc);
+            }
+        }
+    }
+    public float Skill
+    {
+        get
+        {
+            return _Skill;
+        }
+        set
+        {
+            if (_Skill != value)
+            {
+                _Skill = value;
+                GDEDataManager.SetFloat(_key + "_" + SkillKey, _Skill);
+            }
+        }
+    }
+    public float SkillGrowth
+    {
+        get
+        {
+            return _SkillGrowth;
+        }
+        set
+        {
+            if (_SkillGrowth != value)
+            {
+                _SkillGrowth = value;
+                GDEDataManager.SetFloat(_key + "_" + SkillGrowthKey, _SkillGrowth);
             }
         }
     }
@@ -442,6 +476,8 @@ public class AllySetting : AISetting
             dict.TryGetString(ENameKey, out _EName);
             dict.TryGetString(DescKey, out _Desc);
             dict.TryGetString(SkillDescKey, out _SkillDesc);
+            dict.TryGetFloat(SkillKey, out _Skill);
+            dict.TryGetFloat(SkillGrowthKey, out _SkillGrowth);
             dict.TryGetInt(UnlockLevelKey, out _UnlockLevel);
             dict.TryGetInt(CashPriceKey, out _CashPrice);
             dict.TryGetInt(QualityKey, out _Quality);
@@ -469,6 +505,8 @@ public class AllySetting : AISetting
         _EName = GDEDataManager.GetString(_key + "_" + ENameKey, _EName);
         _Desc = GDEDataManager.GetString(_key + "_" + DescKey, _Desc);
         _SkillDesc = GDEDataManager.GetString(_key + "_" + SkillDescKey, _SkillDesc);
+        _Skill = GDEDataManager.GetFloat(_key + "_" + SkillKey, _Skill);
+        _SkillGrowth = GDEDataManager.GetFloat(_key + "_" + SkillGrowthKey, _SkillGrowth);
         _UnlockLevel = GDEDataManager.GetInt(_key + "_" + UnlockLevelKey, _UnlockLevel);
         _CashPrice = GDEDataManager.GetInt(_key + "_" + CashPriceKey, _CashPrice);
         _Quality = GDEDataManager.GetInt(_key + "_" + QualityKey, _Quality);

@@ -159,7 +159,8 @@ public class WarehouseTests : MenuTest
         Assert.Equal(2, armor.CurrentPlayerHPLevel);
         Assert.Equal(2, armor.CurrentSkillLevel);
         Assert.Equal("LV:2", View.ThirdDetail.LevelLbl.text);
-        Assert.Equal(float.Parse(armor.CurrentSKill.ToString()).ToString("P"), View.ThirdDetail.ValueLbl.text);
+        // The skill is a fraction, shown in percent.
+        Assert.Equal(new[] { "6.00 %", "+1.00 % " }, new[] { View.ThirdDetail.ValueLbl.text, View.ThirdDetail.UpgradeValueLbl.text });
 
         View.Next();
         Settle();
@@ -205,6 +206,8 @@ public class WarehouseTests : MenuTest
         View.FirstCompoUpgrade();
         Assert.Equal(2, first.CurrentDamageLevel);
         Assert.Equal("LV:2", View.FirstDetail.LevelLbl.text);
+        View.ThirdCompoUpgrade();
+        Assert.Equal(new[] { "6.00 %", "+1.00 % " }, new[] { View.ThirdDetail.ValueLbl.text, View.ThirdDetail.UpgradeValueLbl.text });
 
         View.Next();
         Settle();
