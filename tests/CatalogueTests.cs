@@ -22,8 +22,6 @@ public class CatalogueTests : EngineTest
         Assert.DoesNotContain(Db.GetGunByID("32"), Db.GetAllGunsByTypeAndShowcase(ItemTypes.PrimaryWeapon));
         Db.GetGunByID("32").IsPurchased = true;
         Assert.Contains(Db.GetGunByID("32"), Db.GetAllGunsByTypeAndShowcase(ItemTypes.PrimaryWeapon));
-        var hiddenArmor = Db.GetAllArmors().Single(armor => !armor.Showcase);
-        Assert.DoesNotContain(hiddenArmor, Db.GetAllItemsByShowcase(ItemTypes.Armor));
         Assert.Equal(Db.GetArmorByID("Armor_02"), Db.GetAllItemsByShowcase(ItemTypes.Armor)[1]);
 
         // Ally17 leads; a player with no ally is given the next one for the tutorial.

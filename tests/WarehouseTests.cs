@@ -177,6 +177,14 @@ public class WarehouseTests : MenuTest
         Assert.Same(bought, ItemsDataBase.Instance.GetEquipedArmor());
         Assert.False(armor.IsEquiped);
         Assert.True(Shown(-1));
+
+        // The arrows stop at the last armour the slider lists.
+        View.Next();
+        Settle();
+        View.Next();
+        Settle();
+        Assert.Equal("Armor03", View.lblName.text);
+        Assert.Equal(0f, View.arrowRight.alpha);
         Assert.Empty(FrameDriver.Exceptions);
     }
 
