@@ -65,7 +65,7 @@ public class FragmentMapItem : MonoBehaviour
 
     public void OnGoClick()
     {
-        // The mode is set here so the loaded level runs as dungeon or normal. The null check
+        // The mode is set here so the loaded level runs as dungeon, elite or normal. The null check
         // covers only this branch; the lines below still need Model set.
         if (Model != null && Model.Type == 2)
         {
@@ -73,7 +73,7 @@ public class FragmentMapItem : MonoBehaviour
         }
         else
         {
-            GameManager.LevelMode = GameManager.GameMode.Normal;
+            GameManager.LevelMode = Model.Type == GDEMapLevelData.TYPE_ELITE ? GameManager.GameMode.Elite : GameManager.GameMode.Normal;
         }
 
         if (GlobalSettingManager.Instance != null)

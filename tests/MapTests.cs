@@ -257,6 +257,7 @@ public class MapTests : RewardMenuTest
     {
         MapScene();
         Level("MapLevel_1_2_0").Locked = false;
+        Level("MapLevel_1_1_1").Locked = false;
         Pools(Prefab<FragmentMapItem>("FragmentMapItem"));
         var fragments = Page<FragmentViewPage>("FragmentViewPage", f =>
         {
@@ -277,7 +278,7 @@ public class MapTests : RewardMenuTest
         Assert.Equal("(3/" + gun.NextLevelFragments + ")", fragments.CountLabel.text);
         var cells = Items<FragmentMapItem>(fragments.MapLevelList).ToList();
         Assert.Equal(new[] { "1-1", "1-2", "1-3", "1-1", "1-2" }, cells.Select(c => c.LevelIndex.text));
-        Assert.Equal(new[] { true, true, false, false, false }, cells.Select(c => c.goButton.gameObject.activeSelf));
+        Assert.Equal(new[] { true, true, false, true, false }, cells.Select(c => c.goButton.gameObject.activeSelf));
 
         cells[1].OnGoClick();
         FrameDriver.Step(30);
@@ -286,6 +287,15 @@ public class MapTests : RewardMenuTest
         Assert.Same(Map, UI.CurrentViewPage);
         Assert.Equal("1-2 map-name-1-2", Map.LevelName.text);
         Assert.True(Cell(1).Selected.activeSelf);
+
+        // An elite level is played in elite mode, as the map's elite tab sets it.
+        Open(UI.WarehouseViewPage);
+        UI.OpenPopPage(fragments);
+        FragmentViewPage.Instance.ModelToView(gun);
+        FrameDriver.Step(10);
+        Items<FragmentMapItem>(fragments.MapLevelList).ElementAt(3).OnGoClick();
+        FrameDriver.Step(30);
+        Assert.Equal(GameManager.GameMode.Elite, GameManager.LevelMode);
         Assert.Empty(FrameDriver.Exceptions);
     }
 
