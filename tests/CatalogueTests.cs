@@ -43,7 +43,7 @@ public class CatalogueTests : EngineTest
         Assert.Equal(6, Db.AllJidiInfoData.Count);
         Assert.Equal(3, Db.AllJidiLevelInfo.Count(info => info.JidiId == 2));
         Assert.Equal(Enumerable.Range(1, 7), Db.SevenDayRewardInfo.Select(day => day.Day));
-        Assert.Equal(7, Db.DailyRewardInfo.Count);
+        Assert.Equal(31, Db.DailyRewardInfo.Count);
         Assert.Equal("Armor_02", Db.GetMonthRewardByMonthId(14).ItemKey);
         Assert.Contains(Db.DailyMissionInfo, mission => mission.MissionName == "PlayGame");
         Assert.Contains(Db.MainMissionInfo, mission => mission.MissionName == "Level" && mission.MissionStage == 1);

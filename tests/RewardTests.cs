@@ -34,7 +34,8 @@ public class RewardTests : RewardMenuTest, IDisposable
         UI.OpenPopPage(daily);
         daily.showDailyItems();
         Func<int, DailyRewardItem> cell = i => Items<DailyRewardItem>(daily.dailyRewardGrid).ElementAt(i);
-        Assert.Equal(7, daily.dailyRewardGrid.transform.childCount);
+        // A cell for each day a month can have.
+        Assert.Equal(31, daily.dailyRewardGrid.transform.childCount);
         Assert.True(cell(0).selectTag.activeSelf && cell(0).DailyReddot.activeSelf);
         Assert.False(cell(1).selectTag.activeSelf || cell(1).receiveTag.activeSelf);
 
@@ -61,6 +62,12 @@ public class RewardTests : RewardMenuTest, IDisposable
         Assert.Equal("fuqiang02", daily.ReceivePopupIcon.spriteName);
         Assert.Equal(5, ItemsDataBase.Instance.GetGunByID("102").CurrentFragments);
         Assert.Equal(new[] { true, true, true, true, false }, Enumerable.Range(0, 5).Select(i => cell(i).receiveTag.activeSelf));
+        // The calendar goes on past the first week.
+        for (int day = 5; day < 8; day++) Claim(daily, day);
+        cash = GameManager.PlayerCash;
+        Claim(daily, 8);
+        Assert.Equal(cash + 500, GameManager.PlayerCash);
+        Assert.True(cell(7).receiveTag.activeSelf);
         Assert.Empty(FrameDriver.Exceptions);
     }
 
