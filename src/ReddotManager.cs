@@ -38,9 +38,12 @@ public class ReddotManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Set by the seven-day sign-in when a day's reward is waiting.
+    /// A day's reward of the seven-day sign-in is waiting.
     /// </summary>
-    public bool SevenDayShowDot { get; set; }
+    public bool SevenDayShowDot
+    {
+        get { return SevenDayPopup.CanReceive; }
+    }
 
     private void Start()
     {

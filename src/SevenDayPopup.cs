@@ -40,7 +40,7 @@ public class SevenDayPopup : BaseViewPage
     /// <summary>
     /// A day is left and none was received on this server day; false while the server time is unknown.
     /// </summary>
-    static bool CanReceive
+    public static bool CanReceive
     {
         get { return ReceiveDays < 7 && NetworkTime.IsNewDay(ReceiveTime); }
     }
@@ -78,7 +78,6 @@ public class SevenDayPopup : BaseViewPage
             _items[i].GetButton.gameObject.SetActive(get);
             _items[i].GettingBtn.gameObject.SetActive(i >= ReceiveDays && !get);
         }
-        ReddotManager.Instance.SevenDayShowDot = canReceive;
         ReddotManager.Instance.NeedRefreshSevenDayDot = true;
     }
 

@@ -408,9 +408,6 @@ public class MenuTests : MenuTest
         Assert.Equal("2", main.LotteryReddotLabel.text);
         Assert.True(main.FirstPayReddot.activeSelf);
         Assert.True(main.DailyReddot.activeSelf);
-        Assert.False(main.SevenDayReddot.activeSelf);
-        ReddotManager.Instance.SevenDayShowDot = ReddotManager.Instance.NeedRefreshSevenDayDot = true;
-        FrameDriver.Step(30);
         Assert.True(main.SevenDayReddot.activeSelf);
         Assert.Equal("+" + GameManager.GetCupDamage() + "%", main.CupLabel.text);
         Assert.Equal(20, main.RankingGrid.transform.childCount);
