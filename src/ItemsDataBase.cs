@@ -793,8 +793,8 @@ public class ItemsDataBase : MonoBehaviour
 	}
 	/// <summary>
 	/// Order matters here. Settings are sorted by Key, then ConvertToAllyModel moves "Ally17" to
-	/// the front, and sortIndex records that order. The equipped slots are then filled and the
-	/// array is reordered once more.
+	/// the front, and sortIndex records that order. The array is reordered once more, the tutorial
+	/// ally granted, and the equipped slots are then filled.
 	/// </summary>
 	public AllyModel[] GetAllAllies()
 	{
@@ -823,11 +823,6 @@ public class ItemsDataBase : MonoBehaviour
 			if(huan[i].IsPurchased){
 				isFirst = false;
 			}
-			// Only the first ally found for each slot is kept. A slot that is already filled is
-			// never overwritten here.
-			if(huan[i].IdxEquiped != 0 && this.equipedAllies[huan[i].IdxEquiped - 1] == null){
-				this.equipedAllies[huan[i].IdxEquiped - 1] = huan[i];
-			}
 		}
 		huan = this.CustomSortAllies<AllyModel>(huan);
 		// When no ally is owned yet and there are more than two, the second ally after sorting is
@@ -837,6 +832,14 @@ public class ItemsDataBase : MonoBehaviour
 			//新手引导用
 			huan[1].IsPurchased = true;
 			huan[1].IdxEquiped = 1;
+		}
+		for (int i = 0; i < huan.Length; i++)
+		{
+			// Only the first ally found for each slot is kept. A slot that is already filled is
+			// never overwritten here.
+			if(huan[i].IdxEquiped != 0 && this.equipedAllies[huan[i].IdxEquiped - 1] == null){
+				this.equipedAllies[huan[i].IdxEquiped - 1] = huan[i];
+			}
 		}
 		return huan;
 	}

@@ -244,7 +244,10 @@ public class AgentTests : EngineTest
     public void AnAllyAttacksAVisibleEnemyFollowsTheMoveForwardRevivesOnTheNextAndEndsSniperLevelsWhenAllFall()
     {
         Level(Point("E1", 10f, 20f), Point("P1.1", -3f, 2f), Point("P2.1", -3f, 8f));
-        ItemsDataBase.Instance.Equip(ItemsDataBase.Instance.GetAllyByID("Ally_01"), true, AllySlot.Right);
+        // The tutorial's ally moves to the right slot.
+        var rifle = ItemsDataBase.Instance.GetAllyByID("Ally_01");
+        ItemsDataBase.Instance.Equip(rifle, false, AllySlot.Null);
+        ItemsDataBase.Instance.Equip(rifle, true, AllySlot.Right);
         FrameDriver.AddResource("Allies/Ally12", Character<AgentAlly, AllyComponent, WeaponController>("Ally12", "Rifle", "Rocket").gameObject);
         SceneObject<AllyManager>("AllyManager");
         var soldier = Spawn(Character<AgentEnemy, EnemyComponet, EnemyWeaponController>("Soldier"), "Enemy_101", "E1");

@@ -19,8 +19,6 @@ public class GuideLevelTests : LevelTest
     void GuideLevel(int step)
     {
         GameManager.GuideStepNumber = step;
-        // No ally goes along: the tutorial's first levels are played alone.
-        foreach (var ally in ItemsDataBase.Instance.GetAllAllies()) ally.IdxEquiped = 0;
         PlayLevel("MapLevel_1_1_0", "1-2-0");
         Guide = SceneObject<GuideGaming>("Guide", g =>
         {

@@ -332,6 +332,8 @@ public class JidiTests : MenuTest
                 new JidiEnemyPoint(2, 3, 1, true, "E3", "E3")
             };
         });
+        // The player's own ally stays behind: the scene has no points for it.
+        ItemsDataBase.Instance.Equip(ItemsDataBase.Instance.GetEquipedAllies()[0], false, AllySlot.Null);
         SceneObject<AllyManager>("AllyManager");
         SceneObject<PlayerPositionController>("PlayerPosition");
         SceneObject<JidiWaveManager>("JidiWaveManager");

@@ -25,6 +25,8 @@ public abstract class LevelTest : EngineTest
     /// </summary>
     protected void PlayLevel(string levelKey, string waveId, params Mission[] missions)
     {
+        // The tutorial's ally stays behind: the scene has no points for it.
+        ItemsDataBase.Instance.Equip(ItemsDataBase.Instance.GetEquipedAllies()[0], false, AllySlot.Null);
         GDEMapLevelData level;
         ItemsDataBase.Instance.GetEquipedGuns();
         GDEDataManager.DataDictionary.TryGetCustom(levelKey, out level);
@@ -220,7 +222,10 @@ public class LevelTests : LevelTest
     [Fact]
     public void EquippedAlliesTakeTheirPointsAndTheMoveForwardFinishesWhenAllHaveArrived()
     {
-        ItemsDataBase.Instance.Equip(ItemsDataBase.Instance.GetAllyByID("Ally_01"), true, AllySlot.Right);
+        // The tutorial's ally moves to the right slot.
+        var rifle = ItemsDataBase.Instance.GetAllyByID("Ally_01");
+        ItemsDataBase.Instance.Equip(rifle, false, AllySlot.Null);
+        ItemsDataBase.Instance.Equip(rifle, true, AllySlot.Right);
         var prefab = FrameDriver.CreatePrefab("Ally12");
         prefab.AddComponent<AgentAlly>();
         prefab.AddComponent<AllyComponent>();

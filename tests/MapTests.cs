@@ -95,7 +95,7 @@ public class MapTests : RewardMenuTest
             FrameDriver.AddResource(gun.Setting.PrefabPath, model);
         }
         // No ally goes along: the prepare page would show it with an agent's model.
-        foreach (var ally in ItemsDataBase.Instance.GetAllAllies()) ally.IdxEquiped = 0;
+        ItemsDataBase.Instance.Equip(ItemsDataBase.Instance.GetEquipedAllies()[0], false, AllySlot.Null);
         GameManager.CurrentPlayingLevel = null;
         GameManager.LevelMode = GameManager.GameMode.Normal;
         MenuScene();

@@ -539,8 +539,6 @@ public class MenuTests : MenuTest
     [Fact]
     public void PreparePageShowsTheEquippedGearAndOpensItInTheWarehouse()
     {
-        // The level played before loaded the allies.
-        ItemsDataBase.Instance.GetEquipedAllies();
         MenuScene(2);
         var page = Ui.PrepareViewPage;
         var allies = page.AllyItem;
