@@ -55,8 +55,8 @@ public class JidiMatchConfirmViewPage : BasePrimaryViewPage
     public void OnSearchBtnClick()
     {
         UIManager.Instance.WaitingBegin();
-        // Requests a new opponent using the player's id, score and group.
-        NetManager.Instance.getPvpAgainstPlayers(currentUserInfo.id, currentUserInfo.score, string.Empty, currentUserInfo.pvpGroup, GetPvpPlayerCallback);
+        // Requests a new opponent's base using the player's id, score and group.
+        NetManager.Instance.getJidiAgainstPlayers(currentUserInfo.id, currentUserInfo.score, string.Empty, currentUserInfo.pvpGroup, GetPvpPlayerCallback);
     }
 
     public void GetPvpPlayerCallback(WWW www)
@@ -71,10 +71,10 @@ public class JidiMatchConfirmViewPage : BasePrimaryViewPage
             if (response.status == 1)
             {
                 string content = response.content;
-                List<PVPPlayer> items = (List<PVPPlayer>)JsonMapper.ToObject<List<PVPPlayer>>(content);
-                // Only the first returned player is used; an empty list throws here.
-                GlobalSettingManager.Instance.PvpPlayer = items[0];
-                ShowPlayerInfo(currentUserInfo, items[0]);
+                JidiServerData against = JsonMapper.ToObject<JidiServerData>(content);
+                GlobalSettingManager.Instance.JidiAgainst = against;
+                GlobalSettingManager.Instance.storeLoadSceneName = "Jidi" + against.model.jidiTempId;
+                ShowPlayerInfo(currentUserInfo, against.playerInfo);
             }
         }
     }

@@ -263,6 +263,7 @@ public class JidiTests : MenuTest
     [Fact]
     public void TheMatchFindsARivalsBaseShowsBothSidesAndStartsTheBattleInThatBasesScene()
     {
+        string other = Rival().userName;
         string rival = Rival().userName;
         string name = SignIn("attacker").userName;
         BaseMenu(4);
@@ -277,6 +278,12 @@ public class JidiTests : MenuTest
         Assert.Equal(rival, against.playerInfo.name);
         Assert.Equal(2, against.defenderDataList.Count);
         Assert.Equal("Jidi1", GlobalSettingManager.Instance.storeLoadSceneName);
+
+        // After the rival's base lost an attack, a new search finds the other base, the one the battle attacks.
+        Content(cb => NetManager.Instance.uploadJidiResult(new JidiUploadModel { jidiId = against.model.id, result = 1 }, cb));
+        match.OnSearchBtnClick();
+        Wait(() => !Ui.Waiting.activeSelf);
+        Assert.Equal(new[] { other, other }, new[] { match.RedName.text, GlobalSettingManager.Instance.JidiAgainst.playerInfo.name });
 
         var scenes = new List<string>();
         FrameDriver.SceneLoaded += (scene, additive) => scenes.Add(scene);
