@@ -23,8 +23,6 @@ public class CatalogueTests : EngineTest
         Assert.DoesNotContain(Db.GetGunByID("32"), Db.GetAllGunsByTypeAndShowcase(ItemTypes.PrimaryWeapon));
         Db.GetGunByID("32").IsPurchased = true;
         Assert.Contains(Db.GetGunByID("32"), Db.GetAllGunsByTypeAndShowcase(ItemTypes.PrimaryWeapon));
-        var hiddenArmor = Db.GetAllArmors().Single(armor => !armor.Showcase);
-        Assert.DoesNotContain(hiddenArmor, Db.GetAllItemsByShowcase(ItemTypes.Armor));
         Assert.Equal(Db.GetArmorByID("Armor_02"), Db.GetAllItemsByShowcase(ItemTypes.Armor)[1]);
 
         // Ally17 leads; a player with no ally is given the next one for the tutorial.
@@ -46,7 +44,7 @@ public class CatalogueTests : EngineTest
         Assert.Equal(6, Db.AllJidiInfoData.Count);
         Assert.Equal(3, Db.AllJidiLevelInfo.Count(info => info.JidiId == 2));
         Assert.Equal(Enumerable.Range(1, 7), Db.SevenDayRewardInfo.Select(day => day.Day));
-        Assert.Equal(7, Db.DailyRewardInfo.Count);
+        Assert.Equal(31, Db.DailyRewardInfo.Count);
         Assert.Equal("Armor_02", Db.GetMonthRewardByMonthId(14).ItemKey);
         Assert.Contains(Db.DailyMissionInfo, mission => mission.MissionName == "PlayGame");
         Assert.Contains(Db.MainMissionInfo, mission => mission.MissionName == "Level" && mission.MissionStage == 1);

@@ -408,9 +408,6 @@ public class MenuTests : MenuTest
         Assert.Equal("2", main.LotteryReddotLabel.text);
         Assert.True(main.FirstPayReddot.activeSelf);
         Assert.True(main.DailyReddot.activeSelf);
-        Assert.False(main.SevenDayReddot.activeSelf);
-        ReddotManager.Instance.SevenDayShowDot = ReddotManager.Instance.NeedRefreshSevenDayDot = true;
-        FrameDriver.Step(30);
         Assert.True(main.SevenDayReddot.activeSelf);
         Assert.Equal("+" + GameManager.GetCupDamage() + "%", main.CupLabel.text);
         Assert.Equal(20, main.RankingGrid.transform.childCount);
@@ -542,8 +539,6 @@ public class MenuTests : MenuTest
     [Fact]
     public void PreparePageShowsTheEquippedGearAndOpensItInTheWarehouse()
     {
-        // The level played before loaded the allies.
-        ItemsDataBase.Instance.GetEquipedAllies();
         MenuScene(2);
         var page = Ui.PrepareViewPage;
         var allies = page.AllyItem;

@@ -159,7 +159,8 @@ public class WarehouseTests : MenuTest
         Assert.Equal(2, armor.CurrentPlayerHPLevel);
         Assert.Equal(2, armor.CurrentSkillLevel);
         Assert.Equal("LV:2", View.ThirdDetail.LevelLbl.text);
-        Assert.Equal(float.Parse(armor.CurrentSKill.ToString()).ToString("P"), View.ThirdDetail.ValueLbl.text);
+        // The skill is a fraction, shown in percent.
+        Assert.Equal(new[] { "6.00 %", "+1.00 % " }, new[] { View.ThirdDetail.ValueLbl.text, View.ThirdDetail.UpgradeValueLbl.text });
 
         View.Next();
         Settle();
@@ -176,6 +177,14 @@ public class WarehouseTests : MenuTest
         Assert.Same(bought, ItemsDataBase.Instance.GetEquipedArmor());
         Assert.False(armor.IsEquiped);
         Assert.True(Shown(-1));
+
+        // The arrows stop at the last armour the slider lists.
+        View.Next();
+        Settle();
+        View.Next();
+        Settle();
+        Assert.Equal("Armor03", View.lblName.text);
+        Assert.Equal(0f, View.arrowRight.alpha);
         Assert.Empty(FrameDriver.Exceptions);
     }
 
@@ -205,6 +214,8 @@ public class WarehouseTests : MenuTest
         View.FirstCompoUpgrade();
         Assert.Equal(2, first.CurrentDamageLevel);
         Assert.Equal("LV:2", View.FirstDetail.LevelLbl.text);
+        View.ThirdCompoUpgrade();
+        Assert.Equal(new[] { "6.00 %", "+1.00 % " }, new[] { View.ThirdDetail.ValueLbl.text, View.ThirdDetail.UpgradeValueLbl.text });
 
         View.Next();
         Settle();
