@@ -177,10 +177,18 @@ public abstract class EngineTest : IDisposable
     protected static Account SignIn(string name, bool registered = false)
     {
         var ui = LoginScene();
-        string form = registered ? "UI_Other/other_bg" : "UI_Regist/regist_bg";
-        if (registered) ui.showOtherView(); else ui.showRegistView();
-        Fill(form, registered ? name : name + Guid.NewGuid().ToString("N").Substring(0, 6), "pw");
-        if (registered) ui.commitOther(); else ui.commitRegist();
+        if (registered)
+        {
+            ui.showOtherView();
+            Fill("UI_Other/other_bg", name, "pw");
+            ui.commitOther();
+        }
+        else
+        {
+            ui.showRegistView();
+            Fill("UI_Regist/regist_bg", name + Guid.NewGuid().ToString("N").Substring(0, 6), "pw");
+            ui.commitRegist();
+        }
         Wait(() => ui.serverPanel.activeSelf);
         ui.onChangeGroupClick();
         Transform grid = GameObject.Find("UI_Group/group2/ScrollView/GridView").transform;

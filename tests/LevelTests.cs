@@ -403,9 +403,7 @@ public class LevelTests : LevelTest
         Assert.Contains("Loading", scenes);
         Assert.Equal(1f, Time.timeScale);
 
-        // The next level's game time runs and its shots land; the ally the first catalogue read
-        // granted stays out of it.
-        ItemsDataBase.Instance.Equip(ItemsDataBase.Instance.GetEquipedAllies()[0], false, AllySlot.Null);
+        // The next level's game time runs and its shots land.
         PlayLevel("MapLevel_1_1_0", "1-2-0");
         Assert.True(FrameDriver.StepUntil(() => Enemies.Count == 1 && Enemies[0].IsAlive, 30));
         Shoot(Enemies[0]);

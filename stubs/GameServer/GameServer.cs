@@ -258,10 +258,10 @@ public class GameServer : IDisposable
         if (!_accounts.TryGetValue(Uint(sent["id"]), out account) || (string)account["token"] != (string)sent["token"]) return Error("invalid-token", "Invalid token");
         string name = (string)sent["userName"];
         if (name != null && _accounts.Values.Any(a => a != account && (string)a["userName"] == name)) return Error("user-exists", "The user name is taken");
-        if (name != null) account["userName"] = name;
-        if (sent["password"] != null) account["password"] = (string)sent["password"];
         uint group = Uint(sent["groupId"]);
         if (group != 0 && Find(_groups, g => (int)g["id"] == group) == null) return Error("no-group", "Unknown server group");
+        if (name != null) account["userName"] = name;
+        if (sent["password"] != null) account["password"] = (string)sent["password"];
         if (group != 0) account["groupId"] = group;
         var reply = (JsonObject)account.DeepClone();
         reply.Remove("password");
@@ -375,9 +375,10 @@ public class GameServer : IDisposable
     string AllData(uint player, string groupId)
     {
         JsonObject general = General(player);
-        if (Uint(general["groupId"]) == 0 || general["groupId"].ToString() != groupId) return Error("no-group", "Not in this server group");
+        uint group = Uint(general["groupId"]);
+        if (group == 0 || group.ToString() != groupId) return Error("no-group", "Not in this server group");
         var ranking = (JsonObject)Rank(player).DeepClone();
-        ranking["groupId"] = Uint(general["groupId"]);
+        ranking["groupId"] = group;
         var drops = new JsonObject();
         foreach (JsonObject row in GameData.Select(kv => kv.Value as JsonObject).Where(row => row != null && (string)row["_gdeSchema"] == "DropData"))
         {
