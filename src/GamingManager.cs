@@ -66,7 +66,7 @@ public class GamingManager : MonoBehaviour
 
     public void Victory()
     {
-        MissionManager.Instance.StopOneGame();
+        MissionManager.Instance.FinishOneGame();
         StateMachine.changeState<GamingStateVictory>();
     }
 

@@ -202,10 +202,11 @@ public class LevelTests : LevelTest
         Assert.Equal("100", Result.LevelReward.text);
         Assert.Equal("52", Result.StarReward.text);
         Assert.Equal("6", Result.Exp.text);
-        Assert.Equal(cash + 152, GameManager.PlayerCash);
+        // The page's coins, and each done mission's own coin and exp rewards once.
+        Assert.Equal(cash + 152 + 50, GameManager.PlayerCash);
         var drops = Result.DropResultController.Rewards;
         Assert.Contains(drops, drop => drop.ItemType == 5);
-        Assert.Equal(exp + 6 + drops.Where(drop => drop.ItemType == 5).Sum(drop => drop.Max), GameManager.PlayerExp);
+        Assert.Equal(exp + 6 + 2 + drops.Where(drop => drop.ItemType == 5).Sum(drop => drop.Max), GameManager.PlayerExp);
         Assert.False(Result.Buttons.activeSelf);
         FrameDriver.Step(130);
         Assert.True(Result.Buttons.activeSelf);
@@ -214,8 +215,27 @@ public class LevelTests : LevelTest
         ItemsDataBase.Instance.GetEquipedGuns();
         Assert.Equal(2, MapLevel("MapLevel_1_1_0").Stars);
         Assert.False(MapLevel("MapLevel_1_2_0").Locked);
-        // The next game starts the missions afresh.
-        Assert.False(missions[0].IsDoneSelf("1-1-0"));
+        Assert.True(missions[0].IsDoneSelf("1-1-0"));
+
+        // A second win credits the page again, but not the missions' own rewards.
+        missions = missions.Select(m => Mission(m.Type, m.Target, m.Rewards[0].type, m.Rewards[0].id, m.Rewards[0].value)).ToArray();
+        PlayLevel("MapLevel_1_1_0", "1-2-0", missions);
+        cash = GameManager.PlayerCash;
+        exp = GameManager.PlayerExp;
+        Assert.True(FrameDriver.StepUntil(() => Enemies.Count == 1 && Enemies[0].IsAlive, 30));
+        Shoot(Enemies[0]);
+        Assert.True(FrameDriver.StepUntil(() => UI.UiStateMachine.currentState is GamingUIStateVictory, 5));
+        FrameDriver.Step(15);
+        Assert.Equal("52", Result.StarReward.text);
+        Assert.Equal(cash + 152, GameManager.PlayerCash);
+        drops = Result.DropResultController.Rewards;
+        Assert.Equal(exp + 6 + drops.Where(drop => drop.ItemType == 5).Sum(drop => drop.Max), GameManager.PlayerExp);
+
+        // After a relaunch the map's level panel marks the done missions.
+        Relaunch();
+        var manager = SceneObject<MissionManager>("MissionManager", m => m.Stats = new List<Mission>());
+        manager.AllLevelMissions["1-1-0"] = missions.ToList();
+        Assert.Equal(new[] { 1, 1, 0 }, manager.GetMissionState("1_1_0", "1-1-0"));
         Assert.Empty(FrameDriver.Exceptions);
     }
 
