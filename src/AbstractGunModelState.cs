@@ -341,6 +341,7 @@ public abstract class AbstractGunModelState : AbstractModelState
                 Gun.CurrentSpreadLevel++;
                 break;
         }
+        ItemsDataBase.Instance.upgradeGunLevel(Gun, equipmentUpdateCallback);
         Refresh();
         EquipNow();
         // 升级装备
@@ -351,6 +352,7 @@ public abstract class AbstractGunModelState : AbstractModelState
     protected override void OnPurchase()
     {
         Gun.IsPurchased = true;
+        ItemsDataBase.Instance.updatePurchasedGuns(Gun, equipmentUpdateCallback);
         // 获得武器
         MissionController.Instance.Collect(MissionController.MissionGroup.Main, MissionController.MissionName.Weapon, 1);
         Refresh();
@@ -374,6 +376,7 @@ public abstract class AbstractGunModelState : AbstractModelState
                 UIModelState.Instance.OnAdvance();
                 Gun.CurrentFragments -= Gun.NextLevelFragments;
                 Gun.CurrentAdvancedLevel++;
+                ItemsDataBase.Instance.equipmentEnhancement(Gun, (int)Gun.Type, equipmentUpdateCallback);
                 // 升级装备
                 MissionController.Instance.Collect(MissionController.MissionGroup.Daily, MissionController.MissionName.UpgradeEquipment, 1);
 
@@ -394,6 +397,7 @@ public abstract class AbstractGunModelState : AbstractModelState
         if (Gun.IsEquiped != isEquiped)
         {
             ItemsDataBase.Instance.Equip(Gun);
+            ItemsDataBase.Instance.updateEquippedItem(Gun, (int)Gun.Type, equipmentUpdateCallback);
             Refresh();
             enableEquipedButton();
         }

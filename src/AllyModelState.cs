@@ -260,6 +260,7 @@ public class AllyModelState : AbstractModelState
                 Ally.CurrentSkillLevel += 1;
                 break;
         }
+        ItemsDataBase.Instance.upgradeAllyLevel(Ally, equipmentUpdateCallback);
         Refresh();
         ReddotManager.Instance.RefreshWarehouseDots();
 
@@ -271,6 +272,7 @@ public class AllyModelState : AbstractModelState
     protected override void OnPurchase()
     {
         Ally.IsPurchased = true;
+        ItemsDataBase.Instance.updatePurchasedAlly(Ally, equipmentUpdateCallback);
 
         MissionController.Instance.Collect(MissionController.MissionGroup.Main, MissionController.MissionName.Ally, 1);
         Refresh();
@@ -291,6 +293,7 @@ public class AllyModelState : AbstractModelState
                 // rank.
                 Ally.CurrentFragments -= Ally.NextLevelFragments;
                 Ally.CurrentAdvancedLevel += 1;
+                ItemsDataBase.Instance.equipmentEnhancement(Ally, (int)ItemTypes.Ally, equipmentUpdateCallback);
                 ReddotManager.Instance.RefreshWarehouseDots();
 
                 UIManager.Instance.WarehouseViewPage.NeedRefreshDot = true;
@@ -316,6 +319,7 @@ public class AllyModelState : AbstractModelState
         {
             // The returned slot index is stored in prefs so the next visit opens on this ally.
             lastEquipedIdx = ItemsDataBase.Instance.Equip(Ally, isEquiped, slot);
+            ItemsDataBase.Instance.updateEquippedItem(Ally, (int)ItemTypes.Ally, equipmentUpdateCallback);
 
             Refresh();
             if (isEquiped)

@@ -209,6 +209,7 @@ public class ArmorModelState : AbstractModelState {
             default:
                 break;
         }
+        ItemsDataBase.Instance.upgradeArmorLevel(Armor, equipmentUpdateCallback);
         // Refresh has to run after the level is raised so the labels show the new values. EquipNow
         // then offers to equip the armor if it isn't equipped yet.
         Refresh();
@@ -220,6 +221,7 @@ public class ArmorModelState : AbstractModelState {
 
     protected override void OnPurchase() {
         Armor.IsPurchased = true;
+        ItemsDataBase.Instance.updatePurchasedArmor(Armor, equipmentUpdateCallback);
         MissionController.Instance.Collect(MissionController.MissionGroup.Main, MissionController.MissionName.Equipment, 1);
         Refresh();
         ui.modelsSlider.RefreshReddot();
@@ -237,6 +239,7 @@ public class ArmorModelState : AbstractModelState {
 				// leaves 2.
 				Armor.CurrentFragments -= Armor.NextLevelFragments;
 				Armor.CurrentAdvancedLevel += 1;
+				ItemsDataBase.Instance.equipmentEnhancement(Armor, (int)ItemTypes.Armor, equipmentUpdateCallback);
                 ReddotManager.Instance.RefreshWarehouseDots(false);
                 UIManager.Instance.WarehouseViewPage.NeedRefreshDot = true;
                 Refresh();
@@ -253,6 +256,7 @@ public class ArmorModelState : AbstractModelState {
         // flag, so it toggles toward the requested state.
         if (Armor.IsEquiped != isEquiped) {
             ItemsDataBase.Instance.Equip(Armor);
+            ItemsDataBase.Instance.updateEquippedItem(Armor, (int)ItemTypes.Armor, equipmentUpdateCallback);
             Refresh();
             enableEquipedButton();
         }

@@ -80,6 +80,7 @@ public class ItemModelState : AbstractModelState {
         UIModelState.Instance.SpecialDetail.ShowEffect();
         // Each purchase adds one item to stock. Items are never marked as purchased.
         Item.ItemsStock += 1;
+        ItemsDataBase.Instance.updatePurchasedItem(Item, equipmentUpdateCallback);
         Refresh();
     }
 

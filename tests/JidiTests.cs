@@ -29,28 +29,13 @@ public class JidiTests : MenuTest
         return JsonMapper.ToObject<List<JidiServerData>>(Content(NetManager.Instance.getUserJidiData));
     }
 
-    static Equipment Group(ItemTypes type, params EquipmentItem[] items)
-    {
-        return new Equipment { itemType = (int)type, items = items.ToList() };
-    }
-
     /// <summary>
-    /// Another player, armed with rifle 01, pistol 101 and armour 01, who raised his first base's
-    /// hp to level 2 (+10%) and its attack to level 3 (+10%), and put Ally_01 on its point 1 and
-    /// Ally_02 on its point 2.
+    /// Another player, with a fresh install's gear, who raised his first base's hp to level 2 (+10%) and its attack to
+    /// level 3 (+10%), and put Ally_01 on its point 1 and Ally_02 on its point 2.
     /// </summary>
     static Account Rival()
     {
         Account rival = SignIn("rival");
-        foreach (var group in new[]
-        {
-            Group(ItemTypes.PrimaryWeapon, new EquipmentItem { key = "04" }, new EquipmentItem { key = "01", equipped = true, gunDamageLevel = 2 }),
-            Group(ItemTypes.SecondaryWeapon, new EquipmentItem { key = "101", equipped = true }),
-            Group(ItemTypes.Armor, new EquipmentItem { key = "Armor_01", equipped = true, playerHPLevel = 2, armorHPLevel = 3 }),
-            Group(ItemTypes.Ally, new EquipmentItem { key = "Ally_01", allyHPLevel = 2, allyDamageLevel = 3 }, new EquipmentItem { key = "Ally_02" }),
-            Group(ItemTypes.Item, new EquipmentItem { key = "Item_04", itemsStock = 2 })
-        })
-            Content(cb => NetManager.Instance.updateEquipment(group, cb));
         JidiServerData jidi = Bases()[0];
         foreach (string type in new[] { "hpLevel", "attackLevel", "attackLevel" })
             Content(cb => NetManager.Instance.upgradeJidiLevel(jidi, type, cb));
@@ -385,10 +370,10 @@ public class JidiTests : MenuTest
         Wait(() => Enemies.Count == 2);
         FrameDriver.Step();
         var ally = Enemies.Single(e => e.name.StartsWith("Ally12"));
-        Assert.Equal(484f, ally.MaxHP, 3);
+        Assert.Equal(440f, ally.MaxHP, 3);
         Assert.Equal(new[] { "E1", "E1" }, ((EnemyComponet)ally.AiComponet).AttackPoints);
         var damage = ally.GetComponent<EnemyAllyWeaponController>().AllyDamage;
-        Assert.Equal(17.6f, damage["301"], 3);
+        Assert.Equal(13.2f, damage["301"], 3);
         Assert.Equal(66f, damage["302"], 3);
         Assert.Equal(550f, Enemies.Single(e => e.name.StartsWith("Ally14")).MaxHP, 3);
 
@@ -398,12 +383,12 @@ public class JidiTests : MenuTest
         FrameDriver.Step();
         Assert.Equal(8f, Player.transform.position.z, 3);
         var rivalPlayer = (AgentEnemyPlayer)Enemies[0];
-        Assert.Equal(242f, rivalPlayer.MaxHP, 3);
-        Assert.Equal(120f, rivalPlayer.GetComponent<EnemyPlayerComponet>().MaxArmor);
+        Assert.Equal(220f, rivalPlayer.MaxHP, 3);
+        Assert.Equal(100f, rivalPlayer.GetComponent<EnemyPlayerComponet>().MaxArmor);
         var weapons = rivalPlayer.GetComponent<EnemyPlayerWeaponController>();
         Assert.Equal(new[] { "01", "101" }, weapons.weaponDamages.Keys);
-        Assert.Equal(36.3f, weapons.weaponDamages["01"], 3);
-        Assert.Equal(2, weapons.RPGNumber);
+        Assert.Equal(33f, weapons.weaponDamages["01"], 3);
+        Assert.Equal(3, weapons.RPGNumber);
 
         // The last fort cleared wins: the result shows, and the server moves 10 points of score from the rival to the player.
         Kill(rivalPlayer);
@@ -422,12 +407,21 @@ public class JidiTests : MenuTest
     }
 
     [Fact]
-    public void ThePlayersDeathLosesTheBattle()
+    public void ThePlayersDeathLosesTheBattleAgainstTheGearTheRivalUpgraded()
     {
         Account rival = Rival();
+        // The rival raises his rifle ally's hp on the warehouse page, a level above a fresh install's, and closes the game.
+        Warehouse(ItemTypes.Ally);
+        UIModelState.Instance.Next();
+        Settle();
+        UIModelState.Instance.SecondCompoUpgrade();
+        Wait(() => !Ui.Waiting.activeSelf);
+        Relaunch();
         Account player = SignIn("loser");
         BattleScene();
-        FrameDriver.Step(40);
+        Wait(() => Enemies.Count == 2);
+        FrameDriver.Step();
+        Assert.Equal(484f, Enemies.Single(e => e.name.StartsWith("Ally12")).MaxHP, 3);
         Kill(Player);
         Wait(() => ServerData.playerPvpRank != null && ServerData.playerPvpRank.playerName == player.userName);
         Assert.True(UI.UiStateMachine.currentState is GamingUIStateLoose);

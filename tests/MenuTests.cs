@@ -283,6 +283,14 @@ public abstract class MenuTest : EngineTest
     {
         FrameDriver.Step(45);
     }
+
+    /// <summary>Opens the warehouse as the menu does when a level asks for it, on the tab.</summary>
+    protected void Warehouse(ItemTypes tab)
+    {
+        MenuScene(3);
+        Ui.WarehouseViewPage.SetToggle(tab);
+        Settle();
+    }
 }
 
 public class MenuTests : MenuTest

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Assets._Assets_.Scripts.Server;
 using belranex.UI;
 using LitJson;
@@ -104,7 +105,9 @@ public class ServerTests : EngineTest
         Assert.Equal(new[] { guest.id, 2u }, new[] { ServerData.generalInstance.playerId, ServerData.generalInstance.groupId });
         Assert.Equal("bob", ServerData.generalInstance.name);
         Assert.Equal(new[] { guest.id, 2u }, new[] { Ranking.Instance.playerId, Ranking.Instance.groupId });
-        Assert.Empty(ServerData.equipmentInstance);
+        // His gear, as a fresh install has it: a group per item type, the rifle equipped.
+        Assert.Equal(new[] { 0, 1, 2, 3, 4 }, ServerData.equipmentInstance.Select(g => g.itemType));
+        Assert.True(ServerData.equipmentInstance[0].items.Single(i => i.key == "01").equipped);
         Assert.Equal("exp_10", ServerData.mapDrops["1_1_0"].rewardItems[3].key);
 
         // Next launch, bob from the history goes in without choosing: his account keeps the group.
@@ -222,9 +225,7 @@ public class ServerTests : EngineTest
         ItemsDataBase.Instance.upgradeAllyLevel(ally, new AllyModelState().equipmentUpdateCallback);
         Assert.True(ui.Waiting.activeSelf);
         Wait(() => !ui.Waiting.activeSelf);
-        Assert.Equal(3, (int)Server.Received["POST equipment"]["items"][0]["allyHPLevel"]);
-        EquipmentItem kept = Assert.Single(Assert.Single(ServerData.equipmentInstance).items);
-        Assert.Equal("Ally_02", kept.key);
+        Assert.Equal(3, (int)Server.Received["POST equipment"]["items"].AsArray().Single(i => (string)i["key"] == "Ally_02")["allyHPLevel"]);
 
         var result = new GameObject("GameResult");
         result.SetActive(false);
@@ -233,6 +234,6 @@ public class ServerTests : EngineTest
         Wait(() => ServerData.mapInstance != null);
         Section section = Assert.Single(Assert.Single(ServerData.mapInstance).sections);
         Assert.Equal(new[] { 2, 3, 1, 0, 1 }, new[] { section.level, section.star, section.mission[0], section.mission[1], section.mission[2] });
-        Assert.Equal(3, Assert.Single(ServerData.equipmentInstance[0].items).allyHPLevel);
+        Assert.Equal(3, ServerData.equipmentInstance[(int)ItemTypes.Ally].items.Single(i => i.key == "Ally_02").allyHPLevel);
     }
 }

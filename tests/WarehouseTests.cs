@@ -6,14 +6,6 @@ public class WarehouseTests : MenuTest
 {
     static UIModelState View { get { return UIModelState.Instance; } }
 
-    /// <summary>Opens the warehouse as the menu does when a level asks for it, on the tab.</summary>
-    void Warehouse(ItemTypes tab)
-    {
-        MenuScene(3);
-        Ui.WarehouseViewPage.SetToggle(tab);
-        Settle();
-    }
-
     static bool Shown(int button)
     {
         return View.Buttons.Select(b => b.gameObject.activeSelf).ToList().IndexOf(true) == button;

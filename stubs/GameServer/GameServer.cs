@@ -214,6 +214,7 @@ public class GameServer : IDisposable
             ["token"] = null
         };
         _accounts[id] = account;
+        _equipment[id] = NewGear(id);
         return Ok(JsonValue.Create(NewCode(id)));
     }
 
@@ -295,6 +296,38 @@ public class GameServer : IDisposable
     static JsonObject Find(JsonArray list, Func<JsonObject, bool> match)
     {
         return list.OfType<JsonObject>().FirstOrDefault(match);
+    }
+
+    // The item types' schemas in the game's data, by ItemTypes value; a weapon's own Type tells primary from secondary.
+    static readonly string[] GearSchemas = { "Weapon", "Weapon", "Armor", "Ally", "Item" };
+
+    // The server's fields of an item, and the game data's fields of a fresh install they start from.
+    static readonly Dictionary<string, string> GearFields = new Dictionary<string, string>
+    {
+        { "isPurchased", "IsPurchased" }, { "idxEquipped", "IdxEquiped" }, { "soulLevel", "CurrentAdvancedLevel" }, { "soulGem", "CurrentFragments" },
+        { "itemsStock", "ItemsStock" }, { "armorHPLevel", "CurrentArmorHPLevel" }, { "playerHPLevel", "CurrentPlayerHPLevel" },
+        { "gunDamageLevel", "CurrentDamageLevel" }, { "gunCriticalRatingLevel", "CurrentCriticalRatingLevel" }, { "gunReloadDurationLevel", "CurrentReloadDurationLevel" },
+        { "gunSpreadLevel", "CurrentSpreadLevel" }, { "allyDamageLevel", "CurrentDamageLevel" }, { "allyHPLevel", "CurrentHPLevel" }, { "allySkillLevel", "CurrentSkillLevel" }
+    };
+
+    /// <summary>A new player's gear as a fresh install has it: a group per item type holding every gun, armour, ally and
+    /// item of the game's data, with the data's purchased and equipped flags, stock and levels.</summary>
+    static JsonArray NewGear(uint player)
+    {
+        var groups = new JsonArray(GearSchemas.Select((schema, type) => (JsonNode)new JsonObject { ["itemType"] = type, ["playerId"] = player, ["items"] = new JsonArray() }).ToArray());
+        foreach (var data in GameData.Where(kv => kv.Value is JsonObject))
+        {
+            var row = (JsonObject)data.Value;
+            string schema = (string)row["_gdeSchema"];
+            int type = schema == "Weapon" ? (int)row["Type"] : Array.IndexOf(GearSchemas, schema);
+            if (type < 0 || type >= GearSchemas.Length) continue;
+            var item = new JsonObject { ["key"] = data.Key, ["equipped"] = (bool?)row["IsEquiped"] ?? (int?)row["IdxEquiped"] > 0 };
+            foreach (var field in GearFields)
+                if (row[field.Value] != null && !(field.Key.StartsWith("gun") && type > 1) && !(field.Key.StartsWith("ally") && type != 3))
+                    item[field.Key] = row[field.Value].DeepClone();
+            ((JsonArray)groups[type]["items"]).Add(item);
+        }
+        return groups;
     }
 
     /// <summary>Keeps the items sent in the player's group of their type, and answers the whole group.</summary>
