@@ -185,13 +185,16 @@ public class LevelTests : LevelTest
             Mission(MissionType.PlayerHPRemain, 50, MissionReward.Type.Exp, null, 2),
             Mission(MissionType.AllyAlive, 1, MissionReward.Type.Item, "Health", 1),
         };
+        System.Action win = () =>
+        {
+            Assert.True(FrameDriver.StepUntil(() => Enemies.Count == 1 && Enemies[0].IsAlive, 30));
+            Shoot(Enemies[0]);
+            Assert.True(FrameDriver.StepUntil(() => UI.UiStateMachine.currentState is GamingUIStateVictory, 5));
+            FrameDriver.Step(15);
+        };
         PlayLevel("MapLevel_1_1_0", "1-2-0", missions);
         uint cash = GameManager.PlayerCash, exp = GameManager.PlayerExp;
-        Assert.True(FrameDriver.StepUntil(() => Enemies.Count == 1 && Enemies[0].IsAlive, 30));
-
-        Shoot(Enemies[0]);
-        Assert.True(FrameDriver.StepUntil(() => UI.UiStateMachine.currentState is GamingUIStateVictory, 5));
-        FrameDriver.Step(15);
+        win();
 
         Assert.Equal(1f, UI.Result.alpha);
         Assert.True(Result.TopV.activeSelf);
@@ -218,14 +221,10 @@ public class LevelTests : LevelTest
         Assert.True(missions[0].IsDoneSelf("1-1-0"));
 
         // A second win credits the page again, but not the missions' own rewards.
-        missions = missions.Select(m => Mission(m.Type, m.Target, m.Rewards[0].type, m.Rewards[0].id, m.Rewards[0].value)).ToArray();
         PlayLevel("MapLevel_1_1_0", "1-2-0", missions);
         cash = GameManager.PlayerCash;
         exp = GameManager.PlayerExp;
-        Assert.True(FrameDriver.StepUntil(() => Enemies.Count == 1 && Enemies[0].IsAlive, 30));
-        Shoot(Enemies[0]);
-        Assert.True(FrameDriver.StepUntil(() => UI.UiStateMachine.currentState is GamingUIStateVictory, 5));
-        FrameDriver.Step(15);
+        win();
         Assert.Equal("52", Result.StarReward.text);
         Assert.Equal(cash + 152, GameManager.PlayerCash);
         drops = Result.DropResultController.Rewards;

@@ -314,7 +314,7 @@ public class GameServer : IDisposable
     /// item of the game's data, with the data's purchased and equipped flags, stock and levels.</summary>
     static JsonArray NewGear(uint player)
     {
-        var groups = new JsonArray(GearSchemas.Select((schema, type) => (JsonNode)new JsonObject { ["itemType"] = type, ["playerId"] = player, ["items"] = new JsonArray() }).ToArray());
+        var groups = new JsonArray(Enumerable.Range(0, GearSchemas.Length).Select(type => (JsonNode)new JsonObject { ["itemType"] = type, ["playerId"] = player, ["items"] = new JsonArray() }).ToArray());
         foreach (var data in GameData.Where(kv => kv.Value is JsonObject))
         {
             var row = (JsonObject)data.Value;
