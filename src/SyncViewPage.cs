@@ -226,7 +226,7 @@ public class SyncViewPage : BaseViewPage
         if (www.error != null)
         {
             ResponseObj init = JsonMapper.ToObject<ResponseObj>(www.text);
-            if (init.status != 1)
+            if (init != null && init.status != 1)
             {
                 UIPopup.ShowMessage(init.errorCode, null, null);
             }

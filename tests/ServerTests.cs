@@ -186,6 +186,11 @@ public class ServerTests : EngineTest
         page = ui.SyncViewPage;
         ui.IapViewPage.OnSyncBtnClick();
         page.GoToLoginPanel();
+        // A code login that fails with an empty reply leaves the form as it is.
+        var failed = new WWW(ServerConstants.LoginServerBaseUrl.Replace("rest/100/", ""));
+        Wait(() => failed.isDone);
+        page.loginCallback(failed);
+        Assert.True(page.loginPanel.activeSelf);
         page.loginName.value = "carol";
         page.loginPassword.value = "pw";
         page.commitLogin();
