@@ -474,6 +474,7 @@ public class ShopBarItem : MonoBehaviour
 
     void OnDestroy()
     {
+        Messenger.RemoveListener("Player_LevelUP", OnLevelUp);
         Messenger.RemoveListener("FPSUILocalization", OnLocalize);
     }
 }

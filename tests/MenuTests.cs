@@ -538,6 +538,11 @@ public class MenuTests : MenuTest
         Assert.True(bar.GiftbagButton.activeSelf);
 
         GameManager.GiftTime = DateTime.UtcNow.AddHours(-49).Ticks;
+        // A top bar once destroyed no longer hears level-ups.
+        UnityEngine.Object.Destroy(bar.gameObject);
+        FrameDriver.Step();
+        GameManager.PlusPlayerExp((int)GameManager.CalculateExp(16), null);
+        Assert.True(bar.GiftbagButton.activeSelf);
         Relaunch();
         MenuScene();
         Assert.Equal(4, GameManager.GiftType);
