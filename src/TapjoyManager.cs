@@ -16,6 +16,7 @@ public class TapjoyManager : MonoBehaviour, IAdsManager {
 	public string VideoPlacement = "VideoBtn";
 
 	private bool shouldShowAddDialog = true;
+	private int spendingAmount = 0;
 
 
 	public static IAdsManager Instance
@@ -82,22 +83,12 @@ public class TapjoyManager : MonoBehaviour, IAdsManager {
 	{
 		DEBUG.LogInfoWithTag("Tapjoy", "Tapjoy get currency callback:" + currencyName + "," + amount);
 
-		// Zero or negative balances grant nothing. The full balance is spent and credited locally
-		// as cash. The daily Tapjoy mission counts once per offer-wall close because isOffwall is
-		// reset here.
+		// Zero or negative balances grant nothing. The full balance is spent, and credited locally
+		// as cash once the spend succeeds.
 		if(amount >0)
 		{
+			spendingAmount = amount;
 			TapjoyUnity.Tapjoy.SpendCurrency(amount);
-			if(shouldShowAddDialog)
-				belranex.UI.UIPopup.ShowReward(belranex.UI.UIPopup.Type.FreeReward, string.Empty, amount, 0, amount);
-
-			if(isOffwall)
-			{
-				MissionController.Instance.Collect(MissionController.MissionGroup.Daily, MissionController.MissionName.Tapjoy, 1);
-				isOffwall = false;
-			}
-
-			GameManager.PlusOrMinusPlayerCash (amount);
 		}
 	}
 	
@@ -110,6 +101,18 @@ public class TapjoyManager : MonoBehaviour, IAdsManager {
 	void HandleOnSpendCurrencyResponse (string currencyName, int balance)
 	{
 		DEBUG.LogInfoWithTag("Tapjoy", "Spend currency success:" + balance);
+		// The daily Tapjoy mission counts once per offer-wall close because isOffwall is reset here.
+		int amount = spendingAmount;
+		if(shouldShowAddDialog)
+			belranex.UI.UIPopup.ShowReward(belranex.UI.UIPopup.Type.FreeReward, string.Empty, amount, 0, amount);
+
+		if(isOffwall)
+		{
+			MissionController.Instance.Collect(MissionController.MissionGroup.Daily, MissionController.MissionName.Tapjoy, 1);
+			isOffwall = false;
+		}
+
+		GameManager.PlusOrMinusPlayerCash (amount);
 	}
 
 	void HandleOnEarnedCurrency (string currencyName, int amount)

@@ -364,6 +364,9 @@ public class ShopTests : EngineTest
         TapjoyUnity.Tapjoy.AddCurrency(40);
         Tapjoy();
         uint cash = GameManager.PlayerCash;
+        // A second balance check before the first is spent: its spend fails and pays nothing.
+        Wait(() => TapjoyUnity.Tapjoy.IsConnected);
+        TapjoyUnity.Tapjoy.GetCurrencyBalance();
         FrameDriver.Step(3);
         Assert.Equal(cash + 40, GameManager.PlayerCash);
         Assert.Equal("lb-coins", UIPopup.CurrentMessage);
