@@ -17,6 +17,7 @@ public class TapjoyManager : MonoBehaviour, IAdsManager {
 
 	private bool shouldShowAddDialog = true;
 	private int spendingAmount = 0;
+	private bool videoCompleted = false;
 
 
 	public static IAdsManager Instance
@@ -143,6 +144,7 @@ public class TapjoyManager : MonoBehaviour, IAdsManager {
 	void HandleOnVideoComplete ()
 	{
 		DEBUG.LogInfoWithTag("Tapjoy", "Vide complete");
+		videoCompleted = true;
 	}
 	
 
@@ -232,23 +234,28 @@ public class TapjoyManager : MonoBehaviour, IAdsManager {
 			// Requests the next video right away so a later ShowRewardVideo can find content
 			// ready.
 			placement_Video.RequestContent();
-			MissionController.Instance.Collect(MissionController.MissionGroup.Daily, MissionController.MissionName.Video, 1);
+			// A video closed before its end pays nothing.
+			if (videoCompleted)
+			{
+				MissionController.Instance.Collect(MissionController.MissionGroup.Daily, MissionController.MissionName.Video, 1);
 
-			// videoType was stored by ShowRewardVideo. AngelShop pays PluginController's extra
-			// coins and diamonds; other types open a treasure box.
-			if (videoType == (int)PluginController.VideoType.AngelShop)
-			{
-				belranex.UI.UIPopup.ShowReward(belranex.UI.UIPopup.Type.FreeReward, Localization.Get("msg-DoubleReward"), PluginController.extraCoins, PluginController.extraDiamonds);
-				
-				GameManager.PlusOrMinusPlayerCash(PluginController.extraCoins);
-				GameManager.PlusOrMinusPlayerDiamond(PluginController.extraDiamonds);	
-			}
-			else
-			{
-				belranex.UI.UIDropDown.Show(Localization.Get("lb-RewardComming"));
-				belranex.UI.UITreasureBox.Show(belranex.UI.TreasureBoxType.Undefined);
+				// videoType was stored by ShowRewardVideo. AngelShop pays PluginController's extra
+				// coins and diamonds; other types open a treasure box.
+				if (videoType == (int)PluginController.VideoType.AngelShop)
+				{
+					belranex.UI.UIPopup.ShowReward(belranex.UI.UIPopup.Type.FreeReward, Localization.Get("msg-DoubleReward"), PluginController.extraCoins, PluginController.extraDiamonds);
+					
+					GameManager.PlusOrMinusPlayerCash(PluginController.extraCoins);
+					GameManager.PlusOrMinusPlayerDiamond(PluginController.extraDiamonds);	
+				}
+				else
+				{
+					belranex.UI.UIDropDown.Show(Localization.Get("lb-RewardComming"));
+					belranex.UI.UITreasureBox.Show(belranex.UI.TreasureBoxType.Undefined);
+				}
 			}
 			
+			videoCompleted = false;
 			isOffwall = false;
 		}
 		else

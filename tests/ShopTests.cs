@@ -377,6 +377,7 @@ public class ShopTests : EngineTest
         Assert.Equal("msg-Video-Not-Loaded", UIPopup.CurrentMessage);
         popup.OnOKClick();
         TJPlacement.AddContent("VideoBtn", true, 0);
+        TJPlacement.AddContent("VideoBtn", true, 0, true);
         TJPlacement.AddContent("VideoBtn", true, 0);
         FrameDriver.Step();
         video.OnShowVideo();
@@ -388,6 +389,10 @@ public class ShopTests : EngineTest
         Assert.Equal(cash + 340, GameManager.PlayerCash);
         Assert.Equal(diamonds + 5, GameManager.PlayerDiamond);
         popup.OnOKClick();
+        // A video closed before its end opens no box.
+        video.OnShowVideo();
+        FrameDriver.Step(2);
+        Assert.False(box.Box.activeSelf);
 
         TJPlacement.AddContent("Click_StoreTask", false, 50);
         PluginController.Instance.VideoAdsManager.ShowOfferWall();

@@ -9,6 +9,7 @@ namespace TapjoyUnity
         internal class Content
         {
             public bool Video;
+            public bool ClosedEarly;
             public int Currency;
         }
 
@@ -38,12 +39,13 @@ namespace TapjoyUnity
 
         public static TJPlacement CreatePlacement(string name) { return new TJPlacement(name); }
 
-        /// <summary>Test call: one piece of content for the placement of that name (a video, or an offer that pays currency when done).</summary>
-        public static void AddContent(string placementName, bool video, int currency)
+        /// <summary>Test call: one piece of content for the placement of that name (a video, or an offer that pays currency when done),
+        /// which the user may close before its end.</summary>
+        public static void AddContent(string placementName, bool video, int currency, bool closedEarly = false)
         {
             List<Content> list;
             if (!s_content.TryGetValue(placementName, out list)) s_content[placementName] = list = new List<Content>();
-            list.Add(new Content { Video = video, Currency = currency });
+            list.Add(new Content { Video = video, Currency = currency, ClosedEarly = closedEarly });
         }
 
         public string GetName() { return m_name; }
@@ -84,7 +86,7 @@ namespace TapjoyUnity
             Raise(OnContentShow);
             Tapjoy.Post(() =>
             {
-                Tapjoy.CloseView(content.Video, content.Currency);
+                Tapjoy.CloseView(content.Video && !content.ClosedEarly, content.ClosedEarly ? 0 : content.Currency);
                 Raise(OnContentDismiss);
             });
         }

@@ -100,10 +100,10 @@ namespace TapjoyUnity
             if (video && OnVideoStart != null) OnVideoStart();
         }
 
-        // The user has watched the content to its end and closes it; an offer's currency goes to the balance.
-        internal static void CloseView(bool video, int currency)
+        // The user closes the content, a video watched to its end or not; a done offer's currency goes to the balance.
+        internal static void CloseView(bool videoCompleted, int currency)
         {
-            if (video && OnVideoComplete != null) OnVideoComplete();
+            if (videoCompleted && OnVideoComplete != null) OnVideoComplete();
             s_balance += currency;
             s_earned += currency;
             if (OnViewWillClose != null) OnViewWillClose(0);
