@@ -191,6 +191,7 @@ public class TapjoyManager : MonoBehaviour, IAdsManager {
 		}
 		else
 		{
+			belranex.UI.UIPopup.StopActivityIndicator();
 			DEBUG.LogInfoWithTag("Tapjoy", "C#: No content available for " + placement.GetName());
 		}
 	}

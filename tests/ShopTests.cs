@@ -394,6 +394,10 @@ public class ShopTests : EngineTest
         FrameDriver.Step(2);
         Assert.False(box.Box.activeSelf);
 
+        // An offer wall with no content stops the spinner.
+        PluginController.Instance.VideoAdsManager.ShowOfferWall();
+        FrameDriver.Step();
+        Assert.False(popup.ActivityIndicator.activeSelf);
         TJPlacement.AddContent("Click_StoreTask", false, 50);
         PluginController.Instance.VideoAdsManager.ShowOfferWall();
         Assert.True(popup.ActivityIndicator.activeSelf);

@@ -67,13 +67,9 @@ namespace TapjoyUnity
                     m_ready = list[0];
                     list.RemoveAt(0);
                 }
-                if (m_ready == null)
-                {
-                    Raise(OnRequestFailure, "No content available");
-                    return;
-                }
+                // As in the SDK, a request that reaches the service succeeds, with content or without.
                 Raise(OnRequestSuccess);
-                Raise(OnContentReady);
+                if (m_ready != null) Raise(OnContentReady);
             });
         }
 
