@@ -311,7 +311,7 @@ public class AccountUIManager : MonoBehaviour
             {
 
                 Servergroup group = groupList[i];
-                GameObject childObj = Resources.Load("GroupItem") as GameObject;
+                GameObject childObj = NGUITools.AddChild(gridobj, Resources.Load("GroupItem") as GameObject);
                 UILabel idLabel = childObj.transform.Find("IdLabel").gameObject.GetComponent<UILabel>();
                 UILabel nameLabel = childObj.transform.Find("NameLabel").gameObject.GetComponent<UILabel>();
                 ServerGroupItem servergroupItem = childObj.gameObject.GetComponent<ServerGroupItem>();
@@ -323,7 +323,6 @@ public class AccountUIManager : MonoBehaviour
                 {
                     __ItemOnClickHandler();
                 });
-                NGUITools.AddChild(gridobj, childObj);
 
 
             }

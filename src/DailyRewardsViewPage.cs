@@ -137,6 +137,8 @@ public class DailyRewardsViewPage : BaseViewPage
 
         var go = UIPrefabPoolManager.Spawn("DayRewardItem");
         var item = go.GetComponent<DailyRewardItem>();
+        // A pooled cell may still hold the claim handler from the day it was today's.
+        EventDelegate.Remove(item.clickButton.onClick, ReceiveCallback);
 
         go.transform.SetParent(dailyRewardGrid.transform);
         go.transform.localPosition = Vector3.zero;

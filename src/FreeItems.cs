@@ -28,7 +28,7 @@ public class FreeItems : MonoBehaviour
 						GameObject go = (GameObject)GameObject.Instantiate(freeItemTemplate.gameObject);
 						go.transform.parent = freeItemTemplate.transform.parent;
 						go.transform.localRotation = Quaternion.identity;
-						go.transform.localPosition = Vector3.one;
+						go.transform.localPosition = Vector3.zero;
 						go.transform.localScale = Vector3.one;
 						go.name = freeType.ToString();
 						go.SetActive(true);

@@ -17,6 +17,11 @@ public class SignInItemInfo : MonoBehaviour {
 	void Start () {
         Messenger.AddListener("FPSUILocalization", OnLocalize);
 	}
+
+    void OnDestroy()
+    {
+        Messenger.RemoveListener("FPSUILocalization", OnLocalize);
+    }
     public void onItemClick()
     {
     }

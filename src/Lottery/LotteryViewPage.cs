@@ -202,7 +202,7 @@ namespace Lottery
                 {
                     if (label)
                     {
-                        var remain = OneSilverFreeMax - Tick;
+                        var remain = type == Type.Gold ? 1 : OneSilverFreeMax - Tick;
                         if (anchor)
                         {
                             anchor.localScale = Vector3.one;
