@@ -139,9 +139,9 @@ public class ActionManager : MonoBehaviour {
 
 				xDataPrefs.Set("UserDocument", "Stamina", stamina);
 
-				// Only a drop from exactly full starts a fresh clock; below the cap the running
-				// timer is kept so partial progress is not lost.
-				if (oldValue == CurrentMaxStamina && stamina < CurrentMaxStamina) {
+				// Only a drop from full or above (bought stamina) starts a fresh clock; below the cap
+				// the running timer is kept so partial progress is not lost.
+				if (oldValue >= CurrentMaxStamina && stamina < CurrentMaxStamina) {
 					StartNewRecoverying();
 				}
 
@@ -368,7 +368,7 @@ public class ActionManager : MonoBehaviour {
 		if (currentStamina + recoveredStamina >= cost) {
 			MissionController.Instance.Collect(MissionController.MissionGroup.Daily,MissionController.MissionName.SpendAction,cost,string.Empty);
 			AccountGeneral general = new AccountGeneral();
-			general.actions = recoveredStamina-cost;
+			general.actions = currentStamina+recoveredStamina-cost;
 			long t = currentStartingRecoveryTime.Ticks;
 			long time =0;
 			System.DateTime st = new System.DateTime(1970,1,1,0,0,0);
@@ -397,6 +397,8 @@ public class ActionManager : MonoBehaviour {
 				System.DateTime st = new System.DateTime(1970,1,1,0,0,0);
 				time = t+st.Ticks;
 				currentStartingRecoveryTime= new System.DateTime(time);
+				Stamina = currentStamina;
+				StaminaStartingRecoveryTime = currentStartingRecoveryTime;
 				WaitUntilNetworkTime();
 			}
 		}

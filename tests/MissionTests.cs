@@ -153,6 +153,7 @@ public class MissionTests : EngineTest
         Assert.Equal(max, ActionManager.Instance.Stamina);
 
         popup = PopupScene();
+        SceneObject<MissionController>("Missions");
         ActionManager.Instance.ShowPurchaseStamina();
         Assert.Equal("msg-NotEnoughPower-Diamond", popup.MessageLabel.text);
         UIPopup.KillAll();
@@ -161,5 +162,17 @@ public class MissionTests : EngineTest
         popup.OnOKClick();
         Assert.Equal(max + ActionManager.PURCHASE_STAMINA, ActionManager.Instance.Stamina);
         Assert.Equal(10u, GameManager.PlayerDiamond);
+
+        // Bought stamina spent below the cap a day later starts a fresh clock.
+        ActionManager.Instance.StaminaStartingRecoveryTime = DateTime.UtcNow.AddDays(-1);
+        ActionManager.Instance.UseStamina(ActionManager.PURCHASE_STAMINA + 10);
+        FrameDriver.Step();
+        Assert.Equal(max - 10, ActionManager.Instance.Stamina);
+
+        // The server's stamina and clock become the game's, and a cost is sent from them.
+        ServerData.generalInstance = new AccountGeneral { actions = 20, apRecoverTimePoint = (int)(DateTime.UtcNow.AddSeconds(-250) - new DateTime(1970, 1, 1)).TotalSeconds };
+        ActionManager.Instance.resetActionManager();
+        Assert.Equal(21, ActionManager.Instance.Stamina);
+        Assert.Equal(15, ActionManager.Instance.costAction(5).actions);
     }
 }
