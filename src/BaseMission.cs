@@ -44,14 +44,13 @@ public abstract class BaseMission : IComparable
 	public int RewardAction { get; set; }
 
 	/// <summary>
-	/// Complete missions compare greater, so an ascending sort puts them after unfinished ones; obj
-	/// is never used.
+	/// Complete missions compare greater, so an ascending sort puts them after unfinished ones.
 	/// </summary>
 	public int CompareTo (object obj)
 	{
 		BaseMission item = obj as BaseMission;
-		if (IsComplete ()) {
-			return 1;
+		if (IsComplete () != item.IsComplete ()) {
+			return IsComplete () ? 1 : -1;
 		}
 		return 0;
 	}

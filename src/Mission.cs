@@ -80,7 +80,7 @@ public class Mission
         private set { begin = value; }
     }
 
-    private DateTime end;
+    private DateTime end = DateTime.MaxValue;
     public DateTime End
     {
         get { return end; }
@@ -215,10 +215,11 @@ public class Mission
 
     public void Init()
     {
-        // Saved state is read under this mission's Key. Per-match keys depend on the current
-        // level, so Init must run after that level is set.
-        begin = xDataPrefs.Get("Mission", Key + "_Begin", DateTime.MinValue);
-        end = xDataPrefs.Get("Mission", Key + "_End", DateTime.MaxValue);
+        // Saved state is read under this mission's Key; where none is saved, the constructor's
+        // window stays. Per-match keys depend on the current level, so Init must run after that
+        // level is set.
+        begin = xDataPrefs.Get("Mission", Key + "_Begin", begin);
+        end = xDataPrefs.Get("Mission", Key + "_End", end);
         original = xDataPrefs.Get("Mission", Key + "_Original", 0f);
         current = xDataPrefs.Get("Mission", Key + "_Current", 0f);
         state = (MissionState)xDataPrefs.Get("Mission", Key + "_State", (int)MissionState.Idle);

@@ -56,8 +56,12 @@ public class MissionManager : MonoBehaviour
     public List<LevelMission> GamingLevelMission = new List<LevelMission>();
     public void AddCurrentLevelMissions(string levelId)
     {
-        // Throws if levelId has no entry. A mission with the same key replaces the one already
-        // registered.
+        // Throws if levelId has no entry. The level before's missions are unregistered, and a
+        // mission with the same key replaces the one already registered.
+        foreach (var mission in CurrentLevelMission)
+        {
+            _all.Remove(Mission.FormatKey(mission.Category, mission.Type, mission.ID));
+        }
         CurrentLevelMission = AllLevelMissions[levelId];
         foreach (var mission in CurrentLevelMission)
         {

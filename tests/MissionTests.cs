@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using belranex.UI;
 using GameDataEditor;
 using UnityEngine;
@@ -60,6 +61,16 @@ public class MissionTests : EngineTest
         Assert.Equal(MissionState.Reward, manager.CurrentLevelMission[0].CurrentState());
         Assert.Equal(MissionState.Idle, manager.CurrentLevelMission[1].CurrentState());
 
+        // Another level's game starts its own missions only.
+        var headshots = manager.CurrentLevelMission[1];
+        GDEMapLevelData next;
+        GDEDataManager.DataDictionary.TryGetCustom("MapLevel_1_2_0", out next);
+        GameManager.CurrentPlayingLevel = next;
+        manager.AllLevelMissions["1-2-0"] = new List<Mission> { LevelMissions()[0] };
+        manager.AddCurrentLevelMissions("1-2-0");
+        manager.StartOneGame();
+        Assert.Equal(MissionState.Idle, headshots.CurrentState());
+
         // The next game counts its own headshots only; the kills mission is not paid again.
         Relaunch();
         manager = PrepareLevel();
@@ -83,6 +94,10 @@ public class MissionTests : EngineTest
         NetworkTime.Run(time => answered = time.HasValue);
         Assert.True(FrameDriver.StepUntil(() => answered, 500));
         Assert.InRange((NetworkTime.UtcNow.Value - DateTime.UtcNow).TotalSeconds, -60, 60);
+        // A mission made for a later window waits for it.
+        var later = new Mission(MissionCategory.Total, 5, new List<MissionReward>(), DateTime.UtcNow.AddDays(1), DateTime.UtcNow.AddDays(2)) { Type = MissionType.KillEnemy };
+        later.Init();
+        Assert.Equal(MissionState.NotStarted, later.CurrentState());
 
         var missions = SceneObject<MissionController>("Missions");
         FrameDriver.Step();
@@ -96,6 +111,9 @@ public class MissionTests : EngineTest
         Assert.True(missions.GetDailyMission("UpgradeEquipment").IsComplete());
         Assert.Equal(2, missions.GetDailyMission("PlayGame").CurrentComplete);
         Assert.Equal(2, ReddotManager.Instance.CheckMissionReddot(0));
+        var sorted = missions.DailyMissionMap.Values.Cast<BaseMission>().ToList();
+        sorted.Sort();
+        Assert.Equal(sorted.OrderBy(mission => mission.IsComplete()), sorted);
 
         // The rewards are taken.
         missions.Collect(Group.Daily, Name.UpgradeEquipment, -1);
