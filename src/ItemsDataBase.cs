@@ -676,9 +676,18 @@ public class ItemsDataBase : MonoBehaviour
 		{
 		case ItemTypes.PrimaryWeapon:
 		case ItemTypes.SecondaryWeapon:
-		case ItemTypes.Armor:
-			this.equipedGuns[(int)type].IsEquiped = false;
+			if (this.equipedGuns[(int)type] != null)
+			{
+				this.equipedGuns[(int)type].IsEquiped = false;
+			}
 			this.equipedGuns[(int)type] = null;
+			break;
+		case ItemTypes.Armor:
+			if (this.equipedArmor != null)
+			{
+				this.equipedArmor.IsEquiped = false;
+			}
+			this.equipedArmor = null;
 			break;
 		}
 	}
@@ -780,7 +789,7 @@ public class ItemsDataBase : MonoBehaviour
 			return;
 		}
 		model.IsEquiped = true;
-		if (this.equipedArmor != null)
+		if (this.equipedArmor != null && this.equipedArmor != model)
 		{
 			this.equipedArmor.IsEquiped = false;
 		}
@@ -1308,9 +1317,8 @@ public class ItemsDataBase : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Each row is rolled on its own. Random.Range(0, 100) gives 0 to 99, and the test is
-	/// inclusive, so a Probability of 30 succeeds on 31 of the 100 values and a Probability of 0
-	/// still succeeds on one.
+	/// Each row is rolled on its own. Random.Range(0, 100) gives 0 to 99, so a Probability of 30
+	/// succeeds on 30 of the 100 values and a Probability of 0 never does.
 	/// </summary>
 	public List<GDEDropDataData> GetDropDownRewardByMapId(string mapId)
 	{
@@ -1320,7 +1328,7 @@ public class ItemsDataBase : MonoBehaviour
 		for (int i = 0; i < count; i++)
 		{
 			var random = UnityEngine.Random.Range(0, 100);
-			if (random <= result[i].Probability)
+			if (random < result[i].Probability)
 			{
 				reward.Add(result[i]);
 			}

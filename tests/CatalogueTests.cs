@@ -73,6 +73,13 @@ public class CatalogueTests : EngineTest
         Assert.Equal((int)AllySlot.Null, Db.Equip(Db.GetAllyByID("Ally_02"), false, AllySlot.Null));
         Assert.Null(Db.GetEquipedAllies()[1]);
         Assert.Equal(0, Db.GetAllyByID("Ally_02").IdxEquiped);
+
+        // The armour comes off, and a gun slot taken off twice stays empty.
+        Db.Disequip(ItemTypes.Armor);
+        Db.Disequip(ItemTypes.SecondaryWeapon);
+        Db.Disequip(ItemTypes.SecondaryWeapon);
+        Assert.Null(Db.GetEquipedArmor());
+        Assert.False(Db.GetArmorByID("Armor_02").IsEquiped);
     }
 
     [Fact]
