@@ -92,8 +92,9 @@ public class LoadingSceneManager : MonoBehaviour {
         }
 
         if (_canExit && _displayProgress == 100) {
-            // Reset so the timer is only started once.
+            // Update stops, so the timer is only started once.
             _canExit = false;
+            enabled = false;
             PersistentCoroutine.Timer(.2f, () => {
                 Destroy(gameObject);
             }).Start();

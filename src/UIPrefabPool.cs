@@ -64,7 +64,7 @@ public class UIPrefabPool
     public void Despawn(GameObject go)
     {
         UIPoolObject poolObj = go.GetComponent<UIPoolObject>();
-        if (poolObj == null || poolObj.PrefabName != Prefab.PrefabName)
+        if (poolObj == null || poolObj.PrefabName != Prefab.PrefabName || !poolObj.IsSpawned)
             return;
 
         poolObj.OnDespawn();

@@ -91,6 +91,11 @@ public class StartTests : EngineTest
         LoadManager.loadUI();
         FrameDriver.Step(5);
         Assert.Equal(new[] { "Loading", "+Popup", "UI", "Loading" }, scenes);
+
+        // A screen that only shows the progress of the scene it adds.
+        SceneObject<belranex.Actions.Loading>("Progress", l => { l.loadSceneName = "Popup"; l.progress = new GameObject("Spinner"); });
+        Assert.True(FrameDriver.StepUntil(() => scenes.Count == 5, 120));
+        Assert.Equal("+Popup", scenes[4]);
     }
 
     [Fact]
@@ -114,7 +119,9 @@ public class StartTests : EngineTest
         Assert.Equal(1, despawned);
         Assert.False(second.activeSelf);
         Assert.Same(manager.Recycle, second.transform.parent);
+        UIPrefabPoolManager.Despawn(second);
         Assert.Same(second, UIPrefabPoolManager.Spawn("CupViewItem"));
+        Assert.NotSame(second, UIPrefabPoolManager.Spawn("CupViewItem"));
 
         Assert.Null(UIPrefabPoolManager.Spawn("Unknown"));
         var loose = new GameObject("Loose");
