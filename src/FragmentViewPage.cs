@@ -195,11 +195,14 @@ public class FragmentViewPage : BaseViewPage {
 				foreach (var record in map) {
 					int chapter = record.chapter;
 					foreach (var section in record.sections) {
-						// Find returns null when the reply names a level not in the local data,
-						// and the next line then throws.
+						// Find returns null when the reply names a level not in the local data;
+						// that level is skipped.
 						GDEMapLevelData data =
 							_mapLevelInfos.Find(
 								record1 => record1.Chapter == chapter && record1.Number == section.level && record1.Type == section.type);
+						if (data == null) {
+							continue;
+						}
 						data.Stars = section.star;
 					    data.Locked = section.isLock;
 						string id = record.chapter + "_" + section.level + "_" + section.type;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Caches loaded assets by path for as long as this singleton lives.
+/// Caches loaded assets by path and type for as long as this singleton lives.
 /// </summary>
 public class GamingResourceManager : MonoBehaviour {
     private Dictionary<string, object> resources = new Dictionary<string, object>();
@@ -22,11 +22,11 @@ public class GamingResourceManager : MonoBehaviour {
             return null;
         }
         object asset = null;
-        if (!Instance.resources.TryGetValue(resourcePath, out asset)) {
+        if (!Instance.resources.TryGetValue(resourcePath + typeof(T), out asset)) {
             asset = UnityEngine.Resources.Load<T>(resourcePath);
             // Failed loads are cached as null too, so a missing path is never retried until the
             // manager is destroyed.
-            Instance.resources.Add(resourcePath, asset);
+            Instance.resources.Add(resourcePath + typeof(T), asset);
         }
 
         return asset as T;
@@ -38,12 +38,12 @@ public class GamingResourceManager : MonoBehaviour {
         }
 
         object asset = null;
-        if (!Instance.resources.TryGetValue(resourcePath, out asset)) {
+        if (!Instance.resources.TryGetValue(resourcePath + typeof(T[]), out asset)) {
             T[] loaded = Resources.LoadAll<T>(resourcePath);
             // An empty result is stored as null, so LoadAll returns null rather than an empty
             // array.
             asset = (loaded != null && loaded.Length > 0) ? loaded : null;
-            Instance.resources.Add(resourcePath, asset);
+            Instance.resources.Add(resourcePath + typeof(T[]), asset);
         }
 
         return asset as T[];

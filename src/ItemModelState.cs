@@ -34,7 +34,7 @@ public class ItemModelState : AbstractModelState {
             // Prefabs whose names start with "Drone" are placed 120 units lower than the rest.
             CurrentModel.localPosition = original.name.StartsWith("Drone") ? new Vector3(-200f, -120f, 0f) : new Vector3(-200f, 0f, 0f);
             CurrentModel.localRotation = Quaternion.Euler(Vector3.up * 180f);
-            original.SetActive(true);
+            CurrentModel.gameObject.SetActive(true);
         }
     }
 

@@ -55,6 +55,7 @@ public class ItemsSlider : MonoBehaviour
             slider.numberOfSteps = length;
             // For example, current 2 of length 5 gives 0.5.
             slider.value = (float)current / (length - 1);
+            lastIndex = current;
             onChangeEvent = true;
 		}
 	}

@@ -53,6 +53,7 @@ public class LeaderboardRowController : MonoBehaviour{
 		default:
 			Rank.text = info.rank.ToString("N0");
 			Rank.fontSize = 24;
+			Rank.applyGradient = false;
 			break;
 		}
 		Score.text = info.score.ToString("N0");

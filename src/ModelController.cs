@@ -114,15 +114,17 @@ public class ModelController : MonoBehaviour {
 						DestroyModel ();
 					}
 					else if ( _previousModel != null) {
-							// DestroyModel can run from both OnKill and OnComplete, so the old
-							// object may be passed to DestroyObject twice.
+							// OnKill and OnComplete both destroy the model this tween moves, even after
+							// a later switch replaced _previousModel, so it may be passed to
+							// DestroyObject twice.
+							Transform hidden = _previousModel;
 							_hideTween = _previousModel.DOLocalMove (_hidePosition, 0.75f).SetEase (Ease.OutSine).
 								OnKill (() => {
 										   _hideTween = null;
 
-						           		DestroyModel ();
+						           		DestroyObject (hidden.gameObject);
 								   }).
-								OnComplete (DestroyModel);
+								OnComplete (() => DestroyObject (hidden.gameObject));
 					}
 			}
 

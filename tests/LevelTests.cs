@@ -346,6 +346,8 @@ public class LevelTests : LevelTest
         var soldier = pool.prefabs["Soldier"];
         pool.prefabs.Clear();
         FrameDriver.AddResource("Enemies/Soldier", soldier.gameObject);
+        Assert.Same(soldier.gameObject, GamingResourceManager.Load<GameObject>("Enemies/Soldier"));
+        Assert.Same(soldier, GamingResourceManager.Load<Transform>("Enemies/Soldier"));
 
         Assert.True(FrameDriver.StepUntil(() => Enemies.Count == 1 && Enemies[0].IsAlive, 30));
         Assert.Equal(new Vector3(-5f, 0f, 20f), Enemies[0].transform.position);

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -104,8 +105,11 @@ public class WarehouseTests : MenuTest
         Assert.Equal(ItemsDataBase.Instance.GetAllGunsByTypeAndShowcase(ItemTypes.PrimaryWeapon)[3].PName, View.lblName.text);
         Assert.Equal(1f, View.arrowRight.alpha);
 
+        // The tab is changed while the last gun still slides out.
+        View.Previous();
         Ui.WarehouseViewPage.uiToggles[1].SendMessage("OnClick");
         Settle();
+        Assert.Equal(1, View.modelController.transform.childCount);
         Assert.Equal(ItemTypes.SecondaryWeapon, Ui.WarehouseViewPage.Tab);
         Assert.Equal("fuqiang01", View.lblName.text);
         Assert.Equal(0f, View.arrowLeft.alpha);
@@ -132,6 +136,16 @@ public class WarehouseTests : MenuTest
         Assert.False(View.FirstDetail.Reddot.activeSelf);
         Assert.True(View.SecondDetail.Reddot.activeSelf);
         Assert.False(View.modelsSlider.Grid.transform.GetChild(1).GetComponent<SliderItem>().Reddot.activeSelf);
+
+        // An items slider moved by Show reports a drag back to the index it had before.
+        var items = SceneObject<ItemsSlider>("ItemsSlider", s => { Widgets(Widgets(s).slider); s.bgWidget.gameObject.AddComponent<BoxCollider>(); });
+        var shown = new List<int>();
+        items.ShowItems = shown.Add;
+        items.Show(0, 5);
+        items.slider.value = 0.5f;
+        items.Show(4, 5);
+        items.slider.value = 0.5f;
+        Assert.Equal(new[] { 2, 2 }, shown);
     }
 
     [Fact]
