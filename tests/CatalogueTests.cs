@@ -24,6 +24,8 @@ public class CatalogueTests : EngineTest
         Db.GetGunByID("32").IsPurchased = true;
         Assert.Contains(Db.GetGunByID("32"), Db.GetAllGunsByTypeAndShowcase(ItemTypes.PrimaryWeapon));
         Assert.Equal(Db.GetArmorByID("Armor_02"), Db.GetAllItemsByShowcase(ItemTypes.Armor)[1]);
+        Db.GetArmorByID("Armor_03").Setting.Showcase = false;
+        Assert.DoesNotContain(Db.GetArmorByID("Armor_03"), Db.GetAllItemsByShowcase(ItemTypes.Armor));
 
         // Ally17 leads; a player with no ally is given the next one for the tutorial.
         var allies = Db.GetAllAllies();
