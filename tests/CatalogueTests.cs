@@ -24,6 +24,8 @@ public class CatalogueTests : EngineTest
         Db.GetGunByID("32").IsPurchased = true;
         Assert.Contains(Db.GetGunByID("32"), Db.GetAllGunsByTypeAndShowcase(ItemTypes.PrimaryWeapon));
         Assert.Equal(Db.GetArmorByID("Armor_02"), Db.GetAllItemsByShowcase(ItemTypes.Armor)[1]);
+        Db.GetArmorByID("Armor_03").Setting.Showcase = false;
+        Assert.DoesNotContain(Db.GetArmorByID("Armor_03"), Db.GetAllItemsByShowcase(ItemTypes.Armor));
 
         // Ally17 leads; a player with no ally is given the next one for the tutorial.
         var allies = Db.GetAllAllies();
@@ -73,6 +75,13 @@ public class CatalogueTests : EngineTest
         Assert.Equal((int)AllySlot.Null, Db.Equip(Db.GetAllyByID("Ally_02"), false, AllySlot.Null));
         Assert.Null(Db.GetEquipedAllies()[1]);
         Assert.Equal(0, Db.GetAllyByID("Ally_02").IdxEquiped);
+
+        // The armour comes off, and a gun slot taken off twice stays empty.
+        Db.Disequip(ItemTypes.Armor);
+        Db.Disequip(ItemTypes.SecondaryWeapon);
+        Db.Disequip(ItemTypes.SecondaryWeapon);
+        Assert.Null(Db.GetEquipedArmor());
+        Assert.False(Db.GetArmorByID("Armor_02").IsEquiped);
     }
 
     [Fact]
