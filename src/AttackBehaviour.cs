@@ -17,6 +17,7 @@ public class AttackBehaviour : StateMachineBehaviour
         agent = animator.GetComponent<NavMeshAgent>();
 
         state = animator.GetComponent<AgentEnemyMoveAttack>();
+        aiState = null;
         if (state != null && state.StateMachine.currentState is AIMoveAndAttackState)
         {
             aiState = state.StateMachine.currentState as AIMoveAndAttackState;
@@ -37,7 +38,7 @@ public class AttackBehaviour : StateMachineBehaviour
             // aiState is only assigned when the move-attack state was current at entry; while
             // attacking, the link is only flagged on aiState and the climb or jump animation is
             // not triggered.
-            if(aiState._attackStatusDefine == AttackStatusDefine.Attacking)
+            if(aiState != null && aiState._attackStatusDefine == AttackStatusDefine.Attacking)
             {
                 aiState._isOnOffMeshLink = true;
             }

@@ -65,9 +65,9 @@ public class AgentTests : EngineTest
     }
 
     /// <summary>
-    /// The animator controller of a character: idle, run, the stride and the jump over a link,
-    /// shooting with its attack curve, throwing, the weapon change, the hit reaction, the boss's
-    /// take-down, dying and revival.
+    /// The animator controller of a character: idle, run (also its move while attacking), the
+    /// stride and the jump over a link, shooting with its attack curve, throwing, the weapon
+    /// change, the hit reaction, the boss's take-down, dying and revival.
     /// </summary>
     static RuntimeAnimatorController Controller()
     {
@@ -75,7 +75,9 @@ public class AgentTests : EngineTest
         var idle = c.AddState("idle");
         idle.behaviours.Add(new PatrolBehaviour());
         idle.behaviours.Add(new PresetBehaviour());
-        c.AddState("run").behaviours.Add(new RunBehaviour());
+        var run = c.AddState("run");
+        run.behaviours.Add(new RunBehaviour());
+        run.behaviours.Add(new AttackBehaviour());
         var stride = c.AddState("strideOver");
         stride.curve = "StrideOverCurve";
         stride.behaviours.Add(new CurveBasedOffMeshLinkBehaviour());
