@@ -96,26 +96,27 @@ public class BossPartsStates : MonoBehaviour
         }
         set
         {
+            // The index is kept between -1 (no phase) and the last phase; larger values stop at
+            // the last one.
+            value = Mathf.Clamp(value, -1, partStateSequence.Length - 1);
             if(currentStateSequenceIndex == value)
             {
                 return;
             }
 
             int prevStateIndex = currentStateSequenceIndex;
-            // The index is kept between -1 (no phase) and the last phase; larger values stop at
-            // the last one.
-            currentStateSequenceIndex = Mathf.Clamp(value, -1, partStateSequence.Length - 1);
+            currentStateSequenceIndex = value;
             float currentHpPercent = GetComponent<AgentEnemy>().CurrentHPPercent;
 
             // disable highlight previous part
-            if (prevStateIndex >= 0)
+            if (prevStateIndex >= 0 && partStateSequence[prevStateIndex].randomPart.Length > 0)
             {
                 // Ends the part that the previous phase highlighted before a new one starts.
                 DoEndPartState(partStateSequence[prevStateIndex].randomPart[partStateSequence[prevStateIndex].currentPartIndex]);
             }
 
             // choose a part to start
-            if (currentStateSequenceIndex > 0 && currentStateSequenceIndex < partStateSequence.Length && partStateSequence[currentStateSequenceIndex].randomPart.Length>0)
+            if (currentStateSequenceIndex >= 0 && currentStateSequenceIndex < partStateSequence.Length && partStateSequence[currentStateSequenceIndex].randomPart.Length>0)
             {
                 // Picks one of the phase's listed parts at random, and the index is stored so the
                 // same part can be ended later.
@@ -166,6 +167,12 @@ public class BossPartsStates : MonoBehaviour
                 // shared materials.
                 var mats= _renderer.materials;
 
+                // A fade-out of this part still running is killed first, so its end does not clear
+                // the new glow's reference.
+                if (currentPartColliderMaterial.tweenSequence != null)
+                {
+                    currentPartColliderMaterial.tweenSequence.Kill(false);
+                }
                 currentPartColliderMaterial.currentMaterialRimColor = defaultMaterialRimColor;
                 // The rim fades in over 0.5 s, then the alpha pulses back and forth up to 1000
                 // times until DoEndPartState kills it.

@@ -528,6 +528,7 @@ public class AgentTests : EngineTest
             new BossPartsStates.PartState { randomPart = new[] { 1 }, nextStateConditionHP = 0.8f },
             new BossPartsStates.PartState { randomPart = new[] { 1 }, nextStateConditionHP = 0.5f, takeDownDuration = 2f },
             new BossPartsStates.PartState { randomPart = new[] { 2 }, nextStateConditionDuration = 3f },
+            new BossPartsStates.PartState { randomPart = new int[0], nextStateConditionDuration = 1f },
             new BossPartsStates.PartState { randomPart = new[] { 1 } },
         });
         Set(parts, "partColliderMaterials", new[]
@@ -540,9 +541,10 @@ public class AgentTests : EngineTest
         FrameDriver.Step(30);
         head = boss.GetComponentsInChildren<BossHitZone>()[0];
         arm = boss.GetComponentsInChildren<BossHitZone>()[1];
+        Assert.True(head.TakeDownOnDamage);
 
-        // At 80% health the first weak spot lights up: it takes double damage, and a hit there
-        // takes the boss down for the phase's take-down time.
+        // The first phase's weak spot is lit from the start; at 80% health the next one lights up:
+        // it takes double damage, and a hit there takes the boss down for the phase's take-down time.
         Shoot(boss, 200f);
         Assert.Equal(1, boss.PartsStates.CurrentStateSequenceIndex);
         Assert.True(head.TakeDownOnDamage);
@@ -557,7 +559,7 @@ public class AgentTests : EngineTest
         Assert.True(Playing(boss, "idle"));
 
         // At half health the next phase moves the weak spot to the arm; that phase ends after its
-        // time, and the last one lights the head again.
+        // time, the next has none, and after its second the last one lights the head again.
         Shoot(boss, 300f);
         Assert.Equal(2, boss.PartsStates.CurrentStateSequenceIndex);
         Assert.True(arm.TakeDownOnDamage && !head.TakeDownOnDamage);
@@ -565,6 +567,8 @@ public class AgentTests : EngineTest
         FrameDriver.Step(80);
         Assert.Equal(2, boss.PartsStates.CurrentStateSequenceIndex);
         Assert.True(FrameDriver.StepUntil(() => boss.PartsStates.CurrentStateSequenceIndex == 3, 20));
+        Assert.Equal(new[] { 0.5f, 0.5f }, new[] { head.DamageModifier, arm.DamageModifier });
+        Assert.True(FrameDriver.StepUntil(() => boss.PartsStates.CurrentStateSequenceIndex == 4, 40));
         Assert.Equal(new[] { 2f, 0.5f }, new[] { head.DamageModifier, arm.DamageModifier });
         Assert.Empty(FrameDriver.Exceptions);
     }
