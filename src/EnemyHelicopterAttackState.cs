@@ -53,7 +53,11 @@ public class EnemyHelicopterAttackState : EnemyAttackState
     {
         base.end();
 
-        lookTween1 = null;
+        // The turns stop with the state, so their callbacks do not aim a later attack.
+        if (lookTween1 != null)
+            lookTween1.Kill();
+        if (lookTween2 != null)
+            lookTween2.Kill();
 
         TimeManager.Callback -= OnTimeScaleChange;
     }
@@ -62,22 +66,28 @@ public class EnemyHelicopterAttackState : EnemyAttackState
     #region OnTimeScaleChange
     void OnTimeScaleChange()
     {
-        // Only lookTween1 follows later time-scale changes. lookTween2 keeps the scale it had when
-        // it was created.
         if (lookTween1 != null && lookTween1.IsActive())
             lookTween1.timeScale = TimeManager.TimeScale;
+        if (lookTween2 != null && lookTween2.IsActive())
+            lookTween2.timeScale = TimeManager.TimeScale;
     }
     #endregion
 
     public override void update(float deltaTime)
     {
+        // A lost target or body point ends the state at once, as in the base state.
+        if (CurrentAttackTarget == null || CurrentAttackTarget.BodyPoint == null)
+        {
+            CanExit = true;
+            ExitTime = 0f;
+        }
+
         if (CanExit)
         {
             PrepareToExitThisStatus(deltaTime);
         }
         else
         {
-            // Unlike the base state, there is no null check on the target here.
             targetPosition = CurrentAttackTarget.BodyPoint.position;
 
             if (NextAllowedFireTime < TimeManager.GameTime)

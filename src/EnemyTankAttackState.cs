@@ -57,7 +57,11 @@ public class EnemyTankAttackState : EnemyAttackState
     {
         base.end();
 
-        lookTween1 = null;
+        // The turns stop with the state, so their callbacks do not aim a later attack.
+        if (lookTween1 != null)
+            lookTween1.Kill();
+        if (lookTween2 != null)
+            lookTween2.Kill();
 
         TimeManager.Callback -= OnTimeScaleChange;
     }
@@ -68,18 +72,28 @@ public class EnemyTankAttackState : EnemyAttackState
     {
         if (lookTween1 != null && lookTween1.IsActive())
             lookTween1.timeScale = TimeManager.TimeScale;
+        if (lookTween2 != null && lookTween2.IsActive())
+            lookTween2.timeScale = TimeManager.TimeScale;
+        if (resetTween != null && resetTween.IsActive())
+            resetTween.timeScale = TimeManager.TimeScale;
     }
     #endregion
 
     public override void update(float deltaTime)
     {
+        // A lost target or body point ends the state at once, as in the base state.
+        if (CurrentAttackTarget == null || CurrentAttackTarget.BodyPoint == null)
+        {
+            CanExit = true;
+            ExitTime = 0f;
+        }
+
         if (CanExit)
         {
             PrepareToExitThisStatus(deltaTime);
         }
         else
         {
-            // The target must exist, because this state skips the null check the base state makes.
             targetPosition = CurrentAttackTarget.BodyPoint.position;
 
             if (NextAllowedFireTime < TimeManager.GameTime)

@@ -433,6 +433,22 @@ public class AgentTests : EngineTest
         Assert.True(FrameDriver.StepUntil(() => In<EnemyWarGearThinkingState>(helicopter), 400));
         Assert.Equal(health - 3 * 12f - 60f, PlayerHealth, 3);
         Assert.True(Yaw(helicopter.transform, Player.BodyPosition) < 1f);
+
+        // Hit while it turns, the tank stops turning for its pause.
+        helicopter.AiComponet.AISetting.Aggressivity = 0f;
+        tank.AiComponet.AISetting.Aggressivity = 1f;
+        weapons.Pedestal.rotation = Quaternion.LookRotation(Vector3.back);
+        Assert.True(FrameDriver.StepUntil(() => In<EnemyTankAttackState>(tank) && Yaw(weapons.Pedestal, Player.BodyPosition) < 25f, 200));
+        Shoot(tank);
+        float yaw = Yaw(weapons.Pedestal, Player.BodyPosition);
+        FrameDriver.Step(10);
+        Assert.Equal(yaw, Yaw(weapons.Pedestal, Player.BodyPosition), 3);
+
+        // The helicopter whose target is gone leaves its attack at once.
+        helicopter.AiComponet.AISetting.Aggressivity = 1f;
+        Assert.True(FrameDriver.StepUntil(() => In<EnemyHelicopterAttackState>(helicopter), 200));
+        Object.Destroy(Player.gameObject);
+        Assert.True(FrameDriver.StepUntil(() => In<EnemyWarGearThinkingState>(helicopter), 3));
         Assert.Empty(FrameDriver.Exceptions);
     }
 
