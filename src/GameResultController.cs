@@ -98,11 +98,10 @@ public class GameResultController : MonoBehaviour {
                 VideoText.text = Localization.Get("lb-reward-free");
     			break;
 
-            // End and Failure are both stored as Victory, so Update runs the full victory path for
-            // them, including stars, coins and unlocks. VideoText keeps whatever text it already
-            // had.
+            // End and Failure are stored as they are, so Update credits nothing for them.
+            // VideoText keeps whatever text it already had.
             default:
-                _resultType = GameResultDefine.Victory;
+                _resultType = resultType;
                 TopFinish.SetActive(true);
                 TopV.SetActive(false);
                 TopL.SetActive(false);
@@ -177,6 +176,7 @@ public class GameResultController : MonoBehaviour {
     private void SetVictoryResulData()
     {
         int star = 0;
+        _missionRewards = 0;
         string level = GameManager.CurrentPlayingLevel.Chapter + "_" + GameManager.CurrentPlayingLevel.Number + "_" + GameManager.CurrentPlayingLevel.Type;
         int[] missionState = MissionManager.Instance.GetMissionState(level, GameManager.CurrentPlayingLevelId);
         // The pre-decrement in the condition walks the indices from Count-1 down to 0, so
@@ -497,8 +497,8 @@ public class GameResultController : MonoBehaviour {
 
     public void ClickVideoButton()
     {
-        // Victory (which includes End and Failure) uses video 4. A loss uses video 1, the same one
-        // offered by the free-reward popup.
+        // Victory uses video 4. A loss, End and Failure use video 1, the same one offered by the
+        // free-reward popup.
         if (_resultType == GameResultDefine.Victory)
         {
             PluginController.Instance.ShowRewardVideo(4);

@@ -229,6 +229,10 @@ public class LevelTests : LevelTest
         Assert.Equal(cash + 152, GameManager.PlayerCash);
         drops = Result.DropResultController.Rewards;
         Assert.Equal(exp + 6 + drops.Where(drop => drop.ItemType == 5).Sum(drop => drop.Max), GameManager.PlayerExp);
+        // Shown once more, the page counts the missions' coins once.
+        Result.SetResultType(GameResultDefine.Victory);
+        FrameDriver.Step();
+        Assert.Equal("52", Result.StarReward.text);
 
         // After a relaunch the map's level panel marks the done missions.
         Relaunch();
@@ -385,6 +389,13 @@ public class LevelTests : LevelTest
         Assert.False(Result.Missions[0].gameObject.activeSelf);
         Assert.False(Result.Stars[0].gameObject.activeSelf);
         Assert.False(kill.IsDoneSelf("1-1-0"));
+
+        // A failure shown on the page credits nothing either.
+        Result.SetResultType(GameResultDefine.Failure);
+        FrameDriver.Step();
+        Assert.True(Result.TopFinish.activeSelf);
+        Assert.Equal(cash, GameManager.PlayerCash);
+        Assert.True(MapLevel("MapLevel_1_2_0").Locked);
         Assert.Empty(FrameDriver.Exceptions);
     }
 
