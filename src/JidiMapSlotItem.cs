@@ -93,9 +93,11 @@ public class JidiMapSlotItem : UIDragDropContainer
 
     public void CleanSlot()
     {
-        // Every child goes back to the UI pool, not only the defender item.
-        foreach(Transform child in transform)
+        // Every child goes back to the UI pool, not only the defender item; walked from the last,
+        // as each one leaves the children.
+        for (int i = transform.childCount; i > 0; )
         {
+            Transform child = transform.GetChild(--i);
             child.SetParent(null);
             UIPrefabPoolManager.Despawn(child.gameObject);
         }

@@ -82,7 +82,11 @@ public class ParticleEffect
     }
     public static void  ClearAttachments()
     {
-        // Clearing leaves each effect's stored index unchanged, so those indexes become stale.
+        // Each attached effect forgets its slot, so it can be attached again.
+        for (int i = m_Attachements.Count; i > 0; )
+        {
+            m_Attachements[--i].m_Effect.m_AttachIndex = -1;
+        }
         m_Attachements.Clear();
     }
     public void Detach()

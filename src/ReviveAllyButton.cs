@@ -31,6 +31,7 @@ public class ReviveAllyButton : MonoBehaviour
             for (int i = 0; i < canvasList.Length;i++ )
             {
                 canvasList[i].alpha = 0;
+                canvasList[i].blocksRaycasts = false;
             }
         }
 	}
