@@ -107,8 +107,7 @@ public class GamingSoundController : MonoBehaviour
 		}
 	}
 	/// <summary>
-	/// Pair with PlayGunShootSoundAt for looping keys; only gun type 0 is stopped here, so a type 3
-	/// loop keeps playing.
+	/// Pair with PlayGunShootSoundAt for looping keys of gun types 0 and 3.
 	/// </summary>
 	public void StopLoopShootSound(int gunType, string gunKey)
 	{
@@ -116,7 +115,7 @@ public class GamingSoundController : MonoBehaviour
 		// at least a second of the loop.
 		if(TimeManager.GameTime - lastLoopTime >1)
 		{
-			if (gunType == 0) {
+			if (gunType == 0 || gunType == 3) {
 				if(gunKey.Equals("13") || gunKey.Equals("213"))
 				{
 					AudioController.Instance.StopAudioEffectLoop (energyGunAudio);

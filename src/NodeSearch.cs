@@ -31,13 +31,13 @@ public class NodeSearch : IComparable<NodeSearch> {
 }
 
 /// <summary>
-/// Same ordering as CompareTo, usable as an external comparer.
+/// Orders by the best-first Fv, usable as an external comparer.
 /// </summary>
 public class SortOnFvalue : IComparer<NodeSearch> {
     public int Compare(NodeSearch a, NodeSearch b) {
-        if (a.F > b.F)
+        if (a.Fv > b.Fv)
             return 1;
-        else if (a.F < b.F)
+        else if (a.Fv < b.Fv)
             return -1;
         return 0;
     }
