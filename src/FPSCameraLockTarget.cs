@@ -91,10 +91,13 @@ public class FPSCameraLockTarget : MonoBehaviour {
     #endregion
 
     void Awake() {
-        // These static events are never unsubscribed here, so they keep referencing this component
-        // after it is destroyed.
         PlayerStateMonitor.OnPlayerStateChanged += OnPlayerStateChanged; // 监听主角状态改变。
         AgentEnemy.OnEnemyDead += OnEnemyDead; // 监听敌人死亡。
+    }
+
+    void OnDestroy() {
+        PlayerStateMonitor.OnPlayerStateChanged -= OnPlayerStateChanged;
+        AgentEnemy.OnEnemyDead -= OnEnemyDead;
     }
 
     void Start() {
@@ -142,7 +145,8 @@ public class FPSCameraLockTarget : MonoBehaviour {
             SetGamingUi(true);
         }
 
-        if (_lockTarget) {
+        // A destroyed target is unlocked too.
+        if (_lockTarget || _lockType != Type.Null) {
             _lockTarget = null;
             _lockType = Type.Null;
 
