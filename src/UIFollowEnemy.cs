@@ -117,9 +117,9 @@ public class UIFollowEnemy : MonoBehaviour
         
         if (isFlip)
         {
-            // A point behind the camera projects mirrored, and negating puts the arrow on the
-            // enemy's side. It also makes z positive.
-            gScreenPos *= -1;
+            // A point behind the camera projects mirrored around the centre; mirroring it back puts
+            // the arrow on the enemy's side, in front of the camera.
+            gScreenPos = new Vector3(1f - gScreenPos.x, 1f - gScreenPos.y, -gScreenPos.z);
         }
 
         //use game camera screen coordinates (normalized) to calculate UI camera separation coordinate point.
@@ -131,8 +131,8 @@ public class UIFollowEnemy : MonoBehaviour
         }
         else
         {
-            // determine if its on screen...
-            bool isOn = (mGameCamera.orthographic || gScreenPos.z > 0f) && gScreenPos.x > 0f && gScreenPos.x < 1f && gScreenPos.y > 0f && gScreenPos.y < 1f;
+            // determine if its on screen... (a point behind the camera is not)
+            bool isOn = (mGameCamera.orthographic || !isFlip && gScreenPos.z > 0f) && gScreenPos.x > 0f && gScreenPos.x < 1f && gScreenPos.y > 0f && gScreenPos.y < 1f;
 
             switch (screenMode)
             {

@@ -506,6 +506,13 @@ public class LevelTests : LevelTest
         FrameDriver.Step(5);
         Assert.True(hint.arrow.enabled);
         Assert.Equal(Color.red, hint.arrow.color);
+        // Behind the camera on its right, it is on the right of the HUD's screen.
+        var hud = SceneObject<Camera>("HudCamera", c => { c.orthographic = true; c.orthographicSize = 320f; });
+        hint.GetComponent<UIFollowEnemy>().uiCamera = hud;
+        var camera = Camera.main.transform;
+        camera.rotation = Quaternion.LookRotation(camera.position - target.HeadPosition) * Quaternion.Euler(0f, 30f, 0f);
+        FrameDriver.Step(5);
+        Assert.True(hint.arrow.enabled && hint.transform.localPosition.x > 0f);
         Camera.main.transform.LookAt(target.HeadPosition);
         FrameDriver.Step(5);
         Assert.False(hint.arrow.enabled);
