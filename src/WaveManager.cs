@@ -400,7 +400,7 @@ public class WaveManager : MonoBehaviour
 		            _waveEndTime = 0;
                    
                }
-                else if (_presetBeginIndex > 0)
+                else if (_presetBeginIndex >= 0)
                 {
                     _presetSpawningList.Add(spawnModel);
                 }
@@ -575,7 +575,7 @@ public class WaveManager : MonoBehaviour
             {
                 // These indices are the rewind targets used by the endless loop in
                 // CurrentWaveIndex.
-                _playerMoveForwardList.Add(_presetBeginIndex > 0 ? _presetBeginIndex : CurrentWaveIndex);
+                _playerMoveForwardList.Add(_presetBeginIndex >= 0 ? _presetBeginIndex : CurrentWaveIndex);
             }
         }
 
@@ -613,7 +613,7 @@ public class WaveManager : MonoBehaviour
         // player moving forward
         if (isPlayerMoveForward)
         {
-            if (_presetBeginIndex > 0 && _presetSpawningList.Count > 0)
+            if (_presetBeginIndex >= 0 && _presetSpawningList.Count > 0)
             {
                 foreach (var spawnModel in _presetSpawningList)
                 {

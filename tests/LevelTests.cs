@@ -322,6 +322,18 @@ public class LevelTests : LevelTest
     }
 
     [Fact]
+    public void APresetSectionBegunInTheFirstWaveHoldsItsEnemiesUntilThePlayerMovesForward()
+    {
+        PlayLevel("MapLevel_1_1_0", "P-1-0");
+        Assert.True(FrameDriver.StepUntil(() => WaveManager.Instance.CurrentWaveIndex == 1, 30));
+        FrameDriver.Step(15);
+        Assert.Empty(Enemies);
+        Assert.True(FrameDriver.StepUntil(() => Enemies.Count == 1, 60));
+        Assert.Equal(2, WaveManager.Instance.CurrentWaveIndex);
+        Assert.Empty(FrameDriver.Exceptions);
+    }
+
+    [Fact]
     public void WinningTheLastLevelOfAChapterUnlocksTheNextChapterAndTheEliteSeries()
     {
         PlayLevel("MapLevel_1_4_0", "1-2-0");
