@@ -224,8 +224,9 @@ public class JidiWaveManager : MonoBehaviour
         else
         {
             // Looks up by _currentPointNumber, which equals currentPoint as BeginPoints calls it.
-            // Find gives null if the rival owns no item with that ally key.
-            EquipmentItem equip = allysEquips.Find(record =>
+            // Null if the rival has no ally entry, or no item with that ally key: the point then
+            // spawns nothing.
+            EquipmentItem equip = allysEquips == null ? null : allysEquips.Find(record =>
             {
                 return record.key == SlotAllies[_currentPointNumber];
             });
@@ -239,7 +240,10 @@ public class JidiWaveManager : MonoBehaviour
             }
 
             DEBUG.Log(spawnPoints);
-            SpawnEnemyAlly(spawnPoints.Split(','), equip);  
+            if (equip != null)
+            {
+                SpawnEnemyAlly(spawnPoints.Split(','), equip);
+            }
         }
     }
 

@@ -407,6 +407,19 @@ public class JidiTests : MenuTest
     }
 
     [Fact]
+    public void ADefenderMissingFromTheRivalsGearIsSkippedAndTheFortsGoOn()
+    {
+        Rival();
+        SignIn("attacker");
+        BattleScene();
+        GlobalSettingManager.Instance.JidiAgainst.playerInfo.equipments.Find(e => e.itemType == (int)ItemTypes.Ally).items.RemoveAll(i => i.key == "Ally_02");
+        Wait(() => Enemies.Count == 1);
+        Enemies.ForEach(Kill);
+        Wait(() => Enemies.Count == 1 && Enemies[0] is AgentEnemyPlayer);
+        Assert.Empty(FrameDriver.Exceptions);
+    }
+
+    [Fact]
     public void ThePlayersDeathLosesTheBattleAgainstTheGearTheRivalUpgraded()
     {
         Account rival = Rival();
