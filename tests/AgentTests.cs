@@ -65,9 +65,9 @@ public class AgentTests : EngineTest
     }
 
     /// <summary>
-    /// The animator controller of a character: idle, run, the stride and the jump over a link,
-    /// shooting with its attack curve, throwing, the weapon change, the hit reaction, the boss's
-    /// take-down, dying and revival.
+    /// The animator controller of a character: idle, run (also its move while attacking), the
+    /// stride and the jump over a link, shooting with its attack curve, throwing, the weapon
+    /// change, the hit reaction, the boss's take-down, dying and revival.
     /// </summary>
     static RuntimeAnimatorController Controller()
     {
@@ -75,7 +75,9 @@ public class AgentTests : EngineTest
         var idle = c.AddState("idle");
         idle.behaviours.Add(new PatrolBehaviour());
         idle.behaviours.Add(new PresetBehaviour());
-        c.AddState("run").behaviours.Add(new RunBehaviour());
+        var run = c.AddState("run");
+        run.behaviours.Add(new RunBehaviour());
+        run.behaviours.Add(new AttackBehaviour());
         var stride = c.AddState("strideOver");
         stride.curve = "StrideOverCurve";
         stride.behaviours.Add(new CurveBasedOffMeshLinkBehaviour());
@@ -431,6 +433,22 @@ public class AgentTests : EngineTest
         Assert.True(FrameDriver.StepUntil(() => In<EnemyWarGearThinkingState>(helicopter), 400));
         Assert.Equal(health - 3 * 12f - 60f, PlayerHealth, 3);
         Assert.True(Yaw(helicopter.transform, Player.BodyPosition) < 1f);
+
+        // Hit while it turns, the tank stops turning for its pause.
+        helicopter.AiComponet.AISetting.Aggressivity = 0f;
+        tank.AiComponet.AISetting.Aggressivity = 1f;
+        weapons.Pedestal.rotation = Quaternion.LookRotation(Vector3.back);
+        Assert.True(FrameDriver.StepUntil(() => In<EnemyTankAttackState>(tank) && Yaw(weapons.Pedestal, Player.BodyPosition) < 25f, 200));
+        Shoot(tank);
+        float yaw = Yaw(weapons.Pedestal, Player.BodyPosition);
+        FrameDriver.Step(10);
+        Assert.Equal(yaw, Yaw(weapons.Pedestal, Player.BodyPosition), 3);
+
+        // The helicopter whose target is gone leaves its attack at once.
+        helicopter.AiComponet.AISetting.Aggressivity = 1f;
+        Assert.True(FrameDriver.StepUntil(() => In<EnemyHelicopterAttackState>(helicopter), 200));
+        Object.Destroy(Player.gameObject);
+        Assert.True(FrameDriver.StepUntil(() => In<EnemyWarGearThinkingState>(helicopter), 3));
         Assert.Empty(FrameDriver.Exceptions);
     }
 
@@ -526,6 +544,7 @@ public class AgentTests : EngineTest
             new BossPartsStates.PartState { randomPart = new[] { 1 }, nextStateConditionHP = 0.8f },
             new BossPartsStates.PartState { randomPart = new[] { 1 }, nextStateConditionHP = 0.5f, takeDownDuration = 2f },
             new BossPartsStates.PartState { randomPart = new[] { 2 }, nextStateConditionDuration = 3f },
+            new BossPartsStates.PartState { randomPart = new int[0], nextStateConditionDuration = 1f },
             new BossPartsStates.PartState { randomPart = new[] { 1 } },
         });
         Set(parts, "partColliderMaterials", new[]
@@ -538,9 +557,10 @@ public class AgentTests : EngineTest
         FrameDriver.Step(30);
         head = boss.GetComponentsInChildren<BossHitZone>()[0];
         arm = boss.GetComponentsInChildren<BossHitZone>()[1];
+        Assert.True(head.TakeDownOnDamage);
 
-        // At 80% health the first weak spot lights up: it takes double damage, and a hit there
-        // takes the boss down for the phase's take-down time.
+        // The first phase's weak spot is lit from the start; at 80% health the next one lights up:
+        // it takes double damage, and a hit there takes the boss down for the phase's take-down time.
         Shoot(boss, 200f);
         Assert.Equal(1, boss.PartsStates.CurrentStateSequenceIndex);
         Assert.True(head.TakeDownOnDamage);
@@ -555,7 +575,7 @@ public class AgentTests : EngineTest
         Assert.True(Playing(boss, "idle"));
 
         // At half health the next phase moves the weak spot to the arm; that phase ends after its
-        // time, and the last one lights the head again.
+        // time, the next has none, and after its second the last one lights the head again.
         Shoot(boss, 300f);
         Assert.Equal(2, boss.PartsStates.CurrentStateSequenceIndex);
         Assert.True(arm.TakeDownOnDamage && !head.TakeDownOnDamage);
@@ -563,6 +583,8 @@ public class AgentTests : EngineTest
         FrameDriver.Step(80);
         Assert.Equal(2, boss.PartsStates.CurrentStateSequenceIndex);
         Assert.True(FrameDriver.StepUntil(() => boss.PartsStates.CurrentStateSequenceIndex == 3, 20));
+        Assert.Equal(new[] { 0.5f, 0.5f }, new[] { head.DamageModifier, arm.DamageModifier });
+        Assert.True(FrameDriver.StepUntil(() => boss.PartsStates.CurrentStateSequenceIndex == 4, 40));
         Assert.Equal(new[] { 2f, 0.5f }, new[] { head.DamageModifier, arm.DamageModifier });
         Assert.Empty(FrameDriver.Exceptions);
     }

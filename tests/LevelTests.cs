@@ -229,6 +229,10 @@ public class LevelTests : LevelTest
         Assert.Equal(cash + 152, GameManager.PlayerCash);
         drops = Result.DropResultController.Rewards;
         Assert.Equal(exp + 6 + drops.Where(drop => drop.ItemType == 5).Sum(drop => drop.Max), GameManager.PlayerExp);
+        // Shown once more, the page counts the missions' coins once.
+        Result.SetResultType(GameResultDefine.Victory);
+        FrameDriver.Step();
+        Assert.Equal("52", Result.StarReward.text);
 
         // After a relaunch the map's level panel marks the done missions.
         Relaunch();
@@ -318,6 +322,18 @@ public class LevelTests : LevelTest
     }
 
     [Fact]
+    public void APresetSectionBegunInTheFirstWaveHoldsItsEnemiesUntilThePlayerMovesForward()
+    {
+        PlayLevel("MapLevel_1_1_0", "P-1-0");
+        Assert.True(FrameDriver.StepUntil(() => WaveManager.Instance.CurrentWaveIndex == 1, 30));
+        FrameDriver.Step(15);
+        Assert.Empty(Enemies);
+        Assert.True(FrameDriver.StepUntil(() => Enemies.Count == 1, 60));
+        Assert.Equal(2, WaveManager.Instance.CurrentWaveIndex);
+        Assert.Empty(FrameDriver.Exceptions);
+    }
+
+    [Fact]
     public void WinningTheLastLevelOfAChapterUnlocksTheNextChapterAndTheEliteSeries()
     {
         PlayLevel("MapLevel_1_4_0", "1-2-0");
@@ -387,6 +403,13 @@ public class LevelTests : LevelTest
         Assert.False(Result.Missions[0].gameObject.activeSelf);
         Assert.False(Result.Stars[0].gameObject.activeSelf);
         Assert.False(kill.IsDoneSelf("1-1-0"));
+
+        // A failure shown on the page credits nothing either.
+        Result.SetResultType(GameResultDefine.Failure);
+        FrameDriver.Step();
+        Assert.True(Result.TopFinish.activeSelf);
+        Assert.Equal(cash, GameManager.PlayerCash);
+        Assert.True(MapLevel("MapLevel_1_2_0").Locked);
         Assert.Empty(FrameDriver.Exceptions);
     }
 
@@ -497,6 +520,13 @@ public class LevelTests : LevelTest
         FrameDriver.Step(5);
         Assert.True(hint.arrow.enabled);
         Assert.Equal(Color.red, hint.arrow.color);
+        // Behind the camera on its right, it is on the right of the HUD's screen.
+        var hud = SceneObject<Camera>("HudCamera", c => { c.orthographic = true; c.orthographicSize = 320f; });
+        hint.GetComponent<UIFollowEnemy>().uiCamera = hud;
+        var camera = Camera.main.transform;
+        camera.rotation = Quaternion.LookRotation(camera.position - target.HeadPosition) * Quaternion.Euler(0f, 30f, 0f);
+        FrameDriver.Step(5);
+        Assert.True(hint.arrow.enabled && hint.transform.localPosition.x > 0f);
         Camera.main.transform.LookAt(target.HeadPosition);
         FrameDriver.Step(5);
         Assert.False(hint.arrow.enabled);
