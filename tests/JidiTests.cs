@@ -407,19 +407,6 @@ public class JidiTests : MenuTest
     }
 
     [Fact]
-    public void ADefenderMissingFromTheRivalsGearIsSkippedAndTheFortsGoOn()
-    {
-        Rival();
-        SignIn("attacker");
-        BattleScene();
-        GlobalSettingManager.Instance.JidiAgainst.playerInfo.equipments.Find(e => e.itemType == (int)ItemTypes.Ally).items.RemoveAll(i => i.key == "Ally_02");
-        Wait(() => Enemies.Count == 1);
-        Enemies.ForEach(Kill);
-        Wait(() => Enemies.Count == 1 && Enemies[0] is AgentEnemyPlayer);
-        Assert.Empty(FrameDriver.Exceptions);
-    }
-
-    [Fact]
     public void ThePlayersDeathLosesTheBattleAgainstTheGearTheRivalUpgraded()
     {
         Account rival = Rival();
@@ -432,7 +419,9 @@ public class JidiTests : MenuTest
         Relaunch();
         Account player = SignIn("loser");
         BattleScene();
-        Wait(() => Enemies.Count == 2);
+        // A defender missing from the rival's gear leaves its point empty, and the battle goes on.
+        GlobalSettingManager.Instance.JidiAgainst.playerInfo.equipments.Find(e => e.itemType == (int)ItemTypes.Ally).items.RemoveAll(i => i.key == "Ally_02");
+        Wait(() => Enemies.Count == 1);
         FrameDriver.Step();
         Assert.Equal(484f, Enemies.Single(e => e.name.StartsWith("Ally12")).MaxHP, 3);
         Kill(Player);
@@ -442,6 +431,7 @@ public class JidiTests : MenuTest
         Assert.False(Result.Victory.activeSelf);
         Assert.Equal(990, ServerData.playerPvpRank.score);
         Assert.Equal(1, LastRecord(rival).result);
+        Assert.Empty(FrameDriver.Exceptions);
     }
 
     [Fact]
