@@ -45,17 +45,17 @@ public abstract class AbstractGunModelState : AbstractModelState
             switch (type)
             {
                 case ItemTypes.PrimaryWeapon:
-                    var gg = ItemsDataBase.Instance.GetGunByPName(SaleManager.GetPName(SaleManager.Promotion.GoldAK47));
-                    if (gg != null) {
-                        if (!gg.IsPurchased) {
+                    var goldAK47 = ItemsDataBase.Instance.GetGunByPName(SaleManager.GetPName(SaleManager.Promotion.GoldAK47));
+                    if (goldAK47 != null) {
+                        if (!goldAK47.IsPurchased) {
                             amount = amount - 1;
                         }
                     }
                     break;
                 case ItemTypes.SecondaryWeapon:
-                    var ggg = ItemsDataBase.Instance.GetGunByPName(SaleManager.GetPName(SaleManager.Promotion.GoldAWP));
-                    if (ggg != null) {
-                        if (!ggg.IsPurchased) {
+                    var goldAWP = ItemsDataBase.Instance.GetGunByPName(SaleManager.GetPName(SaleManager.Promotion.GoldAWP));
+                    if (goldAWP != null) {
+                        if (!goldAWP.IsPurchased) {
                             amount = amount - 1;
                         }
                     }

@@ -269,25 +269,25 @@ public abstract class AbstractModelState : SKState<ModelStateManager>, IModelSta
         }
         else
         {
-            ResponseObj obj = JsonMapper.ToObject<ResponseObj>(www.text);
-            if (obj.status == 1)
+            ResponseObj response = JsonMapper.ToObject<ResponseObj>(www.text);
+            if (response.status == 1)
             {
-                string content = obj.content;
-                Equipment s = JsonMapper.ToObject<Equipment>(content);
+                string content = response.content;
+                Equipment equipment = JsonMapper.ToObject<Equipment>(content);
                 int count = ServerData.equipmentInstance.Count;
                 bool replacemenNeeded = false;
                 for (int i = 0; i < count; i++)
                 {
-                    if (s.itemType == ServerData.equipmentInstance[i].itemType)
+                    if (equipment.itemType == ServerData.equipmentInstance[i].itemType)
                     {
                         replacemenNeeded = true;
-                        ServerData.equipmentInstance[i] = s;
+                        ServerData.equipmentInstance[i] = equipment;
                         break;
                     }
                 }
                 if (!replacemenNeeded)
                 {
-                    ServerData.equipmentInstance.Add(s);
+                    ServerData.equipmentInstance.Add(equipment);
                 }
             }
         }

@@ -173,21 +173,21 @@ public class AccountUIManager : MonoBehaviour
 
     public void onUserSelected()
     {
-        object obv = UIPopupList.current.data;
-        if (obv == (object)"clear")
+        object selected = UIPopupList.current.data;
+        if (selected == (object)"clear")
         {
             PlayerPrefs.DeleteAll();
             historyAccounts.Clear();
             UIPopupList.current.Clear();
             initList();
         }
-        else if (obv == (object)"others")
+        else if (selected == (object)"others")
         {
             showOtherView();
         }
         else
         {
-            currentAccount = (Account)obv;
+            currentAccount = (Account)selected;
         }
     }
 

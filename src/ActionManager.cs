@@ -296,8 +296,8 @@ public class ActionManager : MonoBehaviour {
 			// Server data is applied only when status is 1.
 			if(responseObj.status==1){
 				string content =responseObj.content;
-				AccountGeneral generalI= LitJson.JsonMapper.ToObject<AccountGeneral>(content);
-				ServerData.generalInstance= generalI;
+				AccountGeneral general= LitJson.JsonMapper.ToObject<AccountGeneral>(content);
+				ServerData.generalInstance= general;
 				Instance.resetActionManager();
 				GameManager.resetGameManager();
 			}
@@ -369,13 +369,13 @@ public class ActionManager : MonoBehaviour {
 			MissionController.Instance.Collect(MissionController.MissionGroup.Daily,MissionController.MissionName.SpendAction,cost,string.Empty);
 			AccountGeneral general = new AccountGeneral();
 			general.actions = currentStamina+recoveredStamina-cost;
-			long t = currentStartingRecoveryTime.Ticks;
-			long time =0;
-			System.DateTime st = new System.DateTime(1970,1,1,0,0,0);
-			time = st.Ticks;
-			long timelong = t-time;
+			long recoveryTicks = currentStartingRecoveryTime.Ticks;
+			long epochTicks =0;
+			System.DateTime epoch = new System.DateTime(1970,1,1,0,0,0);
+			epochTicks = epoch.Ticks;
+			long sinceEpochTicks = recoveryTicks-epochTicks;
 			// Seconds since the Unix epoch at 10,000,000 ticks per second, truncated to int.
-			general.apRecoverTimePoint =(int) (timelong/10000000);
+			general.apRecoverTimePoint =(int) (sinceEpochTicks/10000000);
 			return general;
 		}
 		return null;
@@ -392,11 +392,11 @@ public class ActionManager : MonoBehaviour {
 			currentStamina = ServerData.generalInstance.actions;
 			if (currentStamina + recoveredStamina < CurrentMaxStamina){
 				// The reverse of the conversion in costAction.
-				long t =(long) ServerData.generalInstance.apRecoverTimePoint * 10000000;
-				long time;
-				System.DateTime st = new System.DateTime(1970,1,1,0,0,0);
-				time = t+st.Ticks;
-				currentStartingRecoveryTime= new System.DateTime(time);
+				long sinceEpochTicks =(long) ServerData.generalInstance.apRecoverTimePoint * 10000000;
+				long recoveryTicks;
+				System.DateTime epoch = new System.DateTime(1970,1,1,0,0,0);
+				recoveryTicks = sinceEpochTicks+epoch.Ticks;
+				currentStartingRecoveryTime= new System.DateTime(recoveryTicks);
 				Stamina = currentStamina;
 				StaminaStartingRecoveryTime = currentStartingRecoveryTime;
 				WaitUntilNetworkTime();

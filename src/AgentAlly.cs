@@ -60,10 +60,10 @@ public class AgentAlly : AgentAI
 		}
 		if (GatheringManager.Instance)
 		{
-			var go = LevelManager.Instance.GetAlliesControlPoint(AllyIndex).transform;
+			var controlPoint = LevelManager.Instance.GetAlliesControlPoint(AllyIndex).transform;
 			// The control point name must contain a '.'; the text before the last one keys the
 			// gathering item, e.g. "A.2" gives "A".
-			var name = go.name.Substring(0, go.name.LastIndexOf(".", StringComparison.Ordinal));
+			var name = controlPoint.name.Substring(0, controlPoint.name.LastIndexOf(".", StringComparison.Ordinal));
 			GatheringItem = GatheringManager.Instance.AllItems.ContainsKey (name) ? GatheringManager.Instance.AllItems[name] : null;
 		}
 		return LevelManager.Instance.GetAlliesControlPoint(AllyIndex).transform.position;

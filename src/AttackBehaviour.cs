@@ -8,7 +8,7 @@ public class AttackBehaviour : StateMachineBehaviour
 {
     // Wall Climb
     private NavMeshAgent agent;
-    private AgentEnemyMoveAttack state;
+    private AgentEnemyMoveAttack enemy;
 
     private AIMoveAndAttackState aiState;
     // override OnStateEnter, OnStateExit
@@ -16,11 +16,11 @@ public class AttackBehaviour : StateMachineBehaviour
     {
         agent = animator.GetComponent<NavMeshAgent>();
 
-        state = animator.GetComponent<AgentEnemyMoveAttack>();
+        enemy = animator.GetComponent<AgentEnemyMoveAttack>();
         aiState = null;
-        if (state != null && state.StateMachine.currentState is AIMoveAndAttackState)
+        if (enemy != null && enemy.StateMachine.currentState is AIMoveAndAttackState)
         {
-            aiState = state.StateMachine.currentState as AIMoveAndAttackState;
+            aiState = enemy.StateMachine.currentState as AIMoveAndAttackState;
             // Clears a flag a previous pass may have left set, so each entry starts with the agent
             // treated as not on a link.
             aiState._isOnOffMeshLink = false;

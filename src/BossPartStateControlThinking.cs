@@ -23,9 +23,9 @@ public class BossPartStateControlThinking : Prime31.StateKit.SKState<AgentEnemy>
     public override void reason()
     {
         base.reason();
-        float timePercent = _context.PartsStates.NextStateConditionDuration;
+        float duration = _context.PartsStates.NextStateConditionDuration;
         // A positive duration makes the phase timed; otherwise it ends on the HP threshold.
-        if (timePercent > 0)
+        if (duration > 0)
         {
             _machine.changeState<BossPartStateControlTimeState>();
         }

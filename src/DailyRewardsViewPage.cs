@@ -97,10 +97,10 @@ public class DailyRewardsViewPage : BaseViewPage
             if (doing) return;
             doing = true;
             RemoveAllDailyItems();
-            List<GameDataEditor.GDEDailyRewardData> _data = ItemsDataBase.Instance.DailyRewardInfo;
-            for (int i = 0; i < _data.Count; i++)
+            List<GameDataEditor.GDEDailyRewardData> rewards = ItemsDataBase.Instance.DailyRewardInfo;
+            for (int i = 0; i < rewards.Count; i++)
             {
-                AddDailyItem(i, _data[i]);
+                AddDailyItem(i, rewards[i]);
             }
 
             dailyRewardGrid.Reposition();
@@ -226,9 +226,9 @@ public class DailyRewardsViewPage : BaseViewPage
         if (todayData.ItemKey.Equals("Fragment"))
         {
             ReceivePopupBg.spriteName = "碎片图标";
-            GameDataEditor.GDEMonthFragmentData gunItem = ItemsDataBase.Instance.GetMonthRewardByMonthId(monthId);
+            GameDataEditor.GDEMonthFragmentData fragment = ItemsDataBase.Instance.GetMonthRewardByMonthId(monthId);
             ReceivePopupAmountLabel.text = todayData.RewardAmount.ToString();
-            ReceivePopupIcon.spriteName = gunItem.ItemName;
+            ReceivePopupIcon.spriteName = fragment.ItemName;
         }
         else
         {
@@ -271,8 +271,8 @@ public class DailyRewardsViewPage : BaseViewPage
                     TimeLabel.gameObject.SetActive(true);
                     // Time left until the next UTC midnight of server time. For example, 21:15:30
                     // leaves 2h44m30s, shown as "02:44".
-                    TimeSpan nt = NetworkTime.UtcNow.Value.AddDays(1).Date - NetworkTime.UtcNow.Value;
-                    TimeLabel.text = nt.Hours.ToString("00") + ":" + nt.Minutes.ToString("00");
+                    TimeSpan untilMidnight = NetworkTime.UtcNow.Value.AddDays(1).Date - NetworkTime.UtcNow.Value;
+                    TimeLabel.text = untilMidnight.Hours.ToString("00") + ":" + untilMidnight.Minutes.ToString("00");
                 }
             }
 
@@ -330,30 +330,30 @@ public class DailyRewardsViewPage : BaseViewPage
             if (todayData.ItemKey.Equals("Fragment"))
             {
                 int monthId = MonthRecord % 14 + 1;
-                GameDataEditor.GDEMonthFragmentData gunItem = ItemsDataBase.Instance.GetMonthRewardByMonthId(monthId);
+                GameDataEditor.GDEMonthFragmentData fragment = ItemsDataBase.Instance.GetMonthRewardByMonthId(monthId);
                 // Types 0 and 1 both add to a weapon's fragments, 2 to armor and 3 to an ally.
-                if (gunItem.ItemType == 0)
+                if (fragment.ItemType == 0)
                 {
                     GunModel dbItem =
-                        ItemsDataBase.Instance.GetGunByID(gunItem.ItemKey);
+                        ItemsDataBase.Instance.GetGunByID(fragment.ItemKey);
                     dbItem.CurrentFragments += todayData.RewardAmount * doubleAmount;
                 }
-                else if (gunItem.ItemType == 1)
+                else if (fragment.ItemType == 1)
                 {
                     GunModel dbItem =
-                        ItemsDataBase.Instance.GetGunByID(gunItem.ItemKey);
+                        ItemsDataBase.Instance.GetGunByID(fragment.ItemKey);
                     dbItem.CurrentFragments += todayData.RewardAmount * doubleAmount;
                 }
-                else if (gunItem.ItemType == 3)
+                else if (fragment.ItemType == 3)
                 {
                     AllyModel dbItem =
-                        ItemsDataBase.Instance.GetAllyByID(gunItem.ItemKey);
+                        ItemsDataBase.Instance.GetAllyByID(fragment.ItemKey);
                     dbItem.CurrentFragments += todayData.RewardAmount * doubleAmount;
                 }
-                else if (gunItem.ItemType == 2)
+                else if (fragment.ItemType == 2)
                 {
                     ArmorModel dbItem =
-                        ItemsDataBase.Instance.GetArmorByID(gunItem.ItemKey);
+                        ItemsDataBase.Instance.GetArmorByID(fragment.ItemKey);
                     dbItem.CurrentFragments += todayData.RewardAmount * doubleAmount;
                 }
             }

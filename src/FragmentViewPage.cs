@@ -199,7 +199,7 @@ public class FragmentViewPage : BaseViewPage {
 						// that level is skipped.
 						GDEMapLevelData data =
 							_mapLevelInfos.Find(
-								record1 => record1.Chapter == chapter && record1.Number == section.level && record1.Type == section.type);
+								level => level.Chapter == chapter && level.Number == section.level && level.Type == section.type);
 						if (data == null) {
 							continue;
 						}
