@@ -18,8 +18,8 @@ public class EnemyHelicopterAttackState : EnemyAttackState
     EnemyWarGearWeaponController _etwc;
 
     #region TimeScale
-    Tween lookTween1;
-    Tween lookTween2;
+    Tween horizontalTween;
+    Tween verticalTween;
     #endregion
 
     #region Para
@@ -54,10 +54,10 @@ public class EnemyHelicopterAttackState : EnemyAttackState
         base.end();
 
         // The turns stop with the state, so their callbacks do not aim a later attack.
-        if (lookTween1 != null)
-            lookTween1.Kill();
-        if (lookTween2 != null)
-            lookTween2.Kill();
+        if (horizontalTween != null)
+            horizontalTween.Kill();
+        if (verticalTween != null)
+            verticalTween.Kill();
 
         TimeManager.Callback -= OnTimeScaleChange;
     }
@@ -66,10 +66,10 @@ public class EnemyHelicopterAttackState : EnemyAttackState
     #region OnTimeScaleChange
     void OnTimeScaleChange()
     {
-        if (lookTween1 != null && lookTween1.IsActive())
-            lookTween1.timeScale = TimeManager.TimeScale;
-        if (lookTween2 != null && lookTween2.IsActive())
-            lookTween2.timeScale = TimeManager.TimeScale;
+        if (horizontalTween != null && horizontalTween.IsActive())
+            horizontalTween.timeScale = TimeManager.TimeScale;
+        if (verticalTween != null && verticalTween.IsActive())
+            verticalTween.timeScale = TimeManager.TimeScale;
     }
     #endregion
 
@@ -96,7 +96,7 @@ public class EnemyHelicopterAttackState : EnemyAttackState
                 {
                     // A new turn starts only when neither stage is playing. This keeps the turns
                     // from being restarted every frame while the weapon is rotating.
-                    if ((lookTween1 == null || !lookTween1.IsPlaying()) && (lookTween2 == null || !lookTween2.IsPlaying()))
+                    if ((horizontalTween == null || !horizontalTween.IsPlaying()) && (verticalTween == null || !verticalTween.IsPlaying()))
                     {
                         HorizontalRotate();
                     }
@@ -137,12 +137,12 @@ public class EnemyHelicopterAttackState : EnemyAttackState
             direction = targetPosition - _etwc.transform.position;
             rotation = Quaternion.LookRotation(new Vector3(direction.x, 0f, direction.z));
 
-            lookTween1 = _etwc.transform
+            horizontalTween = _etwc.transform
                                     .DORotate(rotation.eulerAngles, weaponRotateSpeed)
                                     .SetSpeedBased()
                                     .OnComplete(VerticalRotate)
-                                    .OnKill(()=> { lookTween1 = null; });
-            lookTween1.timeScale = TimeManager.TimeScale;
+                                    .OnKill(()=> { horizontalTween = null; });
+            horizontalTween.timeScale = TimeManager.TimeScale;
         }
     }
 
@@ -154,12 +154,12 @@ public class EnemyHelicopterAttackState : EnemyAttackState
         direction = targetPosition - _etwc.transform.position;
         rotation = Quaternion.LookRotation(direction);
 
-        lookTween2 = _etwc.transform
+        verticalTween = _etwc.transform
                                     .DORotate(rotation.eulerAngles, weaponRotateSpeed)
                                     .SetSpeedBased()
                                     .OnComplete(EndRotate)
-                                    .OnKill(() => { lookTween2 = null; });
-        lookTween2.timeScale = TimeManager.TimeScale;
+                                    .OnKill(() => { verticalTween = null; });
+        verticalTween.timeScale = TimeManager.TimeScale;
     }
 
 

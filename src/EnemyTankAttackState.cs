@@ -18,8 +18,8 @@ public class EnemyTankAttackState : EnemyAttackState
     EnemyWarGearWeaponController _etwc;
 
     #region TimeScale
-    Tween lookTween1;
-    Tween lookTween2;
+    Tween horizontalTween;
+    Tween verticalTween;
     Tween resetTween;
     #endregion
 
@@ -58,10 +58,10 @@ public class EnemyTankAttackState : EnemyAttackState
         base.end();
 
         // The turns stop with the state, so their callbacks do not aim a later attack.
-        if (lookTween1 != null)
-            lookTween1.Kill();
-        if (lookTween2 != null)
-            lookTween2.Kill();
+        if (horizontalTween != null)
+            horizontalTween.Kill();
+        if (verticalTween != null)
+            verticalTween.Kill();
 
         TimeManager.Callback -= OnTimeScaleChange;
     }
@@ -70,10 +70,10 @@ public class EnemyTankAttackState : EnemyAttackState
     #region OnTimeScaleChange
     void OnTimeScaleChange()
     {
-        if (lookTween1 != null && lookTween1.IsActive())
-            lookTween1.timeScale = TimeManager.TimeScale;
-        if (lookTween2 != null && lookTween2.IsActive())
-            lookTween2.timeScale = TimeManager.TimeScale;
+        if (horizontalTween != null && horizontalTween.IsActive())
+            horizontalTween.timeScale = TimeManager.TimeScale;
+        if (verticalTween != null && verticalTween.IsActive())
+            verticalTween.timeScale = TimeManager.TimeScale;
         if (resetTween != null && resetTween.IsActive())
             resetTween.timeScale = TimeManager.TimeScale;
     }
@@ -100,7 +100,7 @@ public class EnemyTankAttackState : EnemyAttackState
             {
                 if (!isRotatedToTarget)
                 {
-                    if ((lookTween1 == null || !lookTween1.IsPlaying()) && (lookTween2 == null || !lookTween2.IsPlaying()))
+                    if ((horizontalTween == null || !horizontalTween.IsPlaying()) && (verticalTween == null || !verticalTween.IsPlaying()))
                     {
                         HorizontalRotate();
                     }
@@ -166,12 +166,12 @@ public class EnemyTankAttackState : EnemyAttackState
             direction = targetPosition - rotateTransform.position;
             rotation = Quaternion.LookRotation(new Vector3(direction.x, 0f, direction.z));
 
-            lookTween1 = rotateTransform
+            horizontalTween = rotateTransform
                                     .DORotate(rotation.eulerAngles, weaponRotateSpeed[_etwc.CurrentWeaponIndex])
                                     .SetSpeedBased()
                                     .OnComplete(VerticalRotate)
-                                    .OnKill(()=> { lookTween1 = null; });
-            lookTween1.timeScale = TimeManager.TimeScale;
+                                    .OnKill(()=> { horizontalTween = null; });
+            horizontalTween.timeScale = TimeManager.TimeScale;
         }
     }
 
@@ -183,12 +183,12 @@ public class EnemyTankAttackState : EnemyAttackState
         // Stores the weapon's forward before the pitched turn, for the reset after the burst.
         direction = _etwc.CurrentWeaponTransform().forward;
 
-        lookTween2 = _etwc.CurrentWeaponTransform()
+        verticalTween = _etwc.CurrentWeaponTransform()
                                     .DORotate(rotation.eulerAngles, weaponRotateSpeed[_etwc.CurrentWeaponIndex])
                                     .SetSpeedBased()
                                     .OnComplete(EndRotate)
-                                    .OnKill(() => { lookTween2 = null; });
-        lookTween2.timeScale = TimeManager.TimeScale;
+                                    .OnKill(() => { verticalTween = null; });
+        verticalTween.timeScale = TimeManager.TimeScale;
     }
 
 
