@@ -222,7 +222,7 @@ public class ActionManager : MonoBehaviour {
 		stamina = xDataPrefs.Get<int>("UserDocument", "Stamina", CurrentMaxStamina);
 
 		if (Stamina < CurrentMaxStamina) {
-			var ticks = xDataPrefs.Get<long>("UserDocument", "StaminaStartRecoveryTime", (long)0);
+			var ticks = xDataPrefs.Get<long>("UserDocument", "StaminaStartRecoveryTime", 0);
 			staminaStartingRecoveryTime = new System.DateTime(ticks);
 
 			WaitUntilNetworkTime();
@@ -329,7 +329,7 @@ public class ActionManager : MonoBehaviour {
 	{
 		get {
 			// For example, 60 s left gives 1 - 0.25 = 0.75.
-			return 1f - UnityEngine.Mathf.Clamp01(SecondsLeft / (float)STAMINE_RECOVERY_TIME_IN_SECONDS);
+			return 1f - UnityEngine.Mathf.Clamp01(SecondsLeft / STAMINE_RECOVERY_TIME_IN_SECONDS);
 		}
 	}
 

@@ -138,7 +138,7 @@ public class AllyModelState : AbstractModelState
             ui.FragmentsLbl.text = Ally.CurrentFragments + "/" + Ally.NextLevelFragments;
             // Float division, e.g. 3 of 10 fragments gives 0.3; the value can exceed 1 once enough
             // are collected.
-            ui.FragmentsProgress.value = (float)Ally.CurrentFragments / (float)Ally.NextLevelFragments;
+            ui.FragmentsProgress.value = (float)Ally.CurrentFragments / Ally.NextLevelFragments;
             var loc = ui.AdvancedBtnLbl.GetComponent<UILocalize>();
             // Toggling UILocalize reapplies the localized text, undoing an earlier "MAX" label.
             loc.enabled = false;

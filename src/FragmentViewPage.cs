@@ -62,7 +62,7 @@ public class FragmentViewPage : BaseViewPage {
 		CountLabel.text = "(" + itemModel.CurrentFragments + "/" + itemModel.NextLevelFragments + ")";
 		// A zero target would divide by zero, so the bar is shown full instead.
 		if (itemModel.NextLevelFragments > 0) {
-			FragmentsProgress.value = (float)itemModel.CurrentFragments / (float)itemModel.NextLevelFragments;	
+			FragmentsProgress.value = (float)itemModel.CurrentFragments / itemModel.NextLevelFragments;	
 		}else {
 			FragmentsProgress.value = 1;
 		}
