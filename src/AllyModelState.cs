@@ -49,7 +49,7 @@ public class AllyModelState : AbstractModelState
         {
             CurrentModel.SetParent(goModel.transform);
             // Fixed scale, offset and a 180° turn so the model faces the camera inside the UI.
-            CurrentModel.localScale = new Vector3(150, 150, 150); ;
+            CurrentModel.localScale = new Vector3(150, 150, 150);
 
             CurrentModel.localPosition = new Vector3(-200f, -250f, 0f);
 

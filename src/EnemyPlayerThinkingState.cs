@@ -23,7 +23,7 @@ public class EnemyPlayerThinkingState : SKState<AgentAI>
     {
         base.begin();
 
-        _endThinkTime = TimeManager.GameTime + 0.8f;;
+        _endThinkTime = TimeManager.GameTime + 0.8f;
     }
 
     protected bool AttackAgain
