@@ -374,8 +374,8 @@ public class ActionManager : MonoBehaviour {
 			System.DateTime epoch = new System.DateTime(1970,1,1,0,0,0);
 			epochTicks = epoch.Ticks;
 			long sinceEpochTicks = recoveryTicks-epochTicks;
-			// Seconds since the Unix epoch at 10,000,000 ticks per second, truncated to int.
-			general.apRecoverTimePoint =(int) (sinceEpochTicks/10000000);
+			// Seconds since the Unix epoch, truncated to int.
+			general.apRecoverTimePoint =(int) (sinceEpochTicks/System.TimeSpan.TicksPerSecond);
 			return general;
 		}
 		return null;
@@ -392,7 +392,7 @@ public class ActionManager : MonoBehaviour {
 			currentStamina = ServerData.generalInstance.actions;
 			if (currentStamina + recoveredStamina < CurrentMaxStamina){
 				// The reverse of the conversion in costAction.
-				long sinceEpochTicks =(long) ServerData.generalInstance.apRecoverTimePoint * 10000000;
+				long sinceEpochTicks = ServerData.generalInstance.apRecoverTimePoint * System.TimeSpan.TicksPerSecond;
 				long recoveryTicks;
 				System.DateTime epoch = new System.DateTime(1970,1,1,0,0,0);
 				recoveryTicks = sinceEpochTicks+epoch.Ticks;

@@ -36,9 +36,9 @@ public class CompoController : MonoBehaviour
 				}
 
 				// Compos whose name starts with FirstCompo or SecondCompo hide themselves entirely
-				// on tab 4 and reappear on any other tab.
+				// on the Item tab and reappear on any other tab.
 				if (name.StartsWith ("FirstCompo") || name.StartsWith ("SecondCompo")) {
-						if ((int)currentTabID == 4) {
+						if (currentTabID == (int)ItemTypes.Item) {
 								gameObject.SetActive (false);
 						} else {
 								gameObject.SetActive (true);
