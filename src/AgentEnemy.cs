@@ -244,8 +244,8 @@ public class AgentEnemy : AgentAI
     }
 
     /// <summary>
-    /// The camera's last look at this enemy, then the action. Cameras are not simulated here, so
-    /// the action runs at once.
+    /// The camera's last look at this enemy, then the action; the look takes no time, so the action
+    /// runs at once.
     /// </summary>
     public void FocusOn(Action onFocused)
     {

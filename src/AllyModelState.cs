@@ -391,7 +391,7 @@ public class AllyModelState : AbstractModelState
     }
 
     /// <summary>
-    /// Stored in xDataPrefs so it persists across sessions.
+    /// Stored in xDataPrefs so it is kept when the game closes.
     /// </summary>
     int lastEquipedIdx
     {
