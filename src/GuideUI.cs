@@ -339,7 +339,7 @@ public class GuideUI : MonoBehaviour
     /// </summary>
     private void DefaultGuide()
     {
-        GuideButton.gameObject.SetActive(false); ;
+        GuideButton.gameObject.SetActive(false);
         BG.SetActive(false);
         Tip.SetValue(null);
         _currentButton = null;

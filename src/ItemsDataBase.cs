@@ -51,7 +51,7 @@ public class ItemsDataBase : MonoBehaviour
 		List<GunModel> list = new List<GunModel>();
 		foreach (GunModel current in this.allItems[type])
 		{
-			if (current.Showcase || (current as GunModel).IsPurchased)
+			if (current.Showcase || current.IsPurchased)
 			{
 				list.Add(current);
 			}
@@ -671,8 +671,7 @@ public class ItemsDataBase : MonoBehaviour
 
 	public void Disequip(ItemTypes type)
 	{
-		ItemTypes itemTypes = type;
-		switch (itemTypes)
+		switch (type)
 		{
 		case ItemTypes.PrimaryWeapon:
 		case ItemTypes.SecondaryWeapon:
@@ -697,22 +696,20 @@ public class ItemsDataBase : MonoBehaviour
 	/// </summary>
 	public GunModel GetUnlockedGunOfPlayerLevel()
 	{
-		GunModel[] allGunsByType = this.GetAllGunsByType(ItemTypes.PrimaryWeapon);
-		GunModel[] array = allGunsByType;
-		for (int i = 0; i < array.Length; i++)
+		GunModel[] primaryGuns = this.GetAllGunsByType(ItemTypes.PrimaryWeapon);
+		for (int i = 0; i < primaryGuns.Length; i++)
 		{
-			GunModel gunModel = array[i];
-			if (gunModel.UnlockLevel == (long)((ulong)GameManager.PlayerLevel))
+			GunModel gunModel = primaryGuns[i];
+			if (gunModel.UnlockLevel == GameManager.PlayerLevel)
 			{
 				return gunModel;
 			}
 		}
-		GunModel[] allGunsByType2 = this.GetAllGunsByType(ItemTypes.SecondaryWeapon);
-		GunModel[] array2 = allGunsByType2;
-		for (int j = 0; j < array2.Length; j++)
+		GunModel[] secondaryGuns = this.GetAllGunsByType(ItemTypes.SecondaryWeapon);
+		for (int j = 0; j < secondaryGuns.Length; j++)
 		{
-			GunModel gunModel2 = array2[j];
-			if (gunModel2.UnlockLevel == (long)((ulong)GameManager.PlayerLevel))
+			GunModel gunModel2 = secondaryGuns[j];
+			if (gunModel2.UnlockLevel == GameManager.PlayerLevel)
 			{
 				return gunModel2;
 			}

@@ -68,7 +68,7 @@ public class ItemsSlider : MonoBehaviour
 	{
 		for (int i = start; i < end; ++i)
 		{
-			UISprite _sprite = (UISprite)UnityEngine.Object.Instantiate(bgSprite);
+			UISprite _sprite = UnityEngine.Object.Instantiate(bgSprite);
 			Transform _transform = _sprite.cachedTransform;
 			_transform.parent = cachedUIGridTransform;
 			_transform.localPosition = Vector3.zero;

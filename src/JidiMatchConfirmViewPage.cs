@@ -67,7 +67,7 @@ public class JidiMatchConfirmViewPage : BasePrimaryViewPage
             Debug.Log("get rank info error is :" + www.error);
         }
         else {
-            ResponseObj response = (ResponseObj)JsonMapper.ToObject<ResponseObj>(www.text);
+            ResponseObj response = JsonMapper.ToObject<ResponseObj>(www.text);
             if (response.status == 1)
             {
                 string content = response.content;

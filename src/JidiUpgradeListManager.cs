@@ -24,12 +24,10 @@ public class JidiUpgradeListManager : MonoBehaviour
     {
         System.Collections.Generic.List<GameDataEditor.GDEJidiLevelInfoData> dataList = ItemsDataBase.Instance.AllJidiLevelInfo;
 
-        GameDataEditor.GDEJidiLevelInfoData infoData = dataList.Find(data =>
+        return dataList.Find(data =>
         {
             return data.JidiId == mapId && data.JidiLevel == level;
         });
-
-        return infoData;
     }
 
     /// <summary>

@@ -129,11 +129,9 @@ public class JidiUpgradeViewPage : BasePrimaryViewPage
             UIManager.Instance.TranslatePage(this, UIManager.Instance.JidiViewPage);
         }
         else {
-            ResponseObj response = (ResponseObj)JsonMapper.ToObject<ResponseObj>(www.text);
+            ResponseObj response = JsonMapper.ToObject<ResponseObj>(www.text);
             if (response.status == 1)
             {
-                string content = response.content;
-                
                 // Only a purchased base becomes enabled locally; all others are switched off
                 // first, so at most one stays enabled.
                 if (CurrentJidiData.model.purchased)
@@ -162,7 +160,7 @@ public class JidiUpgradeViewPage : BasePrimaryViewPage
         }
         else
         {
-            ResponseObj response = (ResponseObj)JsonMapper.ToObject<ResponseObj>(www.text);
+            ResponseObj response = JsonMapper.ToObject<ResponseObj>(www.text);
             if (response.status == 1)
             {
                 string content = response.content;
@@ -179,7 +177,7 @@ public class JidiUpgradeViewPage : BasePrimaryViewPage
                 
                 // The response holds the updated account totals; they replace the global copy
                 // before the game manager resets.
-                AccountGeneral general = (AccountGeneral)JsonMapper.ToObject<AccountGeneral>(content);
+                AccountGeneral general = JsonMapper.ToObject<AccountGeneral>(content);
                 ServerData.generalInstance = general;
                 GameManager.resetGameManager();
             }else

@@ -260,7 +260,7 @@ public class JidiWaveManager : MonoBehaviour
         int HP = CaculateGunProperties.CaculateArmorHp(item.allyHPLevel, (int)ally.Setting.HP, ally.Setting.Upgrade.HP, ItemTypes.Ally, item.soulLevel);
         // Percent bonus. HP 1000 with _addHpPer 20 gives 1000 * 1.2 = 1200. Dividing by 100f keeps
         // the fraction that integer division would drop.
-        aiStat.HP = (float)HP * (1 + _addHpPer / 100f);
+        aiStat.HP = HP * (1 + _addHpPer / 100f);
         aiStat.WeaponID = ally.Setting.WeaponID;
         aiStat.AttackCounts = ally.Setting.AttackCounts.ToString();
         aiStat.AttackAgainChance = 0.2f;
@@ -276,8 +276,7 @@ public class JidiWaveManager : MonoBehaviour
 
         EnemyComponet enemyComponet = enemy.GetComponent<EnemyComponet>();
 
-        string[] pointArr = points;
-        enemyComponet.AttackPoints = pointArr;
+        enemyComponet.AttackPoints = points;
         enemyComponet.AISetting = aiStat;
 
         EnemyAllyWeaponController weaponController = enemy.GetComponent<EnemyAllyWeaponController>();
@@ -318,7 +317,7 @@ public class JidiWaveManager : MonoBehaviour
 
         // Element 0 of points is the spawn point name, so the spawn position and rotation both
         // come from it.
-        GameObject pointOfControl = LevelManager.Instance.GetEnemyControlPoint(pointArr[0]);
+        GameObject pointOfControl = LevelManager.Instance.GetEnemyControlPoint(points[0]);
         enemy.position = pointOfControl.transform.position;
         enemy.rotation = pointOfControl.transform.rotation;
 
@@ -343,7 +342,7 @@ public class JidiWaveManager : MonoBehaviour
         int HP = CaculateGunProperties.CaculateArmorHp(armorEquip.playerHPLevel, armorData.PlayerHP, armorData.PlayerHPGrowth, ItemTypes.Armor, armorEquip.soulLevel);
         // Body HP scales with playerHPLevel and gets the HP bonus. MaxArmor below scales with
         // armorHPLevel and gets no bonus.
-        aiSetting.HP = ((float)HP) * (1 + _addHpPer / 100f);
+        aiSetting.HP = HP * (1 + _addHpPer / 100f);
 
         GameObject pointOfControl = LevelManager.Instance.GetEnemyControlPoint(points[0]);
         Transform enemy = PoolManager.Pools["POOL_WILL_DESTROY"].Spawn(armorData.Setting.PrefabName + "_pvp");

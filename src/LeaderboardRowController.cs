@@ -14,7 +14,7 @@ public class LeaderboardRowController : MonoBehaviour{
 	/// <summary>
 	/// Converts 0 to 255 channel values into Unity's 0 to 1 range.
 	/// </summary>
-	private float coefficient = 1.0f / (float)255;
+	private float coefficient = 1.0f / 255;
 	private PVPRank rankInfo;
 
 
