@@ -255,19 +255,19 @@ public class GameResultController : MonoBehaviour {
         
         // The next chapter and the elite series are only looked for after the last normal (Type 0)
         // level of a chapter.
-        if(nextLevelData == null && GameManager.CurrentPlayingLevel.Type == 0)
+        if(nextLevelData == null && GameManager.CurrentPlayingLevel.Type == GDEMapLevelData.TYPE_NORMAL)
         {
             keys.ForEach(key =>
             {
                 GDEMapLevelData data;
                 GDEDataManager.DataDictionary.TryGetCustom(key, out data);
 
-                if (data.Chapter == GameManager.CurrentPlayingLevel.Chapter + 1 && data.Number == 1 && data.Type == 0)
+                if (data.Chapter == GameManager.CurrentPlayingLevel.Chapter + 1 && data.Number == 1 && data.Type == GDEMapLevelData.TYPE_NORMAL)
                 {
                     nextChapterData = data;
                 }
 
-                if(data.Chapter == GameManager.CurrentPlayingLevel.Chapter && data.Number == 1 && data.Type == 1)
+                if(data.Chapter == GameManager.CurrentPlayingLevel.Chapter && data.Number == 1 && data.Type == GDEMapLevelData.TYPE_ELITE)
                 {
                     eliteLevelData = data;
                 }
@@ -277,7 +277,7 @@ public class GameResultController : MonoBehaviour {
         if(nextLevelData != null && nextLevelData.Locked)
         {
             nextLevelData.Locked = false;
-            if (nextLevelData.Type == 0)
+            if (nextLevelData.Type == GDEMapLevelData.TYPE_NORMAL)
             {
                 MissionController.Instance.Collect(MissionController.MissionGroup.Main, MissionController.MissionName.UnlockLevel, 1, "" + nextLevelData.Chapter + "-" + nextLevelData.Number);
             }
@@ -289,7 +289,7 @@ public class GameResultController : MonoBehaviour {
             {
                 nextChapterData.Locked = false;
 
-                if(nextChapterData.Type == 0)
+                if(nextChapterData.Type == GDEMapLevelData.TYPE_NORMAL)
                 {
                     MissionController.Instance.Collect(MissionController.MissionGroup.Main, MissionController.MissionName.UnlockLevel, 1, "" + nextChapterData.Chapter + "-" + nextChapterData.Number);
                 }

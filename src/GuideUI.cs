@@ -197,7 +197,7 @@ public class GuideUI : MonoBehaviour
         {
             GDEMapLevelData data;
             GDEDataManager.DataDictionary.TryGetCustom(key, out data);
-            if (data.Type == 0 && data.Chapter == 1 && data.Stars > 0 && data.Number == level)
+            if (data.Type == GDEMapLevelData.TYPE_NORMAL && data.Chapter == 1 && data.Stars > 0 && data.Number == level)
             {
                 completed = true;
                 // This return only leaves the lambda. ForEach still visits every key, which does

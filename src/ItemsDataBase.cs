@@ -399,7 +399,7 @@ public class ItemsDataBase : MonoBehaviour
 		if (ServerData.equipmentInstance != null) {
 			int itemsCount = ServerData.equipmentInstance.Count;
 			for (int i = 0; i < itemsCount; i++) {
-				if(ServerData.equipmentInstance[i].itemType == 4){
+				if(ServerData.equipmentInstance[i].itemType == (int)ItemTypes.Item){
 					List<EquipmentItem> items = ServerData.equipmentInstance[i].items;
 					EquipmentItem item = null;
 					int eitemsCount = items.Count;
