@@ -64,13 +64,13 @@ public class ItemsDataBase : MonoBehaviour
 	/// </summary>
 	public GunModel[] GetAllGunsByType(ItemTypes gunType)
 	{
-		GunModel[] array = null;
-		BaseItemModel[] array2;
-		if (this.allItems.TryGetValue(gunType, out array2))
+		GunModel[] guns = null;
+		BaseItemModel[] cached;
+		if (this.allItems.TryGetValue(gunType, out cached))
 		{
 			// The cached array was stored as a GunModel[], so this cast gets the original array
 			// back, not a copy.
-			array = (array2 as GunModel[]);
+			guns = (cached as GunModel[]);
 		}
 		else
 		{
@@ -82,29 +82,29 @@ public class ItemsDataBase : MonoBehaviour
 			List<GunModel> list = new List<GunModel>();
 			foreach (KeyValuePair<string, object> current in dict)
 			{
-				WeaponSetting w = new WeaponSetting();
-				w.LoadFromDict(current.Key, current.Value as Dictionary<string, object>);
+				WeaponSetting setting = new WeaponSetting();
+				setting.LoadFromDict(current.Key, current.Value as Dictionary<string, object>);
 				// The Weapon schema mixes primary and secondary guns, so only entries whose Type
 				// matches are kept.
-				if (w.Type == (int)gunType)
+				if (setting.Type == (int)gunType)
 				{
-					list.Add((GunModel)w);
+					list.Add((GunModel)setting);
 				}
 			}
-			array = list.ToArray();
-			for (int i = 0; i < array.Length; i++)
+			guns = list.ToArray();
+			for (int i = 0; i < guns.Length; i++)
 			{
 				// Type must be set before Init, because the equipped slot below is indexed by it.
-				array[i].Type = gunType;
-				array[i].Init();
-				if (array[i].IsEquiped)
+				guns[i].Type = gunType;
+				guns[i].Init();
+				if (guns[i].IsEquiped)
 				{
-					this.equipedGuns[(int)gunType] = array[i];
+					this.equipedGuns[(int)gunType] = guns[i];
 				}
 			}
-			this.allItems.Add(gunType, array);
+			this.allItems.Add(gunType, guns);
 		}
-		return array;
+		return guns;
 	}
 	
 	/// <summary>
@@ -725,8 +725,8 @@ public class ItemsDataBase : MonoBehaviour
 		List<GunModel> list = new List<GunModel>();
 		for (int i = 0; i < 2; i++)
 		{
-			GunModel[] array = Array.FindAll<GunModel>(this.GetAllGunsByType((ItemTypes)i), (GunModel model) => model.SaleAble && !model.IsPurchased);
-			list.AddRange(array);
+			GunModel[] guns = Array.FindAll<GunModel>(this.GetAllGunsByType((ItemTypes)i), (GunModel model) => model.SaleAble && !model.IsPurchased);
+			list.AddRange(guns);
 		}
 		return list;
 	}
@@ -737,11 +737,11 @@ public class ItemsDataBase : MonoBehaviour
 	/// </summary>
 	public ArmorModel[] GetAllArmors()
 	{
-		ArmorModel[] array = null;
-		BaseItemModel[] array2;
-		if (this.allItems.TryGetValue(ItemTypes.Armor, out array2))
+		ArmorModel[] armors = null;
+		BaseItemModel[] cached;
+		if (this.allItems.TryGetValue(ItemTypes.Armor, out cached))
 		{
-			array = (array2 as ArmorModel[]);
+			armors = (cached as ArmorModel[]);
 		}
 		else
 		{
@@ -753,22 +753,22 @@ public class ItemsDataBase : MonoBehaviour
 			List<ArmorModel> list = new List<ArmorModel>();
 			foreach (KeyValuePair<string, object> current in dict)
 			{
-				ArmorSetting a = new ArmorSetting();
-				a.LoadFromDict(current.Key, current.Value as Dictionary<string, object>);
-				list.Add((ArmorModel)a);
+				ArmorSetting setting = new ArmorSetting();
+				setting.LoadFromDict(current.Key, current.Value as Dictionary<string, object>);
+				list.Add((ArmorModel)setting);
 			}
-			array = list.ToArray();
-			for (int i = 0; i < array.Length; i++)
+			armors = list.ToArray();
+			for (int i = 0; i < armors.Length; i++)
 			{
-				array[i].Init();
-				if (array[i].IsEquiped)
+				armors[i].Init();
+				if (armors[i].IsEquiped)
 				{
-					this.equipedArmor = array[i];
+					this.equipedArmor = armors[i];
 				}
 			}
-			this.allItems.Add(ItemTypes.Armor, array);
+			this.allItems.Add(ItemTypes.Armor, armors);
 		}
-		return array;
+		return armors;
 	}
 	public ArmorModel GetEquipedArmor()
 	{
@@ -804,50 +804,50 @@ public class ItemsDataBase : MonoBehaviour
 	/// </summary>
 	public AllyModel[] GetAllAllies()
 	{
-		AllySetting[] array = null;
-		AllyModel[] huan = null;
-		BaseItemModel[] array2;
-		if (this.allItems.TryGetValue(ItemTypes.Ally, out array2))
+		AllySetting[] settings = null;
+		AllyModel[] allies = null;
+		BaseItemModel[] cached;
+		if (this.allItems.TryGetValue(ItemTypes.Ally, out cached))
 		{
-			huan = (array2 as AllyModel[]);
+			allies = (cached as AllyModel[]);
 		}
 		else
 		{
-			array = this.GetAllAllyData();
-			Array.Sort<AllySetting>(array, (AllySetting t1, AllySetting t2) => t1.Key.CompareTo(t2.Key));
-			huan = this.ConvertToAllyModel(array);
-			for (int i = 0; i < huan.Length; i++ )
+			settings = this.GetAllAllyData();
+			Array.Sort<AllySetting>(settings, (AllySetting t1, AllySetting t2) => t1.Key.CompareTo(t2.Key));
+			allies = this.ConvertToAllyModel(settings);
+			for (int i = 0; i < allies.Length; i++ )
 			{
-				huan[i].Init();
-				huan[i].sortIndex = i;
+				allies[i].Init();
+				allies[i].sortIndex = i;
 			}
-			this.allItems.Add(ItemTypes.Ally, huan);
+			this.allItems.Add(ItemTypes.Ally, allies);
 		}
 		bool isFirst = true;
-		for (int i = 0; i < huan.Length; i++)
+		for (int i = 0; i < allies.Length; i++)
 		{
-			if(huan[i].IsPurchased){
+			if(allies[i].IsPurchased){
 				isFirst = false;
 			}
 		}
-		huan = this.CustomSortAllies<AllyModel>(huan);
+		allies = this.CustomSortAllies<AllyModel>(allies);
 		// When no ally is owned yet and there are more than two, the second ally after sorting is
 		// granted and put in slot 1. This change is made in memory only and is not sent to the
 		// server.
-		if(isFirst && huan.Length > 2){
+		if(isFirst && allies.Length > 2){
 			//新手引导用
-			huan[1].IsPurchased = true;
-			huan[1].IdxEquiped = 1;
+			allies[1].IsPurchased = true;
+			allies[1].IdxEquiped = 1;
 		}
-		for (int i = 0; i < huan.Length; i++)
+		for (int i = 0; i < allies.Length; i++)
 		{
 			// Only the first ally found for each slot is kept. A slot that is already filled is
 			// never overwritten here.
-			if(huan[i].IdxEquiped != 0 && this.equipedAllies[huan[i].IdxEquiped - 1] == null){
-				this.equipedAllies[huan[i].IdxEquiped - 1] = huan[i];
+			if(allies[i].IdxEquiped != 0 && this.equipedAllies[allies[i].IdxEquiped - 1] == null){
+				this.equipedAllies[allies[i].IdxEquiped - 1] = allies[i];
 			}
 		}
-		return huan;
+		return allies;
 	}
 	/// <summary>
 	/// Called for its side effect of loading allies, which fills equipedAllies.
@@ -915,10 +915,9 @@ public class ItemsDataBase : MonoBehaviour
 	}
 	public bool HasEquipedAlly()
 	{
-		AllyModel[] array = this.equipedAllies;
-		for (int i = 0; i < array.Length; i++)
+		for (int i = 0; i < this.equipedAllies.Length; i++)
 		{
-			if (array[i] != null)
+			if (this.equipedAllies[i] != null)
 			{
 				return true;
 			}
@@ -931,10 +930,10 @@ public class ItemsDataBase : MonoBehaviour
 	/// </summary>
 	public ItemModel[] GetAllItems()
 	{
-		ItemModel[] array;
+		ItemModel[] items;
 		if (this.allItems.ContainsKey(ItemTypes.Item))
 		{
-			array = (this.allItems[ItemTypes.Item] as ItemModel[]);
+			items = (this.allItems[ItemTypes.Item] as ItemModel[]);
 		}
 		else
 		{
@@ -946,20 +945,20 @@ public class ItemsDataBase : MonoBehaviour
 			List<ItemModel> list = new List<ItemModel>();
 			foreach (KeyValuePair<string, object> current in dict)
 			{
-				ItemSetting s = new ItemSetting();
-				s.LoadFromDict(current.Key, current.Value as Dictionary<string, object>);
-				if(!s.Key.Equals("Item_03"))
-					list.Add((ItemModel)s);
+				ItemSetting setting = new ItemSetting();
+				setting.LoadFromDict(current.Key, current.Value as Dictionary<string, object>);
+				if(!setting.Key.Equals("Item_03"))
+					list.Add((ItemModel)setting);
 			}
-			array = list.ToArray();
-			for (int i = 0; i < array.Length; i++)
+			items = list.ToArray();
+			for (int i = 0; i < items.Length; i++)
 			{
-				array[i].Init();
-				this._itemDict.Add(array[i].EName, array[i]);
+				items[i].Init();
+				this._itemDict.Add(items[i].EName, items[i]);
 			}
-			this.allItems.Add(ItemTypes.Item, array);
+			this.allItems.Add(ItemTypes.Item, items);
 		}
-		return array;
+		return items;
 	}
 	public ItemModel GetItem(string eName)
 	{
