@@ -114,10 +114,10 @@ public class JidiUpgradeListManager : MonoBehaviour
             return;
         }
         
-        ResponseObj ro = JsonMapper.ToObject<ResponseObj> (www.text);
-        if (ro.status == 1)
+        ResponseObj response = JsonMapper.ToObject<ResponseObj> (www.text);
+        if (response.status == 1)
         {
-            string content = ro.content;
+            string content = response.content;
             JidiServerData updatedJidiServerData = JsonMapper.ToObject<JidiServerData>(content);
             // Only the four level ids are copied into the shared data object. The purchased and
             // enabled flags keep their values.
@@ -133,7 +133,7 @@ public class JidiUpgradeListManager : MonoBehaviour
             UIManager.Instance.JidiUpgradeViewPage.RefreshData();
         }else
         {
-            string errorMsg = ro.errorMessage;
+            string errorMsg = response.errorMessage;
             // Only this message is shown to the player. Other server errors end here with no
             // message.
             if(errorMsg.Equals("Not enough crystal"))

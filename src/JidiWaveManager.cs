@@ -70,12 +70,12 @@ public class JidiWaveManager : MonoBehaviour
 
         // The HP bonus comes from the row for hpLevelId and the attack bonus from the row for
         // attackLevelId, both in percent. Both rows must exist for this map.
-        GameDataEditor.GDEJidiLevelInfoData attackBounds = ItemsDataBase.Instance.AllJidiLevelInfo.Find(data =>
+        GameDataEditor.GDEJidiLevelInfoData hpBounds = ItemsDataBase.Instance.AllJidiLevelInfo.Find(data =>
         {
             return data.JidiId == this.JidiServerData.model.jidiTempId && data.JidiLevel == this.JidiServerData.model.hpLevelId;
         });
 
-        _addHpPer = attackBounds.HPAdd;
+        _addHpPer = hpBounds.HPAdd;
 
         GameDataEditor.GDEJidiLevelInfoData attackRatioBounds = ItemsDataBase.Instance.AllJidiLevelInfo.Find(data =>
         {
@@ -119,8 +119,8 @@ public class JidiWaveManager : MonoBehaviour
                     }
                     break;
                 case ItemTypes.Gadget: //rpg
-                    EquipmentItem item1 = equipments[i].items[0];
-                    rpgNumber = item1.itemsStock;
+                    EquipmentItem gadget = equipments[i].items[0];
+                    rpgNumber = gadget.itemsStock;
                     break;
                 default:
                     break;
@@ -281,12 +281,12 @@ public class JidiWaveManager : MonoBehaviour
 
         EnemyAllyWeaponController weaponController = enemy.GetComponent<EnemyAllyWeaponController>();
 
-        Dictionary<string, float> dic = new Dictionary<string, float>();
+        Dictionary<string, float> damages = new Dictionary<string, float>();
         // WeaponID is a comma list. The first id is the normal weapon, scaled by allyDamageLevel.
         // A second id, if present, is the skill weapon, scaled by allySkillLevel.
-        string[] strs = aiStat.WeaponID.Split(',');
+        string[] weaponIds = aiStat.WeaponID.Split(',');
         string[] levelStrs = ally.Setting.WeaponLevel.Split(',');
-        GunModel model = ItemsDataBase.Instance.GetGunByID(strs[0]);
+        GunModel model = ItemsDataBase.Instance.GetGunByID(weaponIds[0]);
         /* first weapon */
         float normalDamage = ally.Setting.CurrentWeaponDamage(0);
         //计算gun prop
@@ -296,12 +296,12 @@ public class JidiWaveManager : MonoBehaviour
         // Damage 50 with _addAttackPer 10 gives 50 * 1.1 = 55.
         caculateDamage *= (1 + _addAttackPer / 100f);
 
-        dic.Add(strs[0], caculateDamage);
+        damages.Add(weaponIds[0], caculateDamage);
 
         /* second weapon */
-        if (strs.Length > 1)
+        if (weaponIds.Length > 1)
         {
-            GunModel model2 = ItemsDataBase.Instance.GetGunByID(strs[1]);
+            GunModel model2 = ItemsDataBase.Instance.GetGunByID(weaponIds[1]);
             float specialDamage = ally.Setting.CurrentWeaponDamage(1);
 
             float caculateSkillDamage = CaculateGunProperties.CaculateDamage(item.allySkillLevel, specialDamage, ally.Setting.Upgrade.Damage, ItemTypes.Ally, item.soulLevel);
@@ -309,10 +309,10 @@ public class JidiWaveManager : MonoBehaviour
             caculateSkillDamage *= (1 + _addAttackPer / 100f);
 
             // Add throws if both weapon ids are the same.
-            dic.Add(strs[1], caculateSkillDamage);
+            damages.Add(weaponIds[1], caculateSkillDamage);
         }
 
-        weaponController.AllyDamage = dic;
+        weaponController.AllyDamage = damages;
 
 
         // Element 0 of points is the spawn point name, so the spawn position and rotation both
@@ -351,15 +351,15 @@ public class JidiWaveManager : MonoBehaviour
         EnemyPlayerWeaponController weaponController = enemy.GetComponent<EnemyPlayerWeaponController>();
         // Stays 0 when the rival has no gadget entry.
         weaponController.RPGNumber = rpgNumber;
-        Dictionary<string, float> dic = new Dictionary<string, float>();
-        dic.Add(weaponEquip1.key, CaculateGunProperties.CaculateDamage(weaponEquip1.gunDamageLevel,weapon0.Setting.Damage,weapon0.Setting.DamageGrowth,ItemTypes.PrimaryWeapon,weaponEquip1.soulLevel));
+        Dictionary<string, float> damages = new Dictionary<string, float>();
+        damages.Add(weaponEquip1.key, CaculateGunProperties.CaculateDamage(weaponEquip1.gunDamageLevel,weapon0.Setting.Damage,weapon0.Setting.DamageGrowth,ItemTypes.PrimaryWeapon,weaponEquip1.soulLevel));
         // Add throws if the primary and secondary share a key.
-        dic.Add(weaponEquip2.key, CaculateGunProperties.CaculateDamage(weaponEquip2.gunDamageLevel,weapon1.Setting.Damage,weapon1.Setting.DamageGrowth,ItemTypes.PrimaryWeapon,weaponEquip2.soulLevel));
+        damages.Add(weaponEquip2.key, CaculateGunProperties.CaculateDamage(weaponEquip2.gunDamageLevel,weapon1.Setting.Damage,weapon1.Setting.DamageGrowth,ItemTypes.PrimaryWeapon,weaponEquip2.soulLevel));
 
         // The same percent attack bonus as allies, applied after base damage.
-        dic[weaponEquip1.key] = dic[weaponEquip1.key] * (1 + _addAttackPer / 100f);
-        dic[weaponEquip2.key] = dic[weaponEquip2.key] * (1 + _addAttackPer / 100f); 
-        weaponController.weaponDamages = dic;
+        damages[weaponEquip1.key] = damages[weaponEquip1.key] * (1 + _addAttackPer / 100f);
+        damages[weaponEquip2.key] = damages[weaponEquip2.key] * (1 + _addAttackPer / 100f); 
+        weaponController.weaponDamages = damages;
 
         EnemyPlayerComponet enemyComponet = enemy.GetComponent<EnemyPlayerComponet>();
 
