@@ -338,17 +338,17 @@ public static class GameManager
     /// <summary>
     /// The highest (first two) and lowest (last two) current damage and HP of the allies.
     /// </summary>
-    public static void MaxMinValueOfAlly(ref float rocketMedicAdd, ref float rifleAdd, ref float assaultAdd, ref float rocketMedic)
+    public static void MaxMinValueOfAlly(ref float maxDamage, ref float maxHP, ref float minDamage, ref float minHP)
     {
         AllyModel[] allies = ItemsDataBase.Instance.GetAllAllies();
         if (allies.Length == 0)
         {
             return;
         }
-        rocketMedicAdd = allies.Max(a => a.CurrentParam(AllyModel.Attributes.Damage));
-        rifleAdd = allies.Max(a => a.CurrentParam(AllyModel.Attributes.HP));
-        assaultAdd = allies.Min(a => a.CurrentParam(AllyModel.Attributes.Damage));
-        rocketMedic = allies.Min(a => a.CurrentParam(AllyModel.Attributes.HP));
+        maxDamage = allies.Max(a => a.CurrentParam(AllyModel.Attributes.Damage));
+        maxHP = allies.Max(a => a.CurrentParam(AllyModel.Attributes.HP));
+        minDamage = allies.Min(a => a.CurrentParam(AllyModel.Attributes.Damage));
+        minHP = allies.Min(a => a.CurrentParam(AllyModel.Attributes.HP));
     }
 
     /// <summary>

@@ -387,8 +387,8 @@ public class GuideGaming : MonoBehaviour
         if (button != null)
         {
             button.gameObject.SetActive(true);
-            WeaponButtonItem srfab = button.GetComponent<WeaponButtonItem>();
-            SetGuideButton(srfab.gameObject, srfab.OnItemClick, Localization.Get("guide-tips-use-rpg"));
+            WeaponButtonItem rpgButton = button.GetComponent<WeaponButtonItem>();
+            SetGuideButton(rpgButton.gameObject, rpgButton.OnItemClick, Localization.Get("guide-tips-use-rpg"));
         }
         else
         {

@@ -167,8 +167,8 @@ public class IAPViewPage : BasePrimaryViewPage
             UIPopup.StopActivityIndicator();
             // Error detail type takes priority over the general fail reason; either one is used as
             // a localization key.
-            string str = (infos != null) ? infos.Type.ToString() : reason.ToString();
-            UIPopup.ShowMessage( Localization.Get(str) );
+            string key = (infos != null) ? infos.Type.ToString() : reason.ToString();
+            UIPopup.ShowMessage( Localization.Get(key) );
 		});
     }
 

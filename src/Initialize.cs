@@ -55,24 +55,24 @@ public class Initialize : MonoBehaviour
         var startupDate = xDataPrefs.Get<DateTime>("AnalyticsData", "StartupDate", DateTime.UtcNow);
         if ((DateTime.UtcNow - startupDate).Days > 0)
         {
-            var tPIP = xDataPrefs.Get<int>("AnalyticsData", "TotalPayRangeIndexPrevious", -1);
-            var tPI = xDataPrefs.Get<int>("AnalyticsData", "TotalPayRangeIndex", -1);
-            var cLS = xDataPrefs.Get<string>("AnalyticsData", "ChapterLevel", string.Empty);
+            var previousPayRangeIndex = xDataPrefs.Get<int>("AnalyticsData", "TotalPayRangeIndexPrevious", -1);
+            var payRangeIndex = xDataPrefs.Get<int>("AnalyticsData", "TotalPayRangeIndex", -1);
+            var chapterLevel = xDataPrefs.Get<string>("AnalyticsData", "ChapterLevel", string.Empty);
 
             // A negative previous index means no payment range has been logged yet. Logging also
             // needs a recorded chapter level.
-            if (tPIP < 0)
+            if (previousPayRangeIndex < 0)
             {
-                if (tPI >= 0 && !string.IsNullOrEmpty(cLS))
+                if (payRangeIndex >= 0 && !string.IsNullOrEmpty(chapterLevel))
                 {
-                    PluginController.Instance.logEventWithSingleParam("Payment", string.Empty, PluginController.PaymentRange[tPI], cLS);
-                    xDataPrefs.Set("AnalyticsData", "TotalPayRangeIndexPrevious", tPI);
+                    PluginController.Instance.logEventWithSingleParam("Payment", string.Empty, PluginController.PaymentRange[payRangeIndex], chapterLevel);
+                    xDataPrefs.Set("AnalyticsData", "TotalPayRangeIndexPrevious", payRangeIndex);
                 }
             }
-            else if (tPIP < tPI && !string.IsNullOrEmpty(cLS))
+            else if (previousPayRangeIndex < payRangeIndex && !string.IsNullOrEmpty(chapterLevel))
             {
-                PluginController.Instance.logEventWithSingleParam("Payment", string.Empty, PluginController.PaymentRange[tPI], cLS);
-                xDataPrefs.Set("AnalyticsData", "TotalPayRangeIndexPrevious", tPI);
+                PluginController.Instance.logEventWithSingleParam("Payment", string.Empty, PluginController.PaymentRange[payRangeIndex], chapterLevel);
+                xDataPrefs.Set("AnalyticsData", "TotalPayRangeIndexPrevious", payRangeIndex);
             }
         }
 

@@ -77,24 +77,24 @@ namespace Lottery
 
                 // The upper bound is exclusive for ints, so max + 1 lets max be drawn; min 2, max
                 // 4 yields 2 to 4.
-                var num = UnityEngine.Random.Range(min, max + 1);
-                var reward = new RewardInfo { rewardType = Type, value = num };
+                var amount = UnityEngine.Random.Range(min, max + 1);
+                var reward = new RewardInfo { rewardType = Type, value = amount };
                 switch (type)
                 {
                     case LotteryType.Coin:
-                        GameManager.PlusOrMinusPlayerCash(num);
+                        GameManager.PlusOrMinusPlayerCash(amount);
                         reward.sprite = "Coins";
                         break;
                     case LotteryType.Diamond:
-                        GameManager.PlusOrMinusPlayerDiamond(num);
+                        GameManager.PlusOrMinusPlayerDiamond(amount);
                         reward.sprite = "Diamonds";
                         break;
                     case LotteryType.Power:
-                        ActionManager.Instance.Add(num);
+                        ActionManager.Instance.Add(amount);
                         reward.sprite = "Power";
                         break;
                     case LotteryType.Sweep:
-                        GameManager.PlusOrMinusPlayerSwapcard(num);
+                        GameManager.PlusOrMinusPlayerSwapcard(amount);
                         reward.sprite = "Sweep";
                         break;
                     case LotteryType.Decelerate:
@@ -103,7 +103,7 @@ namespace Lottery
                     case LotteryType.Tracking:
                     case LotteryType.Health:
                         var item = ItemsDataBase.Instance.GetItem(type.ToString());
-                        item.ItemsStock += num;
+                        item.ItemsStock += amount;
                         reward.sprite = item.PName;
                         break;
                     case LotteryType.Weapon:
@@ -122,13 +122,13 @@ namespace Lottery
                             var random = ContainersUtils.GetRandomItem<BaseItemModel>(models);
                             if (fragment)
                             {
-                                random.CurrentFragments += num;
+                                random.CurrentFragments += amount;
                             }
                             else if (random.IsPurchased)
                             {
-                                // Already owned: e.g. num 2 gives 10 fragments, recorded in
+                                // Already owned: e.g. amount 2 gives 10 fragments, recorded in
                                 // disintegrate for display.
-                                reward.disintegrate = num * RatioOfEntiretyToFragment;
+                                reward.disintegrate = amount * RatioOfEntiretyToFragment;
                                 random.CurrentFragments += reward.disintegrate;
                             }
                             else

@@ -343,13 +343,13 @@ namespace Lottery
 
         void Refresh()
         {
-            var free1 = silver.IsFree(lbSilver, anchorSilver);
-            var free2 = gold.IsFree(lbGold, anchorGold);
+            var silverFree = silver.IsFree(lbSilver, anchorSilver);
+            var goldFree = gold.IsFree(lbGold, anchorGold);
 
-            LabelBuyOneSilver(free1);
-            SilverButtonReddot.SetActive(free1);
-            LabelBuyOneGold(free2);
-            GoldButtonReddot.SetActive(free2);
+            LabelBuyOneSilver(silverFree);
+            SilverButtonReddot.SetActive(silverFree);
+            LabelBuyOneGold(goldFree);
+            GoldButtonReddot.SetActive(goldFree);
         }
 
         void OnApplicationPause(bool pause)
