@@ -33,8 +33,6 @@ public class JidiUpgradeViewPage : BasePrimaryViewPage
         JidiList = jidiList;
         CurrentJidiData = currentJidiData;
         
-        ItemsDataBase database = ItemsDataBase.Instance;
-        
         RefreshData();
     }
 
