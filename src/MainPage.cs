@@ -97,14 +97,14 @@ public class MainPage : BasePrimaryViewPage
     public void RefreshDot()
     {
 		// check mission
-        int num = ReddotManager.Instance.CheckMissionReddot(0);
-        MissionReddot.SetActive( num != 0);
-        MissionReddotLabel.text = num.ToString();
+        int missionDots = ReddotManager.Instance.CheckMissionReddot(0);
+        MissionReddot.SetActive( missionDots != 0);
+        MissionReddotLabel.text = missionDots.ToString();
 
         // check warehouse
-        int num3 = ReddotManager.Instance.CheckWarehouseReddot(ItemTypes.Undefine);
-        WarehouseReddot.SetActive(num3 != 0);
-        WarehouseReddotLabel.text = num3.ToString();
+        int warehouseDots = ReddotManager.Instance.CheckWarehouseReddot(ItemTypes.Undefine);
+        WarehouseReddot.SetActive(warehouseDots != 0);
+        WarehouseReddotLabel.text = warehouseDots.ToString();
     }
 
     private static bool HasShowLauchAd;

@@ -87,9 +87,9 @@ public class MapLevelItem : MonoBehaviour
         CenterOn.Execute();
     }
 
-    public void SetSelected(bool flag)
+    public void SetSelected(bool selected)
     {
-        Selected.SetActive(flag);
+        Selected.SetActive(selected);
     }
 
     /// <summary>

@@ -302,12 +302,12 @@ public class MapViewPage : BasePrimaryViewPage
         _mapLevelInfos.Clear();
         InitMapLevels();
         InitMapInfo();
-        var t = _mapLevelInfos.GroupBy(levelInfo => levelInfo.Chapter, levelInfo => levelInfo)
+        var chapterSizes = _mapLevelInfos.GroupBy(levelInfo => levelInfo.Chapter, levelInfo => levelInfo)
             .OrderBy(chapters => chapters.Key)
             .Select(chapters => chapters.Count());
         // Normal and elite modes have one chapter per distinct Chapter value. Dungeon and endless
         // modes are fixed to a single chapter.
-        _maxChapterIndex = (GameManager.LevelMode & ( GameManager.GameMode.Dungeon | GameManager.GameMode.Endless )) == 0 ? t.Count() : 1;
+        _maxChapterIndex = (GameManager.LevelMode & ( GameManager.GameMode.Dungeon | GameManager.GameMode.Endless )) == 0 ? chapterSizes.Count() : 1;
         // The locally computed key is stored here so that MapListCallback can tell whether the
         // server reply unlocked anything new.
         GameManager.LastMapLevel = _lastLevelKey;

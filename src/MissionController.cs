@@ -167,9 +167,9 @@ public class MissionController : MonoBehaviour
         if (dateTimeNow != null)
             MissionDateTime = NetworkTime.UtcNow.Value;
 
-        var temp = xDataPrefs.ListOut(DailyMissionTag);
+        var savedDaily = xDataPrefs.ListOut(DailyMissionTag);
 
-        foreach(var row in temp)
+        foreach(var row in savedDaily)
         {
             xDataPrefs.Set(DailyMissionTag, row.Key, 0);
         }

@@ -65,19 +65,19 @@ public class ModelsSlider : MonoBehaviour
     {
         for (int i = start; i < models.Length; i++)
         {
-            var obj = Instantiate(Sprite);
-            var trans = obj.cachedTransform;
+            var clone = Instantiate(Sprite);
+            var trans = clone.cachedTransform;
             trans.SetParent(CachedUiGridTransform);
             trans.localPosition = Vector3.zero;
             trans.localScale = Vector3.one;
             trans.gameObject.SetActive(true);
-            _cachedBguiSprites.Add(i, obj);
+            _cachedBguiSprites.Add(i, clone);
         }
 
         for (int i = 0; i < start; i++)
             _cachedBguiSprites[i].cachedGameObject.SetActive(i < models.Length);
 
-        var temp = ReddotManager.Instance.CheckWarehouseDotByType(this._itemType);
+        var dots = ReddotManager.Instance.CheckWarehouseDotByType(this._itemType);
         for (int i = 0; i < models.Length; i++)
         {
             var item = _cachedBguiSprites[i];
@@ -89,10 +89,10 @@ public class ModelsSlider : MonoBehaviour
             var sliderItem = item.GetComponent<SliderItem>();
             if (sliderItem == null) continue;
             // Dot shows only for a positive count.
-            if (temp.ContainsKey(models[i].ID) && temp[models[i].ID]>0)
+            if (dots.ContainsKey(models[i].ID) && dots[models[i].ID]>0)
             {
                 sliderItem.Reddot.SetActive(true);
-                sliderItem.ReddotLabel.text = temp[models[i].ID].ToString();
+                sliderItem.ReddotLabel.text = dots[models[i].ID].ToString();
             }
             else
             {
@@ -124,17 +124,17 @@ public class ModelsSlider : MonoBehaviour
         {
             var models = ItemsDataBase.Instance.GetAllItemsByShowcase(_itemType);
 
-            var temp = ReddotManager.Instance.CheckWarehouseDotByType(this._itemType);
+            var dots = ReddotManager.Instance.CheckWarehouseDotByType(this._itemType);
             for (int i = 0; i < models.Length; i++)
             {
                 var item = _cachedBguiSprites[i];
                 var sliderItem = item.GetComponent<SliderItem>();
                 if (sliderItem != null)
                 {
-                    if (temp.ContainsKey(models[i].ID) && temp[models[i].ID] > 0)
+                    if (dots.ContainsKey(models[i].ID) && dots[models[i].ID] > 0)
                     {
                         sliderItem.Reddot.SetActive(true);
-                        sliderItem.ReddotLabel.text = temp[models[i].ID].ToString();
+                        sliderItem.ReddotLabel.text = dots[models[i].ID].ToString();
                     }
                     else
                     {

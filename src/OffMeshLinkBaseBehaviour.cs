@@ -24,9 +24,9 @@ public class OffMeshLinkBaseBehaviour : StateMachineBehaviour
         // Takes whichever link end is nearer as the start, so the link can be crossed in either
         // direction. Example: standing 1 m from startPos and 5 m from endPos means moving from
         // startPos to endPos.
-        bool invert = magStart<magEnd;
-        linkStart = invert ? linkData.startPos : linkData.endPos;
-        linkEnd = invert ? linkData.endPos : linkData.startPos;
+        bool startNearer = magStart<magEnd;
+        linkStart = startNearer ? linkData.startPos : linkData.endPos;
+        linkEnd = startNearer ? linkData.endPos : linkData.startPos;
 
         Vector3 dir = linkEnd - linkStart;
         // Flattening the direction keeps the character upright. If both ends share x and z,

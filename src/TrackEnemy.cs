@@ -44,9 +44,9 @@ public class TrackEnemy : MonoBehaviour
 			// nearest in distance.
 			enemies.Sort((a, b) =>
 			{
-				float aa = Vector3.Angle(fpsCamera.forward, a.BodyPosition - fpsCamera.position);
-				float ab = Vector3.Angle(fpsCamera.forward, b.BodyPosition - fpsCamera.position);
-				return Comparer<float>.Default.Compare(aa, ab);
+				float angleA = Vector3.Angle(fpsCamera.forward, a.BodyPosition - fpsCamera.position);
+				float angleB = Vector3.Angle(fpsCamera.forward, b.BodyPosition - fpsCamera.position);
+				return Comparer<float>.Default.Compare(angleA, angleB);
 			});
 
 			// Tries candidates in order; returns null when none passes.

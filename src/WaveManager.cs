@@ -485,10 +485,10 @@ public class WaveManager : MonoBehaviour
         
         if (ids.Length > 1)
         {
-            var ae = prefab.GetComponent<AgentAI>();
-            if (ae != null)
+            var agent = prefab.GetComponent<AgentAI>();
+            if (agent != null)
             {
-                ae.SpecialPoint = ids[1];
+                agent.SpecialPoint = ids[1];
             }
         }
         
@@ -780,8 +780,8 @@ public class WaveManager : MonoBehaviour
     void OnSceneAniBegin(string msg, string param)
     {
         // The parameter starts with the animation type before the first '_'.
-        var ss = param.Split('_');
-        _aniType = ss[0];
+        var parts = param.Split('_');
+        _aniType = parts[0];
         AniCameraFocus = null;
         _aniParam = null;
         switch (_aniType)
