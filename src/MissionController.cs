@@ -537,8 +537,7 @@ public class MissionController : MonoBehaviour
             }
             else
             {
-                var newModel = new MissionStage() { Stage = 0 };
-                stageMission = newModel;
+                stageMission = new MissionStage() { Stage = 0 };
                 MainMissionStageMap.Add("Stage_" + missionName, stageMission);
             }
 

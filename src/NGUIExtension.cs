@@ -48,8 +48,7 @@ public static class NGUIExtension
             return;
         }
 
-        Tween fade = null;
-        fade = DOTween.To(() => rect.alpha, a => rect.alpha = a, alpha, duration)
+        Tween fade = DOTween.To(() => rect.alpha, a => rect.alpha = a, alpha, duration)
             .SetEase(Ease.Linear)
             .OnComplete(() =>
             {

@@ -12,13 +12,13 @@ public class PlayerHeadRotateBehaviour : StateMachineBehaviour
         {
             animator.SetFloat(GlobalKeys.ANIMATOR_HASH_HEAD_ROTATE, _playerAngle);
             // Weight is |angle|/90, capped at 1. For example 45 degrees gives 0.5.
-            float pitch = (float)(_playerAngle < 90 ? _playerAngle / 90 : 1);
+            float pitch = _playerAngle < 90 ? _playerAngle / 90 : 1;
             animator.SetLayerWeight(animator.GetLayerIndex(@"HeadLayer"), pitch);
         }
         else if (_playerAngle< 0)
         {
             animator.SetFloat(GlobalKeys.ANIMATOR_HASH_HEAD_ROTATE, _playerAngle);
-            float pitch = (float)(_playerAngle > -90 ? _playerAngle / -90 : 1);
+            float pitch = _playerAngle > -90 ? _playerAngle / -90 : 1;
 
             animator.SetLayerWeight(animator.GetLayerIndex(@"HeadLayer"), pitch);
         }

@@ -7,7 +7,7 @@ public class RedeemRowController : MonoBehaviour{
 	public UISprite Sprite;
 	public UILabel Price;
 
-	private float coefficient = 1.0f / (float)255;
+	private float coefficient = 1.0f / 255;
 
 	/// <summary>
 	/// Prices the player can afford with PVP_COIN get a white-to-gold gradient; others are all red.

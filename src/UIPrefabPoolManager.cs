@@ -108,8 +108,7 @@ public class UIPrefabPoolManager : MonoBehaviour
         if (objInfo != null && PoolExists(objInfo.PrefabName))
             return Pools[objInfo.PrefabName].Spawn();
 
-        GameObject ret = (GameObject)GameObject.Instantiate(go);
-        return ret;
+        return (GameObject)GameObject.Instantiate(go);
     }
 
     public static void Despawn(GameObject go)
