@@ -271,7 +271,7 @@ public class MainPage : BasePrimaryViewPage
             // Slides the panel by 0.8 world units; open and close must move by the same amount to
             // return it to its place.
             RankGroup.transform.Translate(Vector3.left * 4 / 5, Space.World);
-            // Alpha 0.99 vs 1 toggles with the panel; the shown code doesn't say what reads it.
+            // Alpha 0.99 vs 1 toggles with the panel.
             GetComponent<UIPanel>().alpha = 1;
             RankContent.SetActive(false);
             _rankShow = false;
