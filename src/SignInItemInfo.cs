@@ -37,8 +37,8 @@ public class SignInItemInfo : MonoBehaviour {
         GotBtn.gameObject.SetActive(false);
         GetButton.gameObject.SetActive(false);
         GettingBtn.gameObject.SetActive(false);
-        int temp = index % 2;
-        if (temp == 0)
+        int parity = index % 2;
+        if (parity == 0)
         {
             itemBg.SetActive(true);
         }

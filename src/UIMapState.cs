@@ -119,9 +119,9 @@ public class UIMapState : MonoBehaviour
 			{
                 return GameMapDataBase.Instance.chapterMaps[chapter.ToChapterString()].Single((map) => map.UnLockIndex == level).Branch;
             }
-            catch (System.Exception msg)
+            catch (System.Exception exception)
             {
-                DEBUG.LogError(msg.Message);
+                DEBUG.LogError(exception.Message);
             }
 		}
 
