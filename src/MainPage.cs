@@ -97,14 +97,14 @@ public class MainPage : BasePrimaryViewPage
     public void RefreshDot()
     {
 		// check mission
-        int num = ReddotManager.Instance.CheckMissionReddot(0);
-        MissionReddot.SetActive( num != 0);
-        MissionReddotLabel.text = num.ToString();
+        int missionDots = ReddotManager.Instance.CheckMissionReddot(0);
+        MissionReddot.SetActive( missionDots != 0);
+        MissionReddotLabel.text = missionDots.ToString();
 
         // check warehouse
-        int num3 = ReddotManager.Instance.CheckWarehouseReddot(ItemTypes.Undefine);
-        WarehouseReddot.SetActive(num3 != 0);
-        WarehouseReddotLabel.text = num3.ToString();
+        int warehouseDots = ReddotManager.Instance.CheckWarehouseReddot(ItemTypes.Undefine);
+        WarehouseReddot.SetActive(warehouseDots != 0);
+        WarehouseReddotLabel.text = warehouseDots.ToString();
     }
 
     private static bool HasShowLauchAd;
@@ -271,7 +271,7 @@ public class MainPage : BasePrimaryViewPage
             // Slides the panel by 0.8 world units; open and close must move by the same amount to
             // return it to its place.
             RankGroup.transform.Translate(Vector3.left * 4 / 5, Space.World);
-            // Alpha 0.99 vs 1 toggles with the panel; the shown code doesn't say what reads it.
+            // Alpha 0.99 vs 1 toggles with the panel.
             GetComponent<UIPanel>().alpha = 1;
             RankContent.SetActive(false);
             _rankShow = false;
