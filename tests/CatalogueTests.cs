@@ -130,7 +130,7 @@ public class CatalogueTests : EngineTest
         Assert.True(scar.IsPurchased);
         Assert.Equal(GameManager.ConverCashToDiamond(scar.CashPrice), 110 - (int)GameManager.PlayerDiamond);
 
-        // A cup a warehouse type: three primary guns, the pistol, the armour and the tutorial's ally.
+        // One cup per warehouse type: three primary guns, the pistol, the armour and the tutorial's ally.
         GameManager.RefreshCups();
         Assert.Equal(3, GameManager.GetAllCups()[0].Value);
         Assert.Equal(6 * GameManager.CupPreDemage, GameManager.GetCupDamage());
