@@ -46,11 +46,11 @@ public class MapLevelItem : MonoBehaviour
             Icon.spriteName = model.Icon;
             Icon.MakePixelPerfect();
         }
-        TitleNormal.SetActive(model.Type == 0);
-        TitleSpecial.SetActive(model.Type == 1);
+        TitleNormal.SetActive(model.Type == GDEMapLevelData.TYPE_NORMAL);
+        TitleSpecial.SetActive(model.Type == GDEMapLevelData.TYPE_ELITE);
         TitleDungeon.SetActive(model.Type == 2);
 
-        CoverSpecial.SetActive(model.Type == 1);
+        CoverSpecial.SetActive(model.Type == GDEMapLevelData.TYPE_ELITE);
         CoverDungeon.SetActive(model.Type == 2);
 
         LevelIndex.text = model.Chapter + "-" + model.Number;

@@ -78,7 +78,7 @@ public class MapViewPage : BasePrimaryViewPage
 			if(_currentLevelItem.Model.Type == 2){
 				_unlockCondtion.Append(Localization.Format("msg-unlockCondition-DungeonMode", _currentLevelItem.Model.Number));
 			}
-			else if(_currentLevelItem.Model.Type==1){
+			else if(_currentLevelItem.Model.Type==GDEMapLevelData.TYPE_ELITE){
 				if(_currentLevelItem.Model.Number==1){
 					_unlockCondtion.Append(Localization.Get("msg-unlockCondition-eliteMode"));
 				}

@@ -36,7 +36,7 @@ public class ShopBarItem : MonoBehaviour
 
     public void OnDailyRewardClick()
     {
-        UIManager.Instance.OpenPopPage(UIManager.Instance.dailyPopPage);;
+        UIManager.Instance.OpenPopPage(UIManager.Instance.dailyPopPage);
         UIManager.Instance.dailyPopPage.showDailyItems();
     }
 
